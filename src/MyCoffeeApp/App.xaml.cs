@@ -1,8 +1,12 @@
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
+using MyCoffeeApp.Views;
+using MyCoffeeApp.Views.Login;
+using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using Xamarin.Forms.Xaml.Internals;
 using xamarinchatsr.Converters;
 
 namespace MyCoffeeApp
@@ -14,17 +18,17 @@ namespace MyCoffeeApp
         {
             InitializeComponent();
 
-            // Exceptions from preparing the coffee database are swallowed, so startup continues
-            // without it.
-            try
-            {
-                AppCenter.DataBase.GetInstence<Coffee>();
-            }
-            catch (Exception ex)
-            {
+            // No saved user starts the onboarding; a saved one goes straight to the main page.
+            curintmainpage = string.IsNullOrEmpty(Preferences.Get("userId", string.Empty)) ? new OnboardingPage() : new MainPage();
+            Startpage();
+        }
 
-            }
-
+        /// <summary>
+        /// Shows curintmainpage as the root of a NavigationPage, through which every page pushes.
+        /// </summary>
+        public void Startpage()
+        {
+            MainPage = new NavigationPage(curintmainpage);
         }
 
         /// <summary>
@@ -90,12 +94,12 @@ namespace MyCoffeeApp
             var regularFont = new OnPlatform<string>();
             regularFont.Platforms.Add(new On { Platform = new List<string> { "iOS" }, Value = "Tajawal 400.ttf" });
             regularFont.Platforms.Add(new On { Platform = new List<string> { "Android" }, Value = "Tajawal 400.ttf#Tajawal" });
-            resources.Add("MaterialFontFamilyRobotoRegular", regularFont);
+            resources.Add("MaterialFontFamilyRobotoRegular", (string)regularFont);
 
             var boldFont = new OnPlatform<string>();
             boldFont.Platforms.Add(new On { Platform = new List<string> { "iOS" }, Value = "Tajawal-Bold 700.ttf" });
             boldFont.Platforms.Add(new On { Platform = new List<string> { "Android" }, Value = "Tajawal-Bold 700.ttf#Tajawal" });
-            resources.Add("MaterialFontFamilyRobotoBold", boldFont);
+            resources.Add("MaterialFontFamilyRobotoBold", (string)boldFont);
 
             var coffeeListView = new Style(typeof(ListView));
             coffeeListView.Setters.Add(new Setter { Property = ListView.HasUnevenRowsProperty, Value = true });
@@ -189,7 +193,11 @@ namespace MyCoffeeApp
         static BindingBase ThemeValue(object light, object dark)
         {
             var binding = new AppThemeBindingExtension { Light = light, Dark = dark };
-            return ((IMarkupExtension<BindingBase>)binding).ProvideValue(null);
+            // The values are already typed, so the target is an object-typed property and nothing
+            // is converted.
+            var serviceProvider = new XamlServiceProvider();
+            serviceProvider.Add(typeof(IProvideValueTarget), new SimpleValueTargetProvider(new object[] { null }, BindableObject.BindingContextProperty));
+            return ((IMarkupExtension<BindingBase>)binding).ProvideValue(serviceProvider);
         }
 
         protected override void OnStart()

@@ -2,13 +2,11 @@ using Xamarin.Forms;
 
 namespace MyCoffeeApp
 {
-    /// <summary>
-    /// Internal by default; base Page has no Content property, so this page shows nothing.
-    /// </summary>
-    class curintmainpage : Page
+    public partial class App
     {
-        public curintmainpage()
-        {
-        }
+        /// <summary>
+        /// The page that Startpage shows as the root of the app's NavigationPage.
+        /// </summary>
+        public static Page curintmainpage { get; set; }
     }
 }

@@ -1,7 +1,5 @@
 using Rg.Plugins.Popup.Pages;
 
-using Xamarin.CommunityToolkit.Extensions;
-using Xamarin.CommunityToolkit.UI.Views.Options;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -41,7 +41,7 @@ static ApiService()
 // This shared client is used only by the demo region at the end. Every other method builds and
 // disposes its own handler and client.
 ApiService.client = new HttpClient(camer);
-                ApiService.client.BaseAddress = new Uri("https://api.tutor-portal.example/api");
+                ApiService.client.BaseAddress = new Uri(AppDetail.ApiUrl);
     }
     catch
     {
@@ -96,7 +96,7 @@ ApiService.client = new HttpClient(camer);
 
     using (var client = new HttpClient(httpClientHandler))
     {
-					json = await client.GetStringAsync($"https://api.tutor-portal.example/api/Register");
+					json = await client.GetStringAsync($"{AppDetail.ApiUrl}/Register");
 
                     }
 }
@@ -136,7 +136,7 @@ var json = JsonConvert.SerializeObject(register);
 
 StringContent stringContent = new StringContent(json, Encoding.UTF8, "application/json");
 
-            var response = await httpClient.PostAsync("https://api.tutor-portal.example/api/FatherStudent/FatherStudentRegister", stringContent);
+            var response = await httpClient.PostAsync($"{AppDetail.ApiUrl}/FatherStudent/FatherStudentRegister", stringContent);
 
            // The body is stored before the status check, so callers can show the server's text for
            // both success and failure.
@@ -166,7 +166,7 @@ var json = JsonConvert.SerializeObject(login);
 
 StringContent stringContent = new StringContent(json, Encoding.UTF8, "application/json");
 
-            var response = await httpClient.PostAsync("https://api.tutor-portal.example/api/FatherStudent/FatherStudentLogin", stringContent);
+            var response = await httpClient.PostAsync($"{AppDetail.ApiUrl}/FatherStudent/FatherStudentLogin", stringContent);
 
            ResultMessage.Message = response.Content.ReadAsStringAsync().Result;
                  if (!response.IsSuccessStatusCode)
@@ -187,6 +187,10 @@ StringContent stringContent = new StringContent(json, Encoding.UTF8, "applicatio
 
 // The flag is stored as text via bool.ToString, so readers must compare against "True" or "False".
 Preferences.Set("StudentLogged", result.logged.ToString());  
+          // The chat pages read the user's names and the teacher to write to from these keys.
+          Preferences.Set("userName", result.user_Name);
+          Preferences.Set("FullNam", result.full_Name);
+          Preferences.Set("TeacherID", result.teacherID);
           
 
 
@@ -235,7 +239,7 @@ Preferences.Set("StudentLogged", result.logged.ToString());
     {
 					// Unset preferences become empty strings in the query. For example, the URL
 					// ends in "?MobileType=&AppVersion=" when neither value is stored.
-					json = await client.GetStringAsync($"https://api.tutor-portal.example/api/FatherStudent/Get/" + Preferences.Get("userId", string.Empty) + "" + "?MobileType=" + Preferences.Get("DeviInfo", string.Empty) + "&AppVersion=" + Preferences.Get("currentVersion", string.Empty) + "");
+					json = await client.GetStringAsync($"{AppDetail.ApiUrl}/FatherStudent/Get/" + Preferences.Get("userId", string.Empty) + "" + "?MobileType=" + Preferences.Get("DeviInfo", string.Empty) + "&AppVersion=" + Preferences.Get("currentVersion", string.Empty) + "");
 
                     }
 }
@@ -295,7 +299,7 @@ public static async Task<List<TblFatherStudentGroup>> GetStudentData()
     {
 					// The phone number is read under the exact key "FatherFhone". If that key is
 					// unset, the request sends "Phone=".
-					json = await client.GetStringAsync($"https://api.tutor-portal.example/api/FatherStudent/FatherStudentGetData?Phone=" + Preferences.Get("FatherFhone", string.Empty) + "");
+					json = await client.GetStringAsync($"{AppDetail.ApiUrl}/FatherStudent/FatherStudentGetData?Phone=" + Preferences.Get("FatherFhone", string.Empty) + "");
 
                     }
 }
@@ -328,7 +332,7 @@ public static async Task<List<TblFatherStudentGroup>> GetStudentData()
 
             StringContent stringContent = new StringContent(json, Encoding.UTF8, "application/json");
 
-            var response = await httpClient.PostAsync($"https://api.tutor-portal.example/api" + "/FatherStudent/PostEdit/" + Preferences.Get("userId", string.Empty) + "", stringContent);
+            var response = await httpClient.PostAsync(AppDetail.ApiUrl + "/FatherStudent/PostEdit/" + Preferences.Get("userId", string.Empty) + "", stringContent);
 
                  ResultMessage.Message = response.Content.ReadAsStringAsync().Result;
 
@@ -354,7 +358,7 @@ public static async Task<List<TblFatherStudentGroup>> GetStudentData()
     {
 
 
-            var response = await httpClient.PostAsync($"https://api.tutor-portal.example/api/Student_Profile/PostImage/" + Preferences.Get("userId", string.Empty) + "", content);
+            var response = await httpClient.PostAsync($"{AppDetail.ApiUrl}/Student_Profile/PostImage/" + Preferences.Get("userId", string.Empty) + "", content);
 
                  ResultMessage.Message = response.Content.ReadAsStringAsync().Result;
             if (!response.IsSuccessStatusCode)
@@ -382,7 +386,7 @@ public static async Task<List<TblFatherStudentGroup>> GetStudentData()
 
             StringContent stringContent = new StringContent(json, Encoding.UTF8, "application/json");
 
-            var response = await httpClient.PostAsync($"https://api.tutor-portal.example/api" + "/FatherStudent/PostChangePassword/" + Preferences.Get("userId", string.Empty) + "", stringContent);
+            var response = await httpClient.PostAsync(AppDetail.ApiUrl + "/FatherStudent/PostChangePassword/" + Preferences.Get("userId", string.Empty) + "", stringContent);
 
                  ResultMessage.Message = response.Content.ReadAsStringAsync().Result;
 
@@ -410,7 +414,7 @@ public static async Task<List<TblFatherStudentGroup>> GetStudentData()
 
             StringContent stringContent = new StringContent(json, Encoding.UTF8, "application/json");
 
-            var response = await httpClient.PostAsync($"https://api.tutor-portal.example/api/LoginFather/SignOut?StudentID=" + Preferences.Get("userId", string.Empty) + "", stringContent);
+            var response = await httpClient.PostAsync($"{AppDetail.ApiUrl}/LoginFather/SignOut?StudentID=" + Preferences.Get("userId", string.Empty) + "", stringContent);
 
                  ResultMessage.Message = response.Content.ReadAsStringAsync().Result;
 
@@ -468,7 +472,7 @@ public static async Task<List<TblFatherStudentGroup>> GetStudentData()
 
     using (var client = new HttpClient(httpClientHandler))
     {
-					json = await client.GetStringAsync($"https://api.tutor-portal.example/api" + "/Student_Advice/GetAdvice");
+					json = await client.GetStringAsync(AppDetail.ApiUrl + "/Student_Advice/GetAdvice");
 
                     }
 }
@@ -524,7 +528,7 @@ public static async Task<List<TblFatherStudentGroup>> GetStudentData()
 
     using (var client = new HttpClient(httpClientHandler))
     {
-					json = await client.GetStringAsync($"https://api.tutor-portal.example/api" + $"/StudentNotification/GetStudentNotification/{Preferences.Get("userId", string.Empty)}?StageID={AppDetail.StageID}");
+					json = await client.GetStringAsync(AppDetail.ApiUrl + $"/StudentNotification/GetStudentNotification/{Preferences.Get("userId", string.Empty)}?StageID={AppDetail.StageID}");
 
                     }
 }
@@ -576,7 +580,7 @@ public static async Task<List<TblFatherStudentGroup>> GetStudentData()
 
     using (var client = new HttpClient(httpClientHandler))
     {
-					json = await client.GetStringAsync($"https://api.tutor-portal.example/api" + "/StudentNotification/SeeAll/" + Preferences.Get("userId", string.Empty) + "");
+					json = await client.GetStringAsync(AppDetail.ApiUrl + "/StudentNotification/SeeAll/" + Preferences.Get("userId", string.Empty) + "");
 
                     }
 }
@@ -607,7 +611,7 @@ public static async Task<List<TblFatherStudentGroup>> GetStudentData()
 
             // There is no try/catch here. A non-success status makes GetStringAsync throw
             // HttpRequestException, and network errors also reach the caller. Nothing is cached.
-            var response = await httpClient.GetStringAsync($"https://api.tutor-portal.example/api" + "/StudentNotification/ReadAll/" + Preferences.Get("userId", string.Empty) + "");
+            var response = await httpClient.GetStringAsync(AppDetail.ApiUrl + "/StudentNotification/ReadAll/" + Preferences.Get("userId", string.Empty) + "");
             return JsonConvert.DeserializeObject<List<TblNotifyStudent>>(response);}
 }
 }
@@ -646,7 +650,7 @@ public static async Task<List<Chat>> GetnewChatNotification()
 
     using (var client = new HttpClient(httpClientHandler))
     {
-					json = await client.GetStringAsync($"https://api.tutor-portal.example/api" + "/StudentNotification/GetStudentChat/" + Preferences.Get("userId", string.Empty) + "");
+					json = await client.GetStringAsync(AppDetail.ApiUrl + "/StudentNotification/GetStudentChat/" + Preferences.Get("userId", string.Empty) + "");
 
                     }
 }
@@ -699,7 +703,7 @@ public static async Task<List<Chat>> GetnewChatNotification()
 
     using (var client = new HttpClient(httpClientHandler))
     {
-					json = await client.GetStringAsync($"https://api.tutor-portal.example/api" + "/ChatStudent/GetStudentChat/" + Preferences.Get("userId", string.Empty) + "");
+					json = await client.GetStringAsync(AppDetail.ApiUrl + "/ChatStudent/GetStudentChat/" + Preferences.Get("userId", string.Empty) + "");
 
                     }
 }
@@ -730,7 +734,7 @@ public static async Task<List<Chat>> GetnewChatNotification()
              var datajson = JsonConvert.SerializeObject(chat);
 
             StringContent stringContent = new StringContent(datajson, Encoding.UTF8, "application/json");
-             var response = await httpClient.PostAsync($"https://api.tutor-portal.example/api" + "/ChatStudent/SaveMessage", stringContent);
+             var response = await httpClient.PostAsync(AppDetail.ApiUrl + "/ChatStudent/SaveMessage", stringContent);
 
              ResultMessage.Message = response.Content.ReadAsStringAsync().Result;
 
@@ -765,7 +769,7 @@ ResultMessage.Message = result.ChatStudentID;
              var datajson = JsonConvert.SerializeObject(chat);
 
             StringContent stringContent = new StringContent(datajson, Encoding.UTF8, "application/json");
-             var response = await httpClient.PostAsync($"https://api.tutor-portal.example/api" + $"/ChatStudent/Delete/{MessageID}", stringContent);
+             var response = await httpClient.PostAsync(AppDetail.ApiUrl + $"/ChatStudent/Delete/{MessageID}", stringContent);
 
              ResultMessage.Message = response.Content.ReadAsStringAsync().Result;
         if (!response.IsSuccessStatusCode)
@@ -789,7 +793,7 @@ ResultMessage.Message = result.ChatStudentID;
              var datajson = JsonConvert.SerializeObject(chat);
 
             StringContent stringContent = new StringContent(datajson, Encoding.UTF8, "application/json");
-             var response = await httpClient.PostAsync($"https://api.tutor-portal.example/api" + "/ChatStudent/Read/" + Preferences.Get("userId", string.Empty) + "", stringContent);
+             var response = await httpClient.PostAsync(AppDetail.ApiUrl + "/ChatStudent/Read/" + Preferences.Get("userId", string.Empty) + "", stringContent);
 
              ResultMessage.Message = response.Content.ReadAsStringAsync().Result;
 
@@ -815,7 +819,7 @@ public static async Task<List<ChatStageCount>> GetnewChatStageNotification()
     {
 
             // Not cached and not guarded. Any HTTP or network failure propagates to the caller.
-            var response = await httpClient.GetStringAsync($"https://api.tutor-portal.example/api"
+            var response = await httpClient.GetStringAsync(AppDetail.ApiUrl
                    + $"/StudentNotification/GetStageChat?StudentID={Preferences.Get("userId", string.Empty)}&StageID={AppDetail.StageID}");
             return JsonConvert.DeserializeObject<List<ChatStageCount>>(response);
         }
@@ -832,7 +836,7 @@ public static async Task<List<TblChatStage>> GetStageChat()
 
             // Not cached and not guarded. Failures propagate, and the stage and student come from
             // AppDetail and Preferences at call time.
-            var response = await httpClient.GetStringAsync($"https://api.tutor-portal.example/api" + $"/ChatStage/GetStageChat?StageID={AppDetail.StageID}&StudentID={Preferences.Get("userId", string.Empty)}");
+            var response = await httpClient.GetStringAsync(AppDetail.ApiUrl + $"/ChatStage/GetStageChat?StageID={AppDetail.StageID}&StudentID={Preferences.Get("userId", string.Empty)}");
             return JsonConvert.DeserializeObject<List<TblChatStage>>(response);}
 }
 }
@@ -852,7 +856,7 @@ public static async Task<bool> SaveMessage(TblChatStage chat)
                 var datajson = JsonConvert.SerializeObject(chat);
 
             StringContent stringContent = new StringContent(datajson, Encoding.UTF8, "application/json");
-             var response = await httpClient.PostAsync($"https://api.tutor-portal.example/api" + "/ChatStage/SaveMessage", stringContent);
+             var response = await httpClient.PostAsync(AppDetail.ApiUrl + "/ChatStage/SaveMessage", stringContent);
 
              ResultMessage.Message = response.Content.ReadAsStringAsync().Result;
 
@@ -885,7 +889,7 @@ public static async Task<bool> SaveMessage(TblChatStage chat)
              var datajson = JsonConvert.SerializeObject(chat);
 
             StringContent stringContent = new StringContent(datajson, Encoding.UTF8, "application/json");
-             var response = await httpClient.PostAsync($"https://api.tutor-portal.example/api" + $"/ChatStage/Delete/{MessageID}", stringContent);
+             var response = await httpClient.PostAsync(AppDetail.ApiUrl + $"/ChatStage/Delete/{MessageID}", stringContent);
 
              ResultMessage.Message = response.Content.ReadAsStringAsync().Result;
 
@@ -911,7 +915,7 @@ public static async Task<bool> SaveMessage(TblChatStage chat)
     {
 
 
-            var response = await httpClient.PostAsync($"https://api.tutor-portal.example/api"
+            var response = await httpClient.PostAsync(AppDetail.ApiUrl
                     + $"/ChatStage/SaveUrl?StudentID={Preferences.Get("userId", string.Empty)}&StageID={AppDetail.StageID}", content);
 
                  ResultMessage.Message = response.Content.ReadAsStringAsync().Result;
@@ -948,7 +952,7 @@ public static async Task<bool> SaveMessage(TblChatStage chat)
              var datajson = JsonConvert.SerializeObject(chat);
 
             StringContent stringContent = new StringContent(datajson, Encoding.UTF8, "application/json");
-             var response = await httpClient.PostAsync($"https://api.tutor-portal.example/api" 
+             var response = await httpClient.PostAsync(AppDetail.ApiUrl 
                     + $"/ChatStage/Read?StageID={AppDetail.StageID}&StudentID={Preferences.Get("userId", string.Empty)}", stringContent);
 
              ResultMessage.Message = response.Content.ReadAsStringAsync().Result;
@@ -1001,7 +1005,7 @@ public static async Task<bool> SaveMessage(TblChatStage chat)
 
     using (var client = new HttpClient(httpClientHandler))
     {
-					json = await client.GetStringAsync($"https://api.tutor-portal.example/api" + $"/Student_Lecture/GetLectureMonth?StageID={AppDetail.StageID}&StudentID={Preferences.Get("userId", string.Empty)}");
+					json = await client.GetStringAsync(AppDetail.ApiUrl + $"/Student_Lecture/GetLectureMonth?StageID={AppDetail.StageID}&StudentID={Preferences.Get("userId", string.Empty)}");
 
                     }
 }
@@ -1057,7 +1061,7 @@ public static async Task<bool> SaveMessage(TblChatStage chat)
 
     using (var client = new HttpClient(httpClientHandler))
     {
-					json = await client.GetStringAsync($"https://api.tutor-portal.example/api" + $"/Student_Lecture/GetLectureCourse?StageID={AppDetail.StageID}&StudentID={Preferences.Get("userId", string.Empty)}");
+					json = await client.GetStringAsync(AppDetail.ApiUrl + $"/Student_Lecture/GetLectureCourse?StageID={AppDetail.StageID}&StudentID={Preferences.Get("userId", string.Empty)}");
 
                     }
 }
@@ -1132,7 +1136,7 @@ forceRefresh = true;
 
     using (var client = new HttpClient(httpClientHandler))
     {
-					json = await client.GetStringAsync($"https://api.tutor-portal.example/api" + $"/Student_Lecture/GetLectureVideo?LectureID={LectureID}&StudentID={Preferences.Get("userId", string.Empty)}");
+					json = await client.GetStringAsync(AppDetail.ApiUrl + $"/Student_Lecture/GetLectureVideo?LectureID={LectureID}&StudentID={Preferences.Get("userId", string.Empty)}");
 
                     }
 }
@@ -1207,7 +1211,7 @@ forceRefresh = true;
 
 
               
-					json = await client.GetStringAsync($"https://api.tutor-portal.example/api" + $"/Student_Lecture/GetLectureFile?LectureID={LectureID}");
+					json = await client.GetStringAsync(AppDetail.ApiUrl + $"/Student_Lecture/GetLectureFile?LectureID={LectureID}");
 
                     }
 }
@@ -1241,7 +1245,7 @@ forceRefresh = true;
 
             StringContent stringContent = new StringContent(json, Encoding.UTF8, "application/json");
 
-            var response = await httpClient.PostAsync($"https://api.tutor-portal.example/api" + $"/Student_Lecture/LectureVideoView?StudentID={Preferences.Get("userId", string.Empty)}&VideoID={VideoID}", stringContent);
+            var response = await httpClient.PostAsync(AppDetail.ApiUrl + $"/Student_Lecture/LectureVideoView?StudentID={Preferences.Get("userId", string.Empty)}&VideoID={VideoID}", stringContent);
 
             if (!response.IsSuccessStatusCode)
             {
@@ -1290,7 +1294,7 @@ forceRefresh = true;
 
     using (var client = new HttpClient(httpClientHandler))
     {
-					json = await client.GetStringAsync($"https://api.tutor-portal.example/api" + $"/Student_Lecture/GetLectureFree?StageID={AppDetail.StageID}&StudentID={Preferences.Get("userId", string.Empty)}");
+					json = await client.GetStringAsync(AppDetail.ApiUrl + $"/Student_Lecture/GetLectureFree?StageID={AppDetail.StageID}&StudentID={Preferences.Get("userId", string.Empty)}");
 
                     }
 }
@@ -1362,7 +1366,7 @@ forceRefresh = true;
 
     using (var client = new HttpClient(httpClientHandler))
     {
-					json = await client.GetStringAsync($"https://api.tutor-portal.example/api" + $"/Student_Lecture/GetExamQuestion?StudentID={Preferences.Get("userId", string.Empty)}&LectureID={LectureExameID}");
+					json = await client.GetStringAsync(AppDetail.ApiUrl + $"/Student_Lecture/GetExamQuestion?StudentID={Preferences.Get("userId", string.Empty)}&LectureID={LectureExameID}");
 
                     }
 }
@@ -1432,7 +1436,7 @@ forceRefresh = true;
 
     using (var client = new HttpClient(httpClientHandler))
     {
-					json = await client.GetStringAsync($"https://api.tutor-portal.example/api" + $"/Student_Lecture/ExamStudentAnswer?StudentID={Preferences.Get("userId", string.Empty)}&LectureID={ExameID}");
+					json = await client.GetStringAsync(AppDetail.ApiUrl + $"/Student_Lecture/ExamStudentAnswer?StudentID={Preferences.Get("userId", string.Empty)}&LectureID={ExameID}");
 
                     }
 }
@@ -1464,7 +1468,7 @@ forceRefresh = true;
 
             StringContent stringContent = new StringContent(json, Encoding.UTF8, "application/json");
 
-            var response = await httpClient.PostAsync($"https://api.tutor-portal.example/api" + $"/Student_Lecture/StudentAnswer", stringContent);
+            var response = await httpClient.PostAsync(AppDetail.ApiUrl + $"/Student_Lecture/StudentAnswer", stringContent);
 
                  ResultMessage.Message = response.Content.ReadAsStringAsync().Result;
             if (!response.IsSuccessStatusCode)
@@ -1515,7 +1519,7 @@ forceRefresh = true;
 
     using (var client = new HttpClient(httpClientHandler))
     {
-					json = await client.GetStringAsync($"https://api.tutor-portal.example/api" + $"/Student_Exam/GetExamMonth?StageID={AppDetail.StageID}&StudentID={Preferences.Get("userId", string.Empty)}");
+					json = await client.GetStringAsync(AppDetail.ApiUrl + $"/Student_Exam/GetExamMonth?StageID={AppDetail.StageID}&StudentID={Preferences.Get("userId", string.Empty)}");
 
                     }
 }
@@ -1569,7 +1573,7 @@ forceRefresh = true;
 
     using (var client = new HttpClient(httpClientHandler))
     {
-					json = await client.GetStringAsync($"https://api.tutor-portal.example/api" + $"/Student_Exam/GetExamCourse?StageID={AppDetail.StageID}&StudentID={Preferences.Get("userId", string.Empty)}");
+					json = await client.GetStringAsync(AppDetail.ApiUrl + $"/Student_Exam/GetExamCourse?StageID={AppDetail.StageID}&StudentID={Preferences.Get("userId", string.Empty)}");
 
                     }
 }
@@ -1639,7 +1643,7 @@ forceRefresh = true;
 
     using (var client = new HttpClient(httpClientHandler))
     {
-					json = await client.GetStringAsync($"https://api.tutor-portal.example/api" + $"/Student_Exam/GetExamQuestion?StudentID={Preferences.Get("userId", string.Empty)}&ExamID={ExameID}");
+					json = await client.GetStringAsync(AppDetail.ApiUrl + $"/Student_Exam/GetExamQuestion?StudentID={Preferences.Get("userId", string.Empty)}&ExamID={ExameID}");
 
                     }
 }
@@ -1709,7 +1713,7 @@ forceRefresh = true;
 
     using (var client = new HttpClient(httpClientHandler))
     {
-					json = await client.GetStringAsync($"https://api.tutor-portal.example/api" + $"/Student_Exam/ExamStudentAnswer?StudentID={Preferences.Get("userId", string.Empty)}&ExamID={ExameID}");
+					json = await client.GetStringAsync(AppDetail.ApiUrl + $"/Student_Exam/ExamStudentAnswer?StudentID={Preferences.Get("userId", string.Empty)}&ExamID={ExameID}");
 
                     }
 }
@@ -1741,7 +1745,7 @@ forceRefresh = true;
 
             StringContent stringContent = new StringContent(json, Encoding.UTF8, "application/json");
 
-            var response = await httpClient.PostAsync($"https://api.tutor-portal.example/api" + $"/Student_Exam/StudentAnswer", stringContent);
+            var response = await httpClient.PostAsync(AppDetail.ApiUrl + $"/Student_Exam/StudentAnswer", stringContent);
 
                  ResultMessage.Message = response.Content.ReadAsStringAsync().Result;
             if (!response.IsSuccessStatusCode)
@@ -1792,7 +1796,7 @@ forceRefresh = true;
 
     using (var client = new HttpClient(httpClientHandler))
     {
-					json = await client.GetStringAsync($"https://api.tutor-portal.example/api" + $"/Student_Exam/GetExamFree?StudentID={Preferences.Get("userId", string.Empty)}&StageID={AppDetail.StageID}");
+					json = await client.GetStringAsync(AppDetail.ApiUrl + $"/Student_Exam/GetExamFree?StudentID={Preferences.Get("userId", string.Empty)}&StageID={AppDetail.StageID}");
 
                     }
 }
@@ -1845,7 +1849,7 @@ forceRefresh = true;
 
     using (var client = new HttpClient(httpClientHandler))
     {
-					json = await client.GetStringAsync($"https://api.tutor-portal.example/api" + $"/Student_NoteBook/GetUnitNoteBook?StageID={AppDetail.StageID}");
+					json = await client.GetStringAsync(AppDetail.ApiUrl + $"/Student_NoteBook/GetUnitNoteBook?StageID={AppDetail.StageID}");
 
                     }
 }
@@ -1896,7 +1900,7 @@ forceRefresh = true;
 
     using (var client = new HttpClient(httpClientHandler))
     {
-					json = await client.GetStringAsync($"https://api.tutor-portal.example/api" + $"/Student_NoteBook/GetNoteBookStage?StudentID={Preferences.Get("userId", string.Empty)}&StageID={AppDetail.StageID}");
+					json = await client.GetStringAsync(AppDetail.ApiUrl + $"/Student_NoteBook/GetNoteBookStage?StudentID={Preferences.Get("userId", string.Empty)}&StageID={AppDetail.StageID}");
 
                     }
 }
@@ -1963,7 +1967,7 @@ forceRefresh = true;
 
     using (var client = new HttpClient(httpClientHandler))
     {
-					json = await client.GetStringAsync($"https://api.tutor-portal.example/api" + $"/Student_NoteBook/GetNoteBookUnit?StudentID={Preferences.Get("userId", string.Empty)}&UnitID={UnitID}");
+					json = await client.GetStringAsync(AppDetail.ApiUrl + $"/Student_NoteBook/GetNoteBookUnit?StudentID={Preferences.Get("userId", string.Empty)}&UnitID={UnitID}");
 
                     }
 }
@@ -2014,7 +2018,7 @@ forceRefresh = true;
 
     using (var client = new HttpClient(httpClientHandler))
     {
-					json = await client.GetStringAsync($"https://api.tutor-portal.example/api" + $"/Student_NoteBook/GetNoteBookDetail?NoteBookID={NoteBookID}");
+					json = await client.GetStringAsync(AppDetail.ApiUrl + $"/Student_NoteBook/GetNoteBookDetail?NoteBookID={NoteBookID}");
 
                     }
 }
@@ -2069,7 +2073,7 @@ forceRefresh = true;
 
     using (var client = new HttpClient(httpClientHandler))
     {
-					json = await client.GetStringAsync($"https://api.tutor-portal.example/api" + $"/Student_BankQuestion/GetUnit?StageID={AppDetail.StageID}&StudentID={Preferences.Get("userId", string.Empty)}");
+					json = await client.GetStringAsync(AppDetail.ApiUrl + $"/Student_BankQuestion/GetUnit?StageID={AppDetail.StageID}&StudentID={Preferences.Get("userId", string.Empty)}");
 
                     }
 }
@@ -2137,7 +2141,7 @@ forceRefresh = true;
 
     using (var client = new HttpClient(httpClientHandler))
     {
-					json = await client.GetStringAsync($"https://api.tutor-portal.example/api" + $"/Student_BankQuestion/GetLesson?UnitID={UnitID}");
+					json = await client.GetStringAsync(AppDetail.ApiUrl + $"/Student_BankQuestion/GetLesson?UnitID={UnitID}");
 
                     }
 }
@@ -2189,7 +2193,7 @@ public static async Task<List<TblQuestionCount>> GetQuestionCount(int UnitID,int
 
     using (var client = new HttpClient(httpClientHandler))
     {
-					json = await client.GetStringAsync($"https://api.tutor-portal.example/api" + $"/Student_BankQuestion/GetQuestionCount?UnitID={UnitID}&LessonID={LessonID}&StudentID={Preferences.Get("userId", string.Empty)}");
+					json = await client.GetStringAsync(AppDetail.ApiUrl + $"/Student_BankQuestion/GetQuestionCount?UnitID={UnitID}&LessonID={LessonID}&StudentID={Preferences.Get("userId", string.Empty)}");
 
                     }
 }
@@ -2262,7 +2266,7 @@ forceRefresh = true;
 
     using (var client = new HttpClient(httpClientHandler))
     {
-					json = await client.GetStringAsync($"https://api.tutor-portal.example/api" + $"/Student_BankQuestion/GetQuestionNew?StudentID={Preferences.Get("userId", string.Empty)}&UnitID={UnitID}&LessonID={LessonID}");
+					json = await client.GetStringAsync(AppDetail.ApiUrl + $"/Student_BankQuestion/GetQuestionNew?StudentID={Preferences.Get("userId", string.Empty)}&UnitID={UnitID}&LessonID={LessonID}");
 
                     }
 }
@@ -2298,7 +2302,7 @@ forceRefresh = true;
 
             StringContent stringContent = new StringContent(json, Encoding.UTF8, "application/json");
 
-            var response = await httpClient.PostAsync($"https://api.tutor-portal.example/api" + $"/Student_BankQuestion/StudentAnswer", stringContent);
+            var response = await httpClient.PostAsync(AppDetail.ApiUrl + $"/Student_BankQuestion/StudentAnswer", stringContent);
 
                  ResultMessage.Message = response.Content.ReadAsStringAsync().Result;
             if (!response.IsSuccessStatusCode)
@@ -2371,7 +2375,7 @@ forceRefresh = true;
 
     using (var client = new HttpClient(httpClientHandler))
     {
-					json = await client.GetStringAsync($"https://api.tutor-portal.example/api" + $"/Student_BankQuestion/ExamStudentAnswer?StudentID={Preferences.Get("userId", string.Empty)}&UnitID={UnitID}&LessonID={LessonID}");
+					json = await client.GetStringAsync(AppDetail.ApiUrl + $"/Student_BankQuestion/ExamStudentAnswer?StudentID={Preferences.Get("userId", string.Empty)}&UnitID={UnitID}&LessonID={LessonID}");
 
                     }
 }
@@ -2438,7 +2442,7 @@ forceRefresh = true;
 
     using (var client = new HttpClient(httpClientHandler))
     {
-					json = await client.GetStringAsync($"https://api.tutor-portal.example/api" + $"/Student_Report/LectureView?id={Preferences.Get("userId", string.Empty)}&MonthID={MonthID}&StageID={AppDetail.StageID}&StudentCenter={AppDetail.StudentCenter}");
+					json = await client.GetStringAsync(AppDetail.ApiUrl + $"/Student_Report/LectureView?id={Preferences.Get("userId", string.Empty)}&MonthID={MonthID}&StageID={AppDetail.StageID}&StudentCenter={AppDetail.StudentCenter}");
 
                     }
 }
@@ -2506,7 +2510,7 @@ forceRefresh = true;
 
     using (var client = new HttpClient(httpClientHandler))
     {
-					json = await client.GetStringAsync($"https://api.tutor-portal.example/api" + $"/Student_Report/Exam?id={Preferences.Get("userId", string.Empty)}&MonthID={MonthID}&StageID={AppDetail.StageID}&StudentCenter={AppDetail.StudentCenter}");
+					json = await client.GetStringAsync(AppDetail.ApiUrl + $"/Student_Report/Exam?id={Preferences.Get("userId", string.Empty)}&MonthID={MonthID}&StageID={AppDetail.StageID}&StudentCenter={AppDetail.StudentCenter}");
 
                     }
 }
@@ -2538,7 +2542,7 @@ forceRefresh = true;
     {
 
             // Not cached and not guarded. A non-success status throws to the caller.
-            var response = await httpClient.GetStringAsync($"https://api.tutor-portal.example/api"  
+            var response = await httpClient.GetStringAsync(AppDetail.ApiUrl  
                    + $"/FatherStudent/FatherStudentGetSubject");
             return JsonConvert.DeserializeObject<TblFatherSubject>(response);
         }
@@ -2558,7 +2562,7 @@ forceRefresh = true;
 
             // Not cached and not guarded. The student, subject and month come from the arguments,
             // not from Preferences.
-            var response = await httpClient.GetStringAsync($"https://api.tutor-portal.example/api"  
+            var response = await httpClient.GetStringAsync(AppDetail.ApiUrl  
                    + $"/FatherStudent/FatherStudentGetComing?StudentID={StudentID}&SubjectID={SubjectID}&Month={MonthID}");
             return JsonConvert.DeserializeObject<List<TblFatherStudentComing>>(response);
         }
@@ -2577,7 +2581,7 @@ forceRefresh = true;
     {
 
             // Not cached and not guarded. Failures propagate to the caller.
-            var response = await httpClient.GetStringAsync($"https://api.tutor-portal.example/api"  
+            var response = await httpClient.GetStringAsync(AppDetail.ApiUrl  
                    + $"/FatherStudent/FatherStudentExamGet?StudentID={StudentID}&SubjectID={SubjectID}&Month={MonthID}");
             return JsonConvert.DeserializeObject<List<TblFatherStudentStageExamStudent>>(response);
         }
@@ -2597,7 +2601,7 @@ public static async Task<List<TblFatherStudentPaymentNoteBook>> FatherStudentPay
 
             // Not cached and not guarded. This is the only father query here that also passes a
             // StageID.
-            var response = await httpClient.GetStringAsync($"https://api.tutor-portal.example/api"  
+            var response = await httpClient.GetStringAsync(AppDetail.ApiUrl  
                    + $"/FatherStudent/FatherStudentPaymentNoteBookGet?StudentID={StudentID}&SubjectID={SubjectID}&Month={MonthID}&StageID={StageID}");
             return JsonConvert.DeserializeObject<List<TblFatherStudentPaymentNoteBook>>(response);
         }

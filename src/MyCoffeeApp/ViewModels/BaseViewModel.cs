@@ -39,9 +39,11 @@ namespace MyCoffeeApp.ViewModels
         }
         public BaseViewModel()
         {
+            Connectivity.ConnectivityChanged += Connectivity_ConnectivityChanged;
         }
         ~BaseViewModel()
         {
+            Connectivity.ConnectivityChanged -= Connectivity_ConnectivityChanged;
         }
         private void Connectivity_ConnectivityChanged(object sender, ConnectivityChangedEventArgs e)
         {

@@ -1,9 +1,6 @@
 using Microsoft.AspNetCore.SignalR.Client;
-using MyCoffeeApp.DataStore;
 using MyCoffeeApp.Models;
-using MyCoffeeApp.NetworkData;
 using MyCoffeeApp.Services;
-using MyCoffeeApp.WishList;
 using Refit;
 using Rg.Plugins.Popup.Services;
 using System;
@@ -13,7 +10,6 @@ using Xamarin.Forms.Xaml;
 
 namespace MyCoffeeApp.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HomePage : ContentPage
     {
 
@@ -23,27 +19,6 @@ namespace MyCoffeeApp.Views
         #endregion
 
 
-
-        #region constructor
-
-        public HomePage()
-        {
-            // A failure while loading the XAML is caught here, so the page is still constructed.
-            try
-            {
-
-                InitializeComponent();
-               
-            }
-            catch (Exception ex)
-            {
-               
-                 ex.CaptureException();
-
-            }
-        }
-
-        #endregion
 
         #region Templates
 
@@ -69,7 +44,7 @@ namespace MyCoffeeApp.Views
                 };
                 flexLayout.Children.Add(image);
 
-                return new ContentView
+                return new Xamarin.Forms.ContentView
                 {
                     Content = flexLayout
                 };

@@ -11,6 +11,11 @@ namespace MyCoffeeApp.Views
         private sealed partial class go
         {
             /// <summary>
+            /// The elements whose resources are searched before the application's, nearest first.
+            /// </summary>
+            internal object[] parentValues;
+
+            /// <summary>
             /// Lookup order is nearest scope first: each entry in parentValues is checked in turn,
             /// and the application dictionary is the last resort. A key found nowhere makes the
             /// indexer on Application.Current.Resources throw KeyNotFoundException, so every key

@@ -7,14 +7,12 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using MyCoffeeApp.Views.FNoteBook;
-using MyCoffeeApp.Api;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.SignalR.Client;
 using MyCoffeeApp.Views.FExames;
 using Rg.Plugins.Popup.Services;
 using xamarinchatsr.Views.FPopup;
 using MyCoffeeApp.Views.FVedios;
-using QustionBank.Views.FQBank;
 
 namespace MyCoffeeApp.Views
 {
@@ -26,6 +24,8 @@ namespace MyCoffeeApp.Views
         public HomePage()
         {
             InitializeComponent();
+            CarouselImages.ItemTemplate = CreateCarouselItemTemplate();
+            BindableLayout.SetItemTemplate(StudentsView, new DataTemplate(() => new go { parentValues = new object[] { this } }.LoadDataTemplate()));
 
             BindingContext = _ViewModel = new HomePageViewModel();
             GotoCartDetailPage = false;
@@ -38,6 +38,8 @@ namespace MyCoffeeApp.Views
         public HomePage(bool CartImage)
         {
             InitializeComponent();
+            CarouselImages.ItemTemplate = CreateCarouselItemTemplate();
+            BindableLayout.SetItemTemplate(StudentsView, new DataTemplate(() => new go { parentValues = new object[] { this } }.LoadDataTemplate()));
 
             BindingContext = _ViewModel = new HomePageViewModel();
           

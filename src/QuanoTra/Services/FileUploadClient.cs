@@ -3,6 +3,7 @@ using System.Net.Http;
 using System.Threading.Tasks;
 using Xamarin.Essentials;
 using Refit;
+using MyCoffeeApp.Services;
 
 namespace QuanoTra.Services
 {
@@ -20,7 +21,7 @@ namespace QuanoTra.Services
             // is stored. A later change to that preference does not reach this instance.
             _client = new HttpClient(new HttpClientHandler())
             {
-                BaseAddress = new Uri("https://api.tutor-portal.example/api/Student_Profile/PostImage/" + Preferences.Get("userId", string.Empty)),
+                BaseAddress = new Uri(AppDetail.ApiUrl + "/Student_Profile/PostImage/" + Preferences.Get("userId", string.Empty)),
                 Timeout = TimeSpan.FromSeconds(60)
             };
 

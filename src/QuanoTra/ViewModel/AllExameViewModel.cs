@@ -1,7 +1,6 @@
 using MyCoffeeApp.Services;
 using MyCoffeeApp.ViewModels;
 using QuanoTra.Models;
-using QuanoTra.Views.FCourses;
 using QuanoTra.Views.FExames;
 using Rg.Plugins.Popup.Services;
 using System;

@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using QuanoTra.Views.QustionBank;
-using QuanoTra.Views.QustionBank.Unit;
 using QuanoTra.Views.FQuestionbank;
 using QuanoTra.Models;
 using Rg.Plugins.Popup.Services;

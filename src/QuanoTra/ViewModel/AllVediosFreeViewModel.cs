@@ -172,6 +172,8 @@ namespace QuanoTra.ViewModel
                 OnPropertyChanged();
             }
         }
+        public ICommand MyEnterFullScreenCommand => new Command(() => FullScreen = true);
+        public ICommand MyExitFullScreenCommand => new Command(() => FullScreen = false);
         /// <summary>
         /// On iOS every video goes to the link view whatever LectureVideoServer says. Elsewhere
         /// only "true" uses the server player. AutoPlay is true only for the server player. Nothing

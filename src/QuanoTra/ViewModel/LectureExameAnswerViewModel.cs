@@ -1,3 +1,4 @@
+using MyCoffeeApp;
 using MyCoffeeApp.Services;
 using MyCoffeeApp.ViewModels;
 using MyCoffeeApp.Views.FPopup;
@@ -131,6 +132,13 @@ namespace QuanoTra.ViewModel
             CommentItemsTapped = new Command<TblLectureExamAnswer>(OnCommentItemSelected);
             Items = new ObservableCollection<TblLectureExamAnswer>();
             GetLoade();
+        }
+
+        public LectureExameAnswerViewModel()
+        {
+            ItemsTapped = new Command<TblLectureExamAnswer>(OnItemSelected);
+            CommentItemsTapped = new Command<TblLectureExamAnswer>(OnCommentItemSelected);
+            Items = new ObservableCollection<TblLectureExamAnswer>();
         }
 
 

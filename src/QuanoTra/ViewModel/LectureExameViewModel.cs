@@ -1,3 +1,4 @@
+using MyCoffeeApp;
 using MyCoffeeApp.Services;
 using MyCoffeeApp.ViewModels;
 using MyCoffeeApp.Views.FPopup;

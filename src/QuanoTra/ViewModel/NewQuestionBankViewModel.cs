@@ -1,6 +1,5 @@
 using MonkeyCache.FileStore;
 using MyCoffeeApp.ViewModels;
-using MyCoffeeApp.Helper;
 using QuanoTra.Models;
 using MyCoffeeApp.Services;
 using MyCoffeeApp.Views;
@@ -242,6 +241,7 @@ namespace QuanoTra.ViewModel
             }
         }
 
+        public bool Visible { get; set; }
         private bool _NextVisible;
         public bool NextVisible
         {

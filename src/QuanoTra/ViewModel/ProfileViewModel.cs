@@ -6,7 +6,6 @@ using QuanoTra.Models;
 using QuanoTra.ViewModel;
 using MyCoffeeApp.Services;
 using Rg.Plugins.Popup.Services;
-using MyCoffeeApp.Views.Slider;
 using Xamarin.Forms;
 using MyCoffeeApp.Validators.Rules;
 using MyCoffeeApp.Validators;
@@ -84,6 +83,35 @@ namespace QuanoTra.ViewModel
                 return new Command(async () => { IsPasswordShow = !IsPasswordShow; });
             }
         }
+        public bool IsOldPasswordShow
+        {
+            get => _isOldPasswordShow;
+            set
+            {
+                if (_isOldPasswordShow == value)
+                    return;
+                _isOldPasswordShow = value;
+                OnPropertyChanged(nameof(ShowHideoldIcon));
+                OnPropertyChanged(nameof(IsOldPasswordShow));
+            }
+        }
+        public string ShowHideoldIcon => IsOldPasswordShow ? "ShowPass.png" : "HidePass.png";
+        public ICommand ShowHideOldTapCommand => new Command(() => { IsOldPasswordShow = !IsOldPasswordShow; });
+        public bool IsPasswordConfirmShow
+        {
+            get => _isPasswordConfirmShow;
+            set
+            {
+                if (_isPasswordConfirmShow == value)
+                    return;
+                _isPasswordConfirmShow = value;
+                OnPropertyChanged(nameof(ShowHideConfirmIcon));
+                OnPropertyChanged(nameof(IsPasswordConfirmShow));
+            }
+        }
+        public string ShowHideConfirmIcon => IsPasswordConfirmShow ? "ShowPass.png" : "HidePass.png";
+        public ICommand ShowHideConfirmTapCommand => new Command(() => { IsPasswordConfirmShow = !IsPasswordConfirmShow; });
+        public bool DeletAccountVisible { get; set; } = true;
         public bool SignoutVisible
         {
             get => _SignoutVisible;
@@ -102,6 +130,8 @@ namespace QuanoTra.ViewModel
         private ValidatablePair<string> _OldPassword = new ValidatablePair<string>();
         private ValidatablePair<string> _Password = new ValidatablePair<string>();
         private bool _isPasswordShow;
+        private bool _isOldPasswordShow;
+        private bool _isPasswordConfirmShow;
         private bool _SignoutVisible;
         #endregion
 

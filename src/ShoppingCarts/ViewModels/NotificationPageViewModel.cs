@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using System.Collections.ObjectModel;
 using MyCoffeeApp.Views.FPopup;
-using Rg.Plugins.Popup.Extensions;
 using QuanoTra.Models;
 using MyCoffeeApp.Services;
 using MyCoffeeApp.ViewModels;

@@ -175,7 +175,7 @@ namespace xamarinchatsr.ViewModel
                 GetLoade();
                
                 IsConnected = false;
-                hubConnection = new HubConnectionBuilder().WithUrl("https://api.teacher-portal.example/ChatHub").Build();
+                hubConnection = new HubConnectionBuilder().WithUrl(AppDetail.ChatHubUrl).Build();
                 var chat = new TblChatStage();
                 // The eight arguments must keep the order that StageSendAll is invoked with below:
                 // id, sender name, sender image, text, type, URL, date, teacher flag.

@@ -128,7 +128,7 @@ namespace xamarinchatsr.ViewModel
                 // collection.
                 GetLoade();
                 // This only builds the connection. Connect starts it.
-                hubConnection = new HubConnectionBuilder().WithUrl("https://api.teacher-portal.example/ChatHub").Build();
+                hubConnection = new HubConnectionBuilder().WithUrl(AppDetail.ChatHubUrl).Build();
                 var chat = new Chat();
                 // The handler is registered before StartAsync, so nothing received after the start
                 // is missed. The generic types must match the order of the server's arguments: id,

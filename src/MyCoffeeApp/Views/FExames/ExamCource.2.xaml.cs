@@ -5,14 +5,8 @@ using Xamarin.Forms.Xaml;
 
 namespace MyCoffeeApp.Views.FExames
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ExamCource : ContentPage
     {
-        public ExamCource()
-        {
-            InitializeComponent();
-        }
-
         private View CreateCourseView()
         {
             // Column 0 is fixed at 130 units for the exam count, and column 1 takes all remaining
@@ -111,8 +105,8 @@ namespace MyCoffeeApp.Views.FExames
             // CourseName, StudentPay and Exams. An empty Exams collection produces an empty
             // details area.
             examsLayout.SetBinding(BindableLayout.ItemsSourceProperty, "Exams");
-            // Each item in Exams gets its own view from CreateExamView.
-            BindableLayout.SetItemTemplate(examsLayout, new DataTemplate(CreateExamView));
+            // Each item in Exams gets its own view from CreateExamTemplate.
+            BindableLayout.SetItemTemplate(examsLayout, CreateExamTemplate());
 
             var detailsStack = new StackLayout
             {

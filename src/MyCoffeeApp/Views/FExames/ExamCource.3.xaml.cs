@@ -2,15 +2,10 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using QuanoTra.ViewModel;
-using MyCoff;
-using MyCoffeeApp.Models.PopupPages;
-using Rg.Plugins.Popup.Extensions;
-using MyCoffeeApp.Shared.ViewModel;
 using MyCoffeeApp.Views.FExames;
 
 namespace MyCoffeeApp.Views.FExames
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ExamCource : ContentPage
     {
         private const string RegularFont = "MaterialFontFamilyRobotoRegular";

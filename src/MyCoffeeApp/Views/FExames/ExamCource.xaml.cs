@@ -1,5 +1,3 @@
-using MyCoffeeApp.APIClient;
-using Shared.Models;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -11,8 +9,6 @@ namespace MyCoffeeApp.Views.FExames
         public ExamCource()
         {
             InitializeComponent();
-            // Read once when the page is built; currentUser must already be set.
-            NivelUser = App.Settings.currentUser.nivel;
         }
     }
 }

@@ -1,9 +1,5 @@
-using MyCoffeeApp.DependencyServices;
-using MyCoffeeApp.ExtraClasses;
-using MyCoffeeApp.Localization;
 using MyCoffeeApp.Models;
 using MyCoffeeApp.Services;
-using MyCoffeeApp.Shared;
 using MyCoffeeApp.ViewModel;
 using Octane.Xamarin.Forms.VideoPlayer;
 using Rg.Plugins.Popup.Pages;
@@ -17,21 +13,8 @@ using MonkeyCache.FileStore;
 
 namespace MyCoffeeApp.Views.FExames
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ExamMonth : ContentPage
     {
-        public ExamMonth()
-        {
-            InitializeComponent();
-        }
-        private void MainExpander_Tapped(object sender, EventArgs e)
-        {
-            // The details grid starts hidden, so its visibility has to follow IsExpanded here.
-            // Without this handler an expanded card would still show no exam list.
-            if (sender is Expander mainExpander && mainExpander.Content != null)
-                mainExpander.Content.IsVisible = mainExpander.IsExpanded;
-        }
-
         /// <summary>
         /// The page's own resources take priority over application-wide ones with the same key. A
         /// key found in neither throws on the application lookup, and a stored value of another
@@ -142,10 +125,10 @@ namespace MyCoffeeApp.Views.FExames
                 VerticalOptions = LayoutOptions.FillAndExpand,
                 Margin = new Thickness(5, 0, 5, 0)
             };
-            // Each item in the bound Exams collection gets one view built by CreateExamItemView.
+            // Each item in the bound Exams collection gets one view built by CreateExamCard.
             // If the collection is null or empty, no rows are shown.
             examsLayout.SetBinding(BindableLayout.ItemsSourceProperty, "Exams");
-            BindableLayout.SetItemTemplate(examsLayout, new DataTemplate(CreateExamItemView));
+            BindableLayout.SetItemTemplate(examsLayout, new DataTemplate(CreateExamCard));
 
             var detailsLayout = new StackLayout
             {

@@ -6,29 +6,14 @@ using Xamarin.Forms.Xaml;
 
 namespace MyCoffeeApp.Views.FExames
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ExamMonth : ContentPage
     {
-        public ExamMonth()
-        {
-            InitializeComponent ();
-        }
 
         /// <summary>
         /// Each read of this property builds a new DataTemplate. The template calls CreateExamCard
         /// once for every item it renders, so no views are shared between cards.
         /// </summary>
         private DataTemplate ExamTemplate => new DataTemplate(CreateExamCard);
-
-        private T GetResource<T>(string key)
-        {
-            // Page resources are checked first so they can override application-wide entries. The
-            // application indexer throws if the key is missing, and the cast throws if the stored
-            // value is not of type T.
-            if (Resources != null && Resources.TryGetValue(key, out var value))
-                return (T)value;
-            return (T)Application.Current.Resources[key];
-        }
 
         private Label CreateLabel(string path, LayoutOptions horizontal, string colorKey, double fontSize)
         {

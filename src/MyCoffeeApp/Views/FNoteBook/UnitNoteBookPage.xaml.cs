@@ -1,11 +1,7 @@
 using ConnectionChangeFormsSample.Views;
-using ConnectionChangeFormsSample.ViewModels;
-using MyCoffeeApp.Networking;
 using MyCoffeeApp.Services;
 using MyCoffeeApp.ViewModels;
 using MyCoffeeApp.Views;
-using MyCoffeeApp.Views.Bonds;
-using MyCoffeeApp.Views.OrderPay;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -6,14 +6,8 @@ using Xamarin.Forms.Xaml;
 
 namespace MyCoffeeApp.Views.FVedios
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class VedioMonth : ContentPage
     {
-        public VedioMonth()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Looks in the page's own resources first, then falls back to the application resources.
         /// If the key is in neither, the application lookup throws KeyNotFoundException. A value of
@@ -29,7 +23,7 @@ namespace MyCoffeeApp.Views.FVedios
         /// <summary>
         /// Builds one month card for the template. The header shows the month, the lecture count
         /// and the payment state. The collapsible content lists that month's lectures, and each
-        /// lecture uses LoadLectureTemplate. The bindings resolve against the month item that the
+        /// lecture uses CreateLectureTemplate. The bindings resolve against the month item that the
         /// template is applied to.
         /// </summary>
         private object LoadMonthTemplate()
@@ -139,7 +133,7 @@ namespace MyCoffeeApp.Views.FVedios
             // Lecture rows are created once for each element of the bound "Lecture" collection. A
             // null or empty collection gives an empty list.
             lectureList.SetBinding(BindableLayout.ItemsSourceProperty, "Lecture");
-            BindableLayout.SetItemTemplate(lectureList, new DataTemplate(LoadLectureTemplate));
+            BindableLayout.SetItemTemplate(lectureList, CreateLectureTemplate());
 
             var detailsStack = new StackLayout
             {

@@ -8,14 +8,8 @@ using QuanoTra.ViewModel;
 
 namespace MyCoffeeApp.Views.FVedios
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class VedioMonth : ContentPage
     {
-        public VedioMonth()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Page resources win over application resources with the same key. A key found in neither
         /// throws from the application dictionary lookup, and a wrong value type throws at the cast

@@ -1,5 +1,4 @@
 using MyCoffeeApp.Models;
-using MyCoffeeApp.ViewModels.FVedios;
 using QuanoTra.ViewModel;
 using System;
 using System.Threading.Tasks;
@@ -33,6 +32,7 @@ namespace MyCoffeeApp.Views.FVedios
         public VedioMonth()
         {
             InitializeComponent();
+            ItemsListView.ItemTemplate = new DataTemplate(LoadMonthTemplate);
             BindingContext = _viewModel = new AllVediosViewModel();
         }
         protected override void OnAppearing()

@@ -3,10 +3,7 @@ using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using xamarinchatsr;
-using QuanoTra.RestApiService;
  
-using xamarinchatsr.Interfaces;
-using MyCoffeeApp.VM;
 
 namespace QuanoTra.Views.FContent
 {

@@ -9,7 +9,6 @@ using Xamarin.Forms.Xaml;
 
 namespace QuanoTra.Views.FExames
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AnswerExamPage : ContentPage
     {
         public AnswerExamPage()

@@ -6,9 +6,11 @@ using Xamarin.Forms.Xaml;
 
 namespace QuanoTra.Views.FExames
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class LectureAnswerExamPage : ContentPage
     {
+        private Button LoginButton;
+        private CollectionView ItemsListView;
+
         /// <summary>
         /// Resources is replaced first, so page lookups find only HtmlSourceConverter and every
         /// other key falls through to the application dictionary.
@@ -145,7 +147,7 @@ namespace QuanoTra.Views.FExames
                 SelectionMode = SelectionMode.None
             };
             ItemsListView.SetBinding(ItemsView.ItemsSourceProperty, new Binding("Items"));
-            ItemsListView.ItemTemplate = new DataTemplate(new ItemTemplateLoader { root = this }.LoadDataTemplate);
+            ItemsListView.ItemTemplate = new DataTemplate(CreateQuestionView);
             contentStack.Children.Add(ItemsListView);
 
             grid.Children.Add(contentStack);

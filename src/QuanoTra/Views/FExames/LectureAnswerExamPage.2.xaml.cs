@@ -2,7 +2,6 @@ namespace QuanoTra.Views.FExames
 {
     using Rg.Plugins.Popup.Services;
     using QuanoTra.ViewModel;
-    using QuanoTra.Services.ExamQuestion;
     using Xamarin.CommunityToolkit.Effects;
     using Xamarin.Essentials;
     using Xamarin.Forms;
@@ -10,7 +9,6 @@ namespace QuanoTra.Views.FExames
     using Xamarin.Forms.PancakeView;
     using QuanoTra.Controls;
 
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     [XamlFilePath("Views\\FExames\\LectureAnswerExamPage.xaml")]
     public partial class LectureAnswerExamPage : ContentPage
     {

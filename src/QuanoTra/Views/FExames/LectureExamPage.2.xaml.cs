@@ -1,7 +1,5 @@
 using HtmlImage;
 using QuanoTra.Controls;
-using QuanoTra.Models.Exames;
-using QuanoTra.Sevices;
 using QuanoTra.ViewModel;
 using System;
 using Xamarin.CommunityToolkit.Effects;
@@ -12,7 +10,6 @@ using Xamarin.Forms.Xaml;
 
 namespace QuanoTra.Views.FExames
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class LectureExamPage : ContentPage
     {
         public LectureExamPage()

@@ -16,6 +16,7 @@ namespace QuanoTra.Views.FExames
         {
             InitializeComponent();
             BindingContext = _viewmodel = new LectureExameViewModel(LectureID, LectureName);
+            ItemsListView.ItemTemplate = new DataTemplate(CreateQuestionView);
         }
         /// <summary>
         /// Handles the first choice. The next three handlers repeat this for choices 2 to 4,

@@ -1,8 +1,6 @@
 using QuanoTra.ViewModel;
 using System;
 using Xamarin.Forms;
-using Xamarin.Forms.PlatformConfiguration;
-using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Xamarin.Forms.Xaml;
 
 namespace QuanoTra.Views.FMain

@@ -1,17 +1,24 @@
 using System;
 using MyCoffeeApp;
-using MyCoffeeApp.Helpers;
-using MyCoffeeApp.Models.Responses;
 using MvvmHelpers.Commands;
+using QuanoTra.ViewModel;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using MyCoffeeApp.Shared.Model;
 
 namespace QuanoTra.Views.FMain
 {
     public partial class ReportPage : ContentPage
     {
+        public ReportPage(int StudentID, int StageID)
+        {
+            InitializeComponent();
+            BindingContext = new ReportViewModel(StudentID, StageID);
+            LectureListView.ItemTemplate = new DataTemplate(new ReportItemTemplate().LoadDataTemplate);
+            ExamListView.ItemTemplate = new DataTemplate(LoadExamResultTemplate);
+            NoteBookListView.ItemTemplate = new DataTemplate(new cm().LoadDataTemplate);
+        }
+
         /// <summary>
         /// Builds the visual tree for one attendance record. Every value span, label and frame
         /// binds by property name to the item's BindingContext, so renaming a model property

@@ -1,23 +1,22 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Forms.PancakeView;
-using Xamarin.Forms.PlatformConfiguration;
-using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using ConnectionChangeFormsSample.Views;
 using QuanoTra.ViewModel;
 
 namespace QuanoTra.Views.FVedios
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DetailsVediosPage : ContentPage
     {
+        private CollectionView ItemsListView;
+
         /// <summary>
         /// Builds the whole page in code; the list and file panels get fixed heights (190 and 150)
         /// so each scrolls inside its border while the outer ScrollView scrolls the page.
         /// </summary>
         private void InitializeComponent()
         {
-            On<iOS>().SetUseSafeArea(true);
+            SetValue(Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page.UseSafeAreaProperty, true);
             this.SetAppThemeColor(BackgroundColorProperty,
                 GetResource<Color>("WindowBackgroundColor"),
                 GetResource<Color>("WindowBackgroundColorDark"));
@@ -44,7 +43,7 @@ namespace QuanoTra.Views.FVedios
             {
                 SelectionMode = SelectionMode.None,
                 ItemsUpdatingScrollMode = ItemsUpdatingScrollMode.KeepLastItemInView,
-                ItemTemplate = new DataTemplate(CreateItemTemplate),
+                ItemTemplate = new DataTemplate(typeof(DetailsVediosItem)),
                 EmptyView = CreateEmptyView()
             };
             ItemsListView.SetBinding(ItemsView.ItemsSourceProperty, "Items");
@@ -57,7 +56,7 @@ namespace QuanoTra.Views.FVedios
             {
                 SelectionMode = SelectionMode.None,
                 ItemsUpdatingScrollMode = ItemsUpdatingScrollMode.KeepLastItemInView,
-                ItemTemplate = new DataTemplate(CreateLectureFileTemplate),
+                ItemTemplate = CreateLectureFileTemplate(),
                 EmptyView = CreateEmptyView()
             };
             filesView.SetBinding(ItemsView.ItemsSourceProperty, "LectureFile");

@@ -1,6 +1,4 @@
 using QuanoTra.Models;
-using QuanoTra.ServiceAPI;
-using QuanoTra.Style;
 using QuanoTra.ViewModel;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -8,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace QuanoTra.Views.FVedios
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DetailsVediosPage : ContentPage
     {
         private DataTemplate CreateLectureFileTemplate()

@@ -4,8 +4,6 @@ using Xamarin.Forms.Xaml;
 using Xamarin.Essentials;
 using QuanoTra.ViewModel;
 using Rg.Plugins.Popup.Services;
-using MediaElement = Octane.Xamarin.Forms.VideoPlayer.MediaElement;
-using QuanoTra.ViewModel.OverAllViewModels;
 
 namespace QuanoTra.Views.FVedios
 {

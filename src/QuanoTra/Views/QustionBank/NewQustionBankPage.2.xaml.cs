@@ -1,13 +1,8 @@
 using ConnectionChangeFormsSample.Views;
 using HtmlImage;
 using MyCoffeeApp.Models;
-using MyCoffeeApp.Tools;
 using QuanoTra.Controls;
-using QuanoTra.ExamCards;
-using QuanoTra.Extensions;
 using QuanoTra.Models;
-using QuanoTra.Tools;
-using QuanoTra.ViewModels;
 using Newtonsoft.Json;
 using Rg.Plugins.Popup.Services;
 using System;
@@ -21,6 +16,8 @@ namespace QuanoTra.Views.QustionBank
 {
     public partial class NewQustionBankPage : ContentPage
     {
+        private PancakeView answer1, answer2, answer3, answer4;
+
         /// <summary>
         /// Builds the page in code; Resources must be set before any binding below resolves the
         /// converter keys, and the same converter instance feeds the web view binding.

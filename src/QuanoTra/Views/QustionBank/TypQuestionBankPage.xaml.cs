@@ -1,4 +1,3 @@
-using QuanoTra.Extensions;
 using QuanoTra.ViewModel;
 using System;
 using Xamarin.Forms;

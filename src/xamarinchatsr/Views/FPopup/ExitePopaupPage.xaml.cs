@@ -5,7 +5,6 @@ using MyCoffeeApp.ViewModels;
 using MyCoffeeApp.Views.Login;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Essentials;
