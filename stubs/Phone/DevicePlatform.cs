@@ -7,10 +7,12 @@ using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
+using MyCoffeeApp.Services;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
@@ -44,6 +46,7 @@ namespace Phone
         static readonly object Subscriber = new object();
         static bool initialized;
         static List<Page> shown = new List<Page>();
+        static readonly ConditionalWeakTable<FlyoutPage, object> Drawers = new ConditionalWeakTable<FlyoutPage, object>();
 
         /// <summary>Open alerts, the top one last.</summary>
         public static readonly List<Alert> Alerts = new List<Alert>();
@@ -72,11 +75,25 @@ namespace Phone
             }
         }
 
+        /// <summary>The phone's settings: its data folder (the preferences file, so a second start
+        /// finds the saved user, and the app's cache) and the server replacement's port on this machine.</summary>
+        public static void Configure(string dataFolder, int port)
+        {
+            dataFolder = Path.GetFullPath(dataFolder);
+            Directory.CreateDirectory(dataFolder);
+            Xamarin.Essentials.Preferences.FilePath = Path.Combine(dataFolder, "preferences.json");
+            // The cache's folder name; a full path puts the cache inside the data folder.
+            MonkeyCache.FileStore.Barrel.ApplicationId = Path.Combine(dataFolder, "cache");
+            AppDetail.ApiUrl = $"http://127.0.0.1:{port}/api";
+            AppDetail.ChatHubUrl = $"http://127.0.0.1:{port}/ChatHub";
+        }
+
         /// <summary>Starts the app as the phone does: creates it on the main thread, sends it OnStart,
         /// shows its main page, and lets the start settle.</summary>
         public static Application Launch(Func<Application> create)
         {
             Init();
+            Quit = false;
             var app = MainThread.Run(() => { var a = create(); a.SendStart(); return a; });
             MainThread.RunUntilIdle();
             return app;
@@ -109,7 +126,8 @@ namespace Phone
             }
         }
 
-        // What the renderers do when pages are attached to and detached from the window.
+        // What the renderers do when pages are attached to and detached from the window; the drawer
+        // of a flyout page closes on back.
         static void Sync()
         {
             for (int round = 0; round < 5; round++)
@@ -122,10 +140,29 @@ namespace Phone
                     if (!now.Contains(page)) page.SendDisappearing();
                 foreach (var page in now)
                 {
+                    if (page is FlyoutPage flyout && Drawers.TryAdd(flyout, null))
+                        flyout.BackButtonPressed += (s, e) => { if (flyout.IsPresented) { flyout.IsPresented = false; e.Handled = true; } };
                     if (page.Parent == null && page != Application.Current.MainPage) page.Parent = Application.Current;
                     page.IsPlatformEnabled = true;
                     if (!before.Contains(page)) page.SendAppearing();
                 }
+            }
+        }
+
+        // The app's private storage (Forms caches downloaded images in it): a folder of the machine's temp.
+        sealed class Storage : IIsolatedStorageFile
+        {
+            static readonly string Root = Path.Combine(Path.GetTempPath(), "Phone", "storage");
+            static string Full(string path) => Path.Combine(Root, path);
+            public Task CreateDirectoryAsync(string path) { Directory.CreateDirectory(Full(path)); return Task.CompletedTask; }
+            public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Full(path)));
+            public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Full(path)));
+            public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTimeUtc(Full(path))));
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => OpenFileAsync(path, mode, access, FileShare.Read);
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share)
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(Full(path)));
+                return Task.FromResult<Stream>(new FileStream(Full(path), mode, access, share));
             }
         }
 
@@ -143,7 +180,7 @@ namespace Phone
             public Color GetNamedColor(string name) => Color.Default;
             public void OpenUriAction(Uri uri) => Console.WriteLine("[launcher] " + uri);
             public void QuitApplication() { Quit = true; Console.WriteLine("[phone] the app quit"); }
-            public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException("no isolated storage on the device stand-in");
+            public IIsolatedStorageFile GetUserStoreForApplication() => new Storage();
 
             public async Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken)
             {

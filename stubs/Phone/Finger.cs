@@ -31,7 +31,9 @@ namespace Phone
         public static Tappable Find(string which, Func<Tappable, bool> filter = null)
         {
             var screen = int.TryParse(which, out _) ? Screen.Last ?? Screen.Render() : Screen.Render();
-            return screen.Find(which, filter) ?? throw new FingerException("nothing on the screen matches: " + which);
+            var t = screen.Find(which, filter) ?? screen.Find(which);
+            if (t != null && filter != null && !filter(t)) throw new FingerException($"[{t.Number}] is a {t.Kind}");
+            return t ?? throw new FingerException("nothing on the screen matches: " + which);
         }
 
         public static Screen Tap(int number) => Tap(number.ToString());

@@ -65,7 +65,7 @@ namespace Phone
         }
 
         /// <summary>Lets pending work settle: returns once the queue has been empty, with no HTTP request
-        /// in flight, for <paramref name="quietMs"/>, or false when <paramref name="maxMs"/> ran out.</summary>
+        /// in flight and no work waiting for the thread pool (the app's Task.Run), for <paramref name="quietMs"/>, or false when <paramref name="maxMs"/> ran out.</summary>
         public static bool RunUntilIdle(int quietMs = 300, int maxMs = 15000)
         {
             if (IsMainThread) throw new InvalidOperationException("RunUntilIdle waits for the main thread; call it from another thread.");
@@ -74,7 +74,7 @@ namespace Phone
                 while (true)
                 {
                     var now = DateTime.UtcNow;
-                    if (Queue.Count == 0 && !busy && Volatile.Read(ref httpInFlight) <= 0 && (now - lastWork).TotalMilliseconds >= quietMs) return true;
+                    if (Queue.Count == 0 && !busy && Volatile.Read(ref httpInFlight) <= 0 && ThreadPool.PendingWorkItemCount == 0 && (now - lastWork).TotalMilliseconds >= quietMs) return true;
                     if (now >= end) return false;
                     Monitor.Wait(Gate, 20);
                 }

@@ -2,11 +2,8 @@
 // and the server replacement on this machine, prints the screen, and reads typed commands.
 // Usage: dotnet run --project stubs/Phone -- [--data DIR] [--port N]   (then commands on stdin)
 using System;
-using System.IO;
 using System.Linq;
 using System.Text;
-using MyCoffeeApp.Services;
-using Xamarin.Essentials;
 
 namespace Phone
 {
@@ -15,15 +12,11 @@ namespace Phone
         public static int Main(string[] args)
         {
             string Arg(string name) => args.SkipWhile(a => a != name).Skip(1).FirstOrDefault();
-            var data = Path.GetFullPath(Arg("--data") ?? "phone-data");
-            var port = int.Parse(Arg("--port") ?? "5080");
             Console.OutputEncoding = Encoding.UTF8;
-            Directory.CreateDirectory(data);
-            Preferences.FilePath = Path.Combine(data, "preferences.json");
-            AppDetail.ApiUrl = $"http://127.0.0.1:{port}/api";
-            AppDetail.ChatHubUrl = $"http://127.0.0.1:{port}/ChatHub";
+            DevicePlatform.Configure(Arg("--data") ?? "phone-data", int.Parse(Arg("--port") ?? "5080"));
 
-            DevicePlatform.Launch(() => new MyCoffeeApp.App());
+            try { DevicePlatform.Launch(() => new MyCoffeeApp.App()); }
+            catch (Exception e) { Console.WriteLine("[crash] the app failed to start: " + e); return 1; }
             Console.WriteLine(Screen.Render().Text);
             string line;
             while (!DevicePlatform.Quit && (line = Console.ReadLine()) != null && line.Trim() != "quit")

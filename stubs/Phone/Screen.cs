@@ -42,7 +42,14 @@ namespace Phone
         /// <summary>The screen the user saw last (numbers in commands refer to it).</summary>
         public static Screen Last { get; private set; }
 
-        public static Screen Render() => Last = MainThread.Run(() => { var s = new Screen(); s.Draw(); s.Text = s.sb.ToString().TrimEnd(); return s; });
+        public static Screen Render() => Last = MainThread.Run(() =>
+        {
+            var s = new Screen();
+            try { s.Draw(); }
+            catch (Exception ex) { lock (MainThread.Errors) MainThread.Errors.Add(ex); s.Line("⚠ " + ex.Message); }
+            s.Text = s.sb.ToString().TrimEnd();
+            return s;
+        });
 
         public override string ToString() => Text;
 
@@ -79,7 +86,8 @@ namespace Phone
             var lines = sb.ToString(start, sb.Length - start).Split('\n', StringSplitOptions.RemoveEmptyEntries);
             tappables[tap].Text = Regex.Replace(string.Join(" ", lines.Select(l => l.Trim())), @"\[\d+\] ", "");
             sb.Length = start;
-            if (lines.Length == 1) Line(t + mark + lines[0].Trim());
+            if (lines.Length == 0) Line($"{t}{mark}▸ ({element.GetType().Name})");
+            else if (lines.Length == 1) Line(t + mark + lines[0].Trim());
             else { Line(t + mark + "▸"); sb.Append(string.Join("\n", lines)).Append('\n'); }
         }
 
@@ -125,7 +133,7 @@ namespace Phone
                             bar.Add(Add("back", "←", n, () => n.PopAsync()));
                         if (NavigationPage.GetTitleView(current) == null) bar.Add(current.Title);
                         bar.AddRange(Toolbar(current));
-                        Line("▔▔ " + string.Join("  ", bar.Where(s => !string.IsNullOrEmpty(s))));
+                        if (bar.Any(s => !string.IsNullOrEmpty(s))) Line("▔▔ " + string.Join("  ", bar.Where(s => !string.IsNullOrEmpty(s))));
                         if (NavigationPage.GetTitleView(current) is View title) Walk(title);
                     }
                     DrawPage(current);
@@ -160,8 +168,17 @@ namespace Phone
             }
             var tap = e is View view && !(e is Button) && !(e is ImageButton) && view.IsEnabled && !view.InputTransparent
                 ? view.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault() : null;
-            if (tap != null) Group("tap", e, () => tap.SendTapped((View)e), () => Draw(e));
-            else Draw(e);
+            try
+            {
+                if (tap != null) Group("tap", e, () => tap.SendTapped((View)e), () => Draw(e));
+                else Draw(e);
+            }
+            catch (Exception ex)
+            {
+                // A real phone's renderer would crash the app here; the screen shows the fault instead.
+                lock (MainThread.Errors) MainThread.Errors.Add(ex);
+                Line($"⚠ {e.GetType().Name}: {ex.Message}");
+            }
         }
 
         void Draw(Element e)

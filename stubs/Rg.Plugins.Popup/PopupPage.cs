@@ -28,6 +28,9 @@ namespace Rg.Plugins.Popup.Pages
             set => SetValue(IsAnimationEnabledProperty, value);
         }
 
+        // A popup does not handle the back key itself: the platform then closes it.
+        protected override bool OnBackButtonPressed() => false;
+
         public IPopupAnimation Animation
         {
             get => (IPopupAnimation)GetValue(AnimationProperty);

@@ -34,7 +34,9 @@ namespace Xamarin.Essentials
             lock (gate)
             {
                 var values = Load();
-                values[key] = value;
+                // As on the phone, a null value removes the key.
+                if (value == null) values.Remove(key);
+                else values[key] = value;
                 Save(values);
             }
         }

@@ -58,8 +58,29 @@ namespace MyCoffeeApp.Tests
 
         public void Ui(Action a) => Ui<object>(() => { a(); return null; });
 
+        /// <summary>A signed-in user starting the app: home loads the profile and stores its settings.</summary>
+        public Screen Home(string userId)
+        {
+            Preferences.Set("userId", userId);
+            return Launch();
+        }
+
+        /// <summary>The binding context of the page on top of the navigation stack.</summary>
+        public static T Top<T>() => (T)MainThread.Run(() => Application.Current.MainPage.Navigation.NavigationStack.Last().BindingContext);
+
+        /// <summary>Types the values into the screen's entries, in order.</summary>
+        public static void Fill(params string[] values)
+        {
+            var entries = Screen.Render().Tappables.Where(t => t.Kind == "entry").Select(t => t.Number).ToList();
+            for (int i = 0; i < values.Length; i++) Finger.Type(entries[i].ToString(), values[i]);
+        }
+
         public void Dispose()
         {
+            // The network comes back while this test's server still answers: every view model that
+            // is still subscribed reloads against it, not against the next test's.
+            Connectivity.SetNetworkAccess(NetworkAccess.Internet);
+            MainThread.RunUntilIdle();
             Server.StopAsync().GetAwaiter().GetResult();
             Barrel.Current.EmptyAll();
         }

@@ -18,7 +18,7 @@ namespace MyCoffeeApp.ContentView
                 OnTitlePropertyChanged); // propertyChanged
 
         /// <summary>
-        /// Hosting pages set the badge counts by writing Text on these labels, which start as "0".
+        /// The badge labels show the host page's CountNotification, CountChat and CountChatGroup.
         /// </summary>
         public Label CountNotification => lblNotification;
         public Label CountChat => lblChat;
@@ -56,10 +56,6 @@ namespace MyCoffeeApp.ContentView
         {
         }
 
-        /// <summary>
-        /// Both the notifications icon and the group chat icon use this handler, so both open the
-        /// notifications page.
-        /// </summary>
         void Tapcart_OnTapped(object sender, EventArgs e)
         {
             Navigation.PushAsync(new MyCoffeeApp.Views.NotificationPage());
@@ -69,6 +65,11 @@ namespace MyCoffeeApp.ContentView
         {
           
             Navigation.PushAsync(new xamarinchatsr.Views.ChatPage());
+        }
+
+        private void TapGestureRecognizer_TappedGroub(object sender, EventArgs e)
+        {
+            Navigation.PushAsync(new QuanoTra.Views.FChat.ChatGroubPage());
         }
     }
 }

@@ -39,6 +39,7 @@ namespace MyCoffeeApp.ViewModels
         }
         public BaseViewModel()
         {
+            IsNotConnected = Connectivity.NetworkAccess != NetworkAccess.Internet;
             Connectivity.ConnectivityChanged += Connectivity_ConnectivityChanged;
         }
         ~BaseViewModel()

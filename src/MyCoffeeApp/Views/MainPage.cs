@@ -15,7 +15,10 @@ namespace MyCoffeeApp.Views
             var masterPage = new MasterPage();
             masterPage.ListView.ItemSelected += OnItemSelected;
             Master = masterPage;
-            Detail = new HomePage();
+            // The detail's own bar carries HomePage's title view (badges, chat icons) and the menu
+            // button, so the app's bar is hidden while this page is on top.
+            Detail = new NavigationPage(new HomePage());
+            NavigationPage.SetHasNavigationBar(this, false);
         }
 
         async void OnItemSelected(object sender, SelectedItemChangedEventArgs e)

@@ -16,7 +16,7 @@ namespace MyCoffeeApp.Views
             // Must run first, because LblUserNam stays null until the XAML loads.
             InitializeComponent();
             // عرض اسم المستخدم
-            LblUserNam.Text = Preferences.Get("UserName", string.Empty);
+            LblUserNam.Text = Preferences.Get("userName", string.Empty);
         }
 
         /// <summary>

@@ -12,6 +12,14 @@ namespace QuanoTra.Models
         public string UpdateGooglePlay { get; set; }
         public string SignOut { get; set; }
         public string SettingScreen { get; set; }
+        public string Active { get; set; }
+        public string StudentCenter { get; set; }
+        public string SettingActiveExamFree { get; set; }
+        public string SettingActiveLectureFree { get; set; }
+        public string SettingActiveBankQuestionFree { get; set; }
+        public string SettingBankQuestion { get; set; }
+        public string SettingNoteBook { get; set; }
+        public string SettingNoteBookOpen { get; set; }
         public string FullName { get; set; }
         public string ImageUrl { get; set; }
         public string PhoneNumber { get; set; }

@@ -613,5 +613,10 @@ namespace QuanoTra.Models
             }
         }
 
+        /// <summary>
+        /// Enables the answer choices of the exam page; they stay tappable unless it is set false.
+        /// </summary>
+        public bool SaveVisible { get; set; } = true;
+
     }
 }

@@ -362,6 +362,8 @@ namespace QuanoTra.Models
                 }
             }
         }
+        [NotMapped]
+        public string ExamVideo { get; set; }
         private string _AnswerSaved;
         [NotMapped]
         public string AnswerSaved

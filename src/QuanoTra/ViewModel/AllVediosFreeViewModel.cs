@@ -101,7 +101,6 @@ namespace QuanoTra.ViewModel
             var InternetCheck = await ChekNetWorkConnection();
             if (InternetCheck)
             {
-                await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new ErrorMessagePage(item.LectureVideoServer), true);
                 // Only the exact string "true" selects the in-app server player. IsVisibleServer
                 // and IsVisibleLink are always set as opposite values, so exactly one player view
                 // shows.
@@ -260,15 +259,11 @@ namespace QuanoTra.ViewModel
                     await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new ErrorMessagePage("تعذر الاتصال بالانترنت"), true);
                     return;
                 }
-                Items.Add(new TblLectureVideo
+                var GetVedios = await ApiService.GetAllVediosFree();
+                foreach (TblLectureVideo category in GetVedios)
                 {
-                    LectureName = "فيديو 1",
-                    LectureVideoServer = "false",
-                    LectureVideoLink = "https://videos.example/CSS%20overview.mp4",
-                    LectureVideoName = "فيديو1",
-                    LectureImage = "Logo.png"
-
-                });
+                    Items.Add(category);
+                }
 
             }
             catch (Exception ex)

@@ -16,7 +16,7 @@ using Xamarin.Forms;
 namespace QuanoTra.ViewModel
 {
     /// <summary>
-    /// Lecture list for a single fixed group. The access rules in OnItemSelected are the same as in
+    /// Lectures from the API grouped by month. The access rules in OnItemSelected are the same as in
     /// AllCourceVediosViewModel, and both must change together.
     /// </summary>
     public class AllVediosViewModel : BaseViewModel
@@ -133,79 +133,33 @@ namespace QuanoTra.ViewModel
 
                 Items.Clear();
                 List<int> lecturelist = new List<int>();
-                int count = 0;
-                string key1 = "";
-                String key4 = "";
-                String key5 = "";
-                key1 = " مجانى ";
-                key5 = "مشترك";
-                key4 = "متاح لطلاب السنتر";
-
-                if (lecturelist.Contains(9)==true)
-                {
-                    count = count + 1;
-                    Month cr = Items.FirstOrDefault(o => o.Lecturemonth == "9");
-                    cr.LectureCount = cr.LectureCount + count;
-                    cr.Lecture.Add(new TblLecture
+                var GetMonths = await ApiService.GetAllVedios();
+                // A null response leaves the screen with no groups.
+                if (GetMonths != null)
+                    foreach (TblLecture category in GetMonths)
                     {
-                        LectureFree= key1,
-                        LectureCenter=key4,
-                            LectureID = 1,
-                            LectureImage = "",
-                            LectureMonthNumberID = 9,
-                            LectureName = "محاضرة 1",
-                            LectureOnline = "",
-                            LectureTerm = "",
-                            LectureView = "",
-                            LectureVisible = "yes",
-                            CourseID = 9,
-                            LectureCourseNumberID = 9,
-                            CourseName = "jjjjjjj",
-                            CourseOpen = "مفتوح",
-                            CoursePay = "مدفوع",
-                            VideoCount = 2,
-                            StageID = 1,
-                            MonthID = 9
-                        });
-                    
-                }
-                else
-                {
-                    // Builds one group holding one lecture, so LectureCount starts at 1. The key
-                    // values stand in for the markers that OnItemSelected tests.
-                    count = count + 1;
-                Items.Add(new Month()
-                {
-                    LectureCount = count,
-                    StudentPay = key5,
-                    Lecturemonth = "9",
-                    Lecture = new ObservableCollection<TblLecture>()
+                        // The raw "true" flags become the markers OnItemSelected compares.
+                        category.LectureFree = category.LectureFree == "true" ? " مجانى " : "";
+                        category.LectureCenter = category.LectureCenter == "true" ? "متاح لطلاب السنتر" : "";
+                        if (lecturelist.Contains(category.MonthID) == true)
                         {
-                            new TblLecture
-                            {
-                                LectureFree= key1,
-                        LectureCenter=key4,
-                                LectureID = 1,
-                                LectureImage = "",
-                                LectureMonthNumberID = 9,
-                                LectureName = "فيديو 1",
-                                LectureOnline = "",
-                                LectureTerm = "1",
-                                LectureView = "yes",
-                                LectureVisible = "yes",
-                                CourseID = 9,
-                                LectureCourseNumberID = 9,
-                                CourseName = "",
-                                CourseOpen = "مفتوح",
-                                CoursePay = "مدفوع",
-                                VideoCount = 2,
-                                StageID = 1,
-                                MonthID = 9
-                            }
+                            Month cr = Items.FirstOrDefault(o => o.Lecturemonth == category.MonthID.ToString());
+                            cr.LectureCount = cr.LectureCount + 1;
+                            cr.Lecture.Add(category);
                         }
-                    });
-                    lecturelist.Add(9);
-                }
+                        else
+                        {
+                            Items.Add(new Month()
+                            {
+                                LectureCount = 1,
+                                // StudentPay is group-wide and comes from the first lecture of each month.
+                                StudentPay = category.CoursePay == "مدفوع" ? "مشترك" : "لم يتم الاشتراك فى هذا الشهر",
+                                Lecturemonth = category.MonthID.ToString(),
+                                Lecture = new ObservableCollection<TblLecture>() { category }
+                            });
+                            lecturelist.Add(category.MonthID);
+                        }
+                    }
             }
             catch (Exception ex)
             {

@@ -196,23 +196,21 @@ namespace QuanoTra.ViewModel
                 await PopupNavigation.Instance.PushAsync(new LoadingPopupPage(),true);
 
                 Items.Clear();
-                GetLectureFile();
+                await GetLectureFile();
+                var GetVedios = await ApiService.GetAllVediosLink(GlobalLectureID, GlobalCourseID);
                 await PopupNavigation.Instance.PopAsync();
 
-
-                int count = 0;
-
                 // This exact string means no exam. LectureExamTapped compares it character for
-                // character.
+                // character, as it does the "not answered" text.
                 ResultExam = "لا يوجد إمتحان لهذه المحاضره";
-                IsVisible = true;
-                Items.Add(new TblLectureVideo
+                foreach (TblLectureVideo category in GetVedios)
                 {
-                    LectureName = "فيديو " + (count + 1),
-                    LectureVideoServer = "false",
-                    LectureVideoLink = "https://www.youtube.com/embed/IYjfcIVwZp8?si=6SL_G7y5OXoX_tKL",
-                    LectureVideoName = "فيديو" + (count + 1)
-                });
+                    Items.Add(category);
+                    // Every video carries the state of its lecture's exam.
+                    if (category.LectureExam == "true")
+                        ResultExam = category.ExamAnswer == "true" ? category.ExamMark.ToString() + " / " + category.StudentMark.ToString() : "لم يتم الاجابة";
+                }
+                IsVisible = true;
 
             }//try
             catch (Exception ex)
@@ -259,7 +257,11 @@ namespace QuanoTra.ViewModel
         /// </summary>
         public ICommand LectureExamTapped => new Command(async () =>
         {
-            if (ResultExam != "لا يوجد إمتحان لهذه المحاضره")
+            if (ResultExam == "لم يتم الاجابة")
+            {
+                await Application.Current.MainPage.Navigation.PushAsync(new LectureExamPage(GlobalLectureID, Items[0].LectureName));
+            }
+            else if (ResultExam != "لا يوجد إمتحان لهذه المحاضره")
             {
                 await Application.Current.MainPage.Navigation.PushAsync(new LectureAnswerExamPage(GlobalLectureID));
             }

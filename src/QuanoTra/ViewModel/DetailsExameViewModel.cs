@@ -35,6 +35,10 @@ namespace QuanoTra.ViewModel
         /// triggers an immediate save.
         /// </summary>
         public int GlobalExamTime = 0;
+        /// <summary>
+        /// Set when the exam page is left; the clock then stops.
+        /// </summary>
+        public bool Left;
 
         private int _QustionCount;
         private int _AnswerRight;
@@ -318,6 +322,9 @@ namespace QuanoTra.ViewModel
                 // Only whole minutes are set and Second keeps its value, so with Minutes 20 and
                 // Second 0 the first tick shows 19:59.
                 Minutes = GlobalExamTime;
+                // The clock ticks once a second from here and stops at 0:00 or when the page is left.
+                if (GlobalExamTime > 0)
+                    Device.StartTimer(TimeSpan.FromSeconds(1), () => { if (Left) return false; CountDown(); return Minutes > 0 || Second > 0; });
             }
             catch (System.Exception ex)
             {

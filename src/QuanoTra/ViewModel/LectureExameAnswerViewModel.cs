@@ -303,9 +303,8 @@ namespace QuanoTra.ViewModel
                         Choice6Color = Color.Transparent,
                         LectureVideoServer= item.LectureVideoServer
                     });
-                    // ExamVideo is reset on every row, so after any non-empty load it holds an
-                    // empty string.
-                    ExamVideo = "";
+                    // The last row's explanation video wins.
+                    ExamVideo = item.ExamVideo;
                 }
                 QustionCount = index;
                 AnswerRight = resultAnswer;

@@ -289,6 +289,9 @@ namespace QuanoTra.ViewModel
                 AppDetail.ExamCount = index;
  
                 Minutes = GlobalExamTime;
+                // The clock ticks once a second from here and stops at 0:00.
+                if (GlobalExamTime > 0)
+                    Device.StartTimer(TimeSpan.FromSeconds(1), () => { CountDown(); return Minutes > 0 || Second > 0; });
             }
             catch (Exception ex)
             {

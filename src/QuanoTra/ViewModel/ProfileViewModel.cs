@@ -152,7 +152,7 @@ namespace QuanoTra.ViewModel
             {
                 SignoutVisible = true;
             }
-            
+            AddValidationRules();
         }
 
         #region ICommand
@@ -184,7 +184,7 @@ namespace QuanoTra.ViewModel
      
         #region AddValidationRules
         /// <summary>
-        /// The constructor doesn't call this. Each call appends the whole set of rules again.
+        /// Called once by the constructor. Each call appends the whole set of rules again.
         /// </summary>
         public void AddValidationRules()
         {

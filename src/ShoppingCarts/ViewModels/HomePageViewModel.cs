@@ -432,6 +432,14 @@ namespace ShoppingCarts.ViewModels
                     // whatever this page shows.
                     Preferences.Set("SignOut", tblApplicationUser.SignOut);
                     Preferences.Set("SettingScreen", tblApplicationUser.SettingScreen);
+                    Preferences.Set("Active", tblApplicationUser.Active);
+                    Preferences.Set("StudentCenter", tblApplicationUser.StudentCenter);
+                    Preferences.Set("SettingActiveExamFree", tblApplicationUser.SettingActiveExamFree);
+                    Preferences.Set("SettingActiveLectureFree", tblApplicationUser.SettingActiveLectureFree);
+                    Preferences.Set("SettingActiveBankQuestionFree", tblApplicationUser.SettingActiveBankQuestionFree);
+                    Preferences.Set("SettingBankQuestion", tblApplicationUser.SettingBankQuestion);
+                    Preferences.Set("SettingNoteBook", tblApplicationUser.SettingNoteBook);
+                    Preferences.Set("SettingNoteBookOpen", tblApplicationUser.SettingNoteBookOpen);
 
                     // Only "1" shows and fills the student list. Any other value leaves the list
                     // untouched and the home section hidden.
@@ -490,8 +498,10 @@ namespace ShoppingCarts.ViewModels
 
 
                     // Notifications load only for a normal account, after the student list. The
-                    // call is not awaited.
+                    // calls are not awaited.
                     this.LoadeNotifaication();
+                    this.LoadeChatNotifaication();
+                    this.LoadeChatStageNotifaication();
 
 
                 }
@@ -547,12 +557,19 @@ namespace ShoppingCarts.ViewModels
 
         public async void LoadeChatNotifaication()
         {
-
-
+            // Each listed message is one unread message; the request returns an empty list on errors.
+            this.CountChat = (await ApiService.GetnewChatNotification()).Count.ToString();
         }
         public async void LoadeChatStageNotifaication()
         {
+            try
+            {
+                this.CountChatGroup = (await ApiService.GetnewChatStageNotification()).Count.ToString();
+            }
+            catch (Exception)
+            {
 
+            }
         }
 
     }

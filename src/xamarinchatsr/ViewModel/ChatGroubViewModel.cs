@@ -179,7 +179,7 @@ namespace xamarinchatsr.ViewModel
                 var chat = new TblChatStage();
                 // The eight arguments must keep the order that StageSendAll is invoked with below:
                 // id, sender name, sender image, text, type, URL, date, teacher flag.
-                hubConnection.On<int, string,string,string,string,string, DateTime, bool>("RecieveAll", (id,Usernam, userimage, message,messagetype, chaturl, Date, TeacherMessage) =>
+                hubConnection.On<int, string,string,string,string,string, DateTime, bool>("RecieveAll", (id,Usernam, userimage, message,messagetype, chaturl, Date, TeacherMessage) => Device.BeginInvokeOnMainThread(() =>
                 {
                   
                        // ChatImage is the bundled "pdf.png" for "pdf", the URL itself for "image",
@@ -200,7 +200,7 @@ namespace xamarinchatsr.ViewModel
                     ApiService.ReadStageMessage(chat);
                     MessagingCenter.Send<ChatGroubViewModel>(this, "ScrollToEnd");
 
-                });
+                }));
 
             }
             catch (Exception ex)

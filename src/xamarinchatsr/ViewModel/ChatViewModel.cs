@@ -133,14 +133,14 @@ namespace xamarinchatsr.ViewModel
                 // The handler is registered before StartAsync, so nothing received after the start
                 // is missed. The generic types must match the order of the server's arguments: id,
                 // text, date, teacher flag.
-                hubConnection.On<int,string,DateTime,bool>("RecieveAll", (id,message, Date, TeacherMessage) =>
+                hubConnection.On<int,string,DateTime,bool>("RecieveAll", (id,message, Date, TeacherMessage) => Device.BeginInvokeOnMainThread(() =>
                 {
                     Messages.Add(new Chat { ChatStudentID=id, ChatMessage = message, TeacherMessage=TeacherMessage, ChatDate= Date });
                     // Every call passes the single empty Chat created above, not the received
                     // message. The returned task is not awaited.
                     ApiService.SeeStudentMessage(chat);
                     MessagingCenter.Send<ChatViewModel>(this, "ScrollToEnd");
-                });
+                }));
 
             }
             catch (Exception ex)

@@ -163,17 +163,16 @@ namespace MyCoffeeApp.Views.FExames
                 var mainExpander = (Expander)sender;
                 var detailsView = mainExpander.Content;
 
-                // The details grid's visibility is set to the opposite of IsExpanded as read when
-                // this handler runs, so the content shows only when the expander was not expanded
-                // at that moment.
+                // The expander has already flipped IsExpanded when this handler runs, so the
+                // details show exactly while the card is expanded.
                 if (mainExpander.IsExpanded)
                 {
-                    detailsView.IsVisible = false;
+                    detailsView.IsVisible = true;
 
                 }
                 else
                 {
-                    detailsView.IsVisible = true;
+                    detailsView.IsVisible = false;
                 }
             }
             catch

@@ -169,7 +169,7 @@ namespace MyCoffeeApp.Views.FExames
             container.Children.Add(mainExpander);
 
             // Zero padding lets the colored header reach the frame's edges.
-            return new Frame
+            var frame = new Frame
             {
                 HasShadow = true,
                 BackgroundColor = Color.Transparent,
@@ -178,6 +178,13 @@ namespace MyCoffeeApp.Views.FExames
                 Padding = new Thickness(0),
                 Content = container
             };
+            // Each card gets its own name scope, so MainExpander_Tapped finds this card's
+            // "DetailsView" by name.
+            var nameScope = new Xamarin.Forms.Internals.NameScope();
+            Xamarin.Forms.Internals.NameScope.SetNameScope(frame, nameScope);
+            ((Xamarin.Forms.Internals.INameScope)nameScope).RegisterName("MainExpander", mainExpander);
+            ((Xamarin.Forms.Internals.INameScope)nameScope).RegisterName("DetailsView", detailsView);
+            return frame;
         }
     }
 }

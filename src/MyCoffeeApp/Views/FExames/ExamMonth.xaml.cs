@@ -41,6 +41,7 @@ namespace MyCoffeeApp.Views.FExames
         {
             vw = new DetailsExameViewModel(0, "", "");
             InitializeComponent();
+            ItemsListView.ItemTemplate = new DataTemplate(CreateExamMonthView);
             BindingContext = _viewModel = new AllExameViewModel();
         }
 

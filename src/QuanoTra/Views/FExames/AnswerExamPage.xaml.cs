@@ -11,6 +11,7 @@ namespace QuanoTra.Views.FExames
         public AnswerExamPage(int ExameID, string ExamName)
         {
             InitializeComponent();
+            ItemsListView.ItemTemplate = new DataTemplate(LoadQuestionTemplate);
             // One view model serves as binding context and stays reachable through the field.
             BindingContext = _viewmodel = new DetailsExameAnswerViewModel(ExameID, ExamName);
         }

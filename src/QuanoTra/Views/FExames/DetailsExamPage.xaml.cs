@@ -33,6 +33,11 @@ namespace QuanoTra.Views.FExames
             // the view shows.
             BindingContext = _viewmodel = new DetailsExameViewModel(ExameID, AnswerShow, ExamName);
         }
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            _viewmodel.Left = true;
+        }
         /// <summary>
         /// Handles the Tapped event of the TapGestureRecognizer control.
         /// </summary>

@@ -76,9 +76,9 @@ namespace QuanoTra.Views.FExames
             IconTintColorEffect.SetTintColor(fullScreenImage, Color.Black);
             var fullScreenTap = new TapGestureRecognizer { NumberOfTapsRequired = 1 };
             // The command comes from the nearest ancestor whose binding context is a
-            // DetailsExameAnswerViewModel. It is not taken from the question item, which is only
+            // LectureExameAnswerViewModel. It is not taken from the question item, which is only
             // passed as the parameter.
-            fullScreenTap.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("ItemsTapped", source: new RelativeBindingSource(RelativeBindingSourceMode.FindAncestorBindingContext, typeof(DetailsExameAnswerViewModel))));
+            fullScreenTap.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("ItemsTapped", source: new RelativeBindingSource(RelativeBindingSourceMode.FindAncestorBindingContext, typeof(LectureExameAnswerViewModel))));
             // "." sends the whole question object this view is bound to as the parameter.
             fullScreenTap.SetBinding(TapGestureRecognizer.CommandParameterProperty, ".");
             fullScreenImage.GestureRecognizers.Add(fullScreenTap);

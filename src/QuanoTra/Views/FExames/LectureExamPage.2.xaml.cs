@@ -89,10 +89,10 @@ namespace QuanoTra.Views.FExames
 
             var fullscreenTap = new TapGestureRecognizer { NumberOfTapsRequired = 1 };
             // The command comes from the nearest ancestor whose binding context is a
-            // DetailsExameAnswerViewModel, not from the question's own context. The question item
+            // LectureExameViewModel, not from the question's own context. The question item
             // itself is passed as the parameter.
             fullscreenTap.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("ItemsTapped",
-                source: new RelativeBindingSource(RelativeBindingSourceMode.FindAncestorBindingContext, typeof(DetailsExameAnswerViewModel))));
+                source: new RelativeBindingSource(RelativeBindingSourceMode.FindAncestorBindingContext, typeof(LectureExameViewModel))));
             fullscreenTap.SetBinding(TapGestureRecognizer.CommandParameterProperty, ".");
             fullscreenImage.GestureRecognizers.Add(fullscreenTap);
             webGrid.Children.Add(fullscreenImage);

@@ -12,6 +12,8 @@ namespace QuanoTra.Views.FMain
         {
             InitializeComponent();
             this.BindingContext = AllVediosFreeViewModel = new AllVediosFreeViewModel();
+            // Entering and leaving full screen hide and show the list and the navigation bar.
+            AllVediosFreeViewModel.PropertyChanged += (s, e) => { if (e.PropertyName == "FullScreen") TapGestureRecognizer_Tapped(s, e); };
          
         }
        

@@ -36,7 +36,7 @@ namespace QuanoTra.Views.FMain
                 // These resources are read once per template instance. The casts throw if a key is
                 // missing or holds a different type, so the resource dictionary must define all
                 // four keys before any item is created.
-                string fontFamily = (OnPlatform<string>)Application.Current.Resources["MaterialFontFamilyRobotoRegular"];
+                string fontFamily = (string)Application.Current.Resources["MaterialFontFamilyRobotoRegular"];
                 Color textColor = (Color)Application.Current.Resources["TextColor"];
                 Color textColorDark = (Color)Application.Current.Resources["TextColorDark"];
                 Color bottonColor = (Color)Application.Current.Resources["BottonColor"];
