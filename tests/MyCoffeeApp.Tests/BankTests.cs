@@ -7,20 +7,12 @@ using TutorPortal;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xunit;
+using static MyCoffeeApp.Tests.AppHost;
 
 namespace MyCoffeeApp.Tests
 {
     public class BankTests
     {
-        // A signed-in student starting the app: home loads the profile and stores its settings.
-        static void Home(AppHost host, string userId)
-        {
-            Preferences.Set("userId", userId);
-            host.Launch();
-        }
-
-        static T Top<T>() => (T)MainThread.Run(() => Application.Current.MainPage.Navigation.NavigationStack.Last().BindingContext);
-
         static string Push(AppHost host, Page page)
         {
             host.Ui(() => Application.Current.MainPage.Navigation.PushAsync(page));
@@ -38,7 +30,7 @@ namespace MyCoffeeApp.Tests
         {
             using var host = new AppHost();
             host.State.Data.Lessons.Add(new Lesson { LessonID = 9, UnitID = 1, Name = "درس بلا اسئلة" });
-            Home(host, "u1001");
+            host.Home("u1001");
             Finger.Tap("بنك الاسئلة");
             var lessons = Finger.Tap("الباب الأول").Text;
             var counts = Finger.Tap("قانون أوم").Text;
@@ -57,7 +49,7 @@ namespace MyCoffeeApp.Tests
         public void StudentSkipsOneAnswersOneRightAndOneWrong()
         {
             using var host = new AppHost();
-            Home(host, "u1002");
+            host.Home("u1002");
             Finger.Tap("بنك الاسئلة");
             Finger.Tap("الباب الأول");
             Finger.Tap("اسئلة لم يتم حلها");
@@ -86,7 +78,7 @@ namespace MyCoffeeApp.Tests
             using var host = new AppHost();
             host.State.BankAnswers.Add(new BankAnswer { BankQuestionAnswerID = 1, AccountId = "u1001", QuestionID = 2, Choice = 3 });
             host.State.BankAnswers.Add(new BankAnswer { BankQuestionAnswerID = 2, AccountId = "u1001", QuestionID = 3, Choice = 4 });
-            Home(host, "u1001");
+            host.Home("u1001");
             Finger.Tap("بنك الاسئلة");
             Finger.Tap("الباب الأول");
             Finger.Tap("قانون أوم");
@@ -122,7 +114,7 @@ namespace MyCoffeeApp.Tests
             settings["SettingActiveBankQuestionFree"] = bankFree;
             settings["Active"] = active;
             if (paid) host.State.RecordPayment("u1001", PaymentKind.Unit, unitId);
-            Home(host, "u1001");
+            host.Home("u1001");
             Finger.Tap("بنك الاسئلة");
             var units = Top<AllQuestionBankViewModel>().Items;
             var unit = units.Single(u => u.UnitID == unitId);
@@ -140,7 +132,7 @@ namespace MyCoffeeApp.Tests
         public void SavedAnswerIsGradedAgainstTheRightChoice(string pick, string message, string marks, string image)
         {
             using var host = new AppHost();
-            Home(host, "u1001");
+            host.Home("u1001");
             Push(host, new NewQustionBankPage(1, 1));
             Finger.Tap(pick);
             var saved = Finger.Tap("حفظ").Text;
@@ -160,7 +152,7 @@ namespace MyCoffeeApp.Tests
         public void NewQuestionsNavigateByIdKeepingSavedAndSkippedStates()
         {
             using var host = new AppHost();
-            Home(host, "u1001");
+            host.Home("u1001");
             var start = Push(host, new NewQustionBankPage(1, 1));
             var vm = Top<NewQuestionBankViewModel>();
             var unchosen = Finger.Tap("حفظ").Text;

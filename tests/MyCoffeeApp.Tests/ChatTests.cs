@@ -7,7 +7,6 @@ using TutorPortal;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using xamarinchatsr.Converters;
-using xamarinchatsr.Models;
 using xamarinchatsr.ViewModel;
 using Xunit;
 

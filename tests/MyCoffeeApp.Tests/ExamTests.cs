@@ -6,6 +6,7 @@ using TutorPortal;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xunit;
+using static MyCoffeeApp.Tests.AppHost;
 
 namespace MyCoffeeApp.Tests
 {
@@ -13,20 +14,12 @@ namespace MyCoffeeApp.Tests
     {
         static Page TopPage() => MainThread.Run(() => Application.Current.MainPage.Navigation.NavigationStack.Last());
 
-        static T Top<T>() => (T)MainThread.Run(() => TopPage().BindingContext);
-
         static T Tab<T>() => (T)MainThread.Run(() => ((TabbedPage)TopPage()).CurrentPage.BindingContext);
-
-        static void Home(AppHost host, string userId)
-        {
-            Preferences.Set("userId", userId);
-            host.Launch();
-        }
 
         // home → exams → the monthly or course tab → a month's ("شهر 9") or course's card opened.
         static Screen Group(AppHost host, string userId, string group)
         {
-            Home(host, userId);
+            host.Home(userId);
             Finger.Tap("الامتحانات");
             Finger.Tap(group.StartsWith("شهر") ? "امتحانات شهرية" : "امتحانات كورسات");
             return Finger.Tap(group);
@@ -78,7 +71,7 @@ namespace MyCoffeeApp.Tests
         public void StudentOpensAFreeExamFromHome()
         {
             using var host = new AppHost();
-            Home(host, "u1001");
+            host.Home("u1001");
             var list = Finger.Tap("امتحانات مجانية");
             var names = Top<AllExameFreeViewModel>().Items.Select(e => e.ExamName).ToList();
             var ended = Finger.Tap("(انتهى)").Text;
@@ -208,7 +201,7 @@ namespace MyCoffeeApp.Tests
         public void TimeUpSavesOnlyWithTheConfirmationOpen(bool confirmation)
         {
             using var host = new AppHost();
-            Home(host, "u1001");
+            host.Home("u1001");
             Finger.Tap("امتحانات مجانية");
             Finger.Tap("اختبر نفسك");
             var vm = Top<DetailsExameViewModel>();

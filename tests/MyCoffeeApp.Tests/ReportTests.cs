@@ -34,6 +34,7 @@ namespace MyCoffeeApp.Tests
 
             Assert.Contains("══ ReportPage ══", september);
             Assert.Contains("81  %", september);
+            Assert.Contains("<PlotView حضور 2 | غياب 1>", september);
             Assert.Contains("ملاحظات / بدون عذر", september);
             Assert.Contains("41   /   50", september);
             Assert.Contains("مذكرة فيزياء سبتمبر", september);
@@ -46,19 +47,29 @@ namespace MyCoffeeApp.Tests
             Assert.Empty(MainThread.Errors);
         }
 
-        static ReportViewModel Search(AppHost host, int month, int subject = 1)
+        // The report opens on the first subject: a child who takes only that one sees its lectures and exams.
+        [Fact]
+        public void AChildWithOneSubjectOpensOnIt()
+        {
+            using var host = new AppHost();
+            Xamarin.Essentials.Preferences.Set("FatherFhone", "01012345678");
+            host.Home("u1001");
+            var report = Finger.Tap("مريم محمد أحمد").Text;
+
+            Assert.Contains("امتحان الأسبوع الأول", report);
+            Assert.Contains("19   /   20", report);
+        }
+
+        static ReportViewModel Search(AppHost host, int month)
         {
             host.Launch();
-            System.IO.File.AppendAllText("/tmp/h23-debug.txt", $"L {System.DateTime.Now:HH:mm:ss.fff}\n");
             var vm = host.Ui(() => new ReportViewModel(1, 1));
-            System.IO.File.AppendAllText("/tmp/h23-debug.txt", $"V {vm.StudentLectureView.Count} {vm.Subject.Count} {System.DateTime.Now:HH:mm:ss.fff} inflight={typeof(MainThread).GetField("httpInFlight", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)}\n");
             host.Ui(() =>
             {
-                vm.SelectedSubject = vm.Subject.First(s => s.FatherSubjectID == subject);
+                vm.SelectedSubject = vm.Subject[0];
                 if (month > 0) vm.SelectedMonth = vm.Month[month - 1];
                 vm.BtnSearch.Execute(null);
             });
-            System.IO.File.AppendAllText("/tmp/h23-debug.txt", $"A {vm.StudentLectureView.Count} {vm.StudentPaymentNoteBook.Count} {vm.totalPercent} {PopupNavigation.Instance.PopupStack.Count} {vm.Subjectidselected} {vm.monthidselected} {System.DateTime.Now:HH:mm:ss.fff}\n");
             return vm;
         }
 

@@ -98,6 +98,10 @@ namespace MyCoffeeApp.ViewModels
             IsBusy = true;
             LoadItemsCommand = new Command(async () => await GetLoade());
         }
+        /// <summary>
+        /// The notebooks the list shows: the stage's, or one unit's in NoteBookUnitViewModel.
+        /// </summary>
+        protected virtual Task<System.Collections.Generic.List<TblNoteBook>> GetNoteBooks() => Services.ApiService.GetNoteBook();
         private async Task GetLoade()
         {
             IsBusy = true;
@@ -116,7 +120,7 @@ namespace MyCoffeeApp.ViewModels
                 }
                 else
                 {
-                    var res = await Services.ApiService.GetNoteBook();
+                    var res = await GetNoteBooks();
                     foreach (var item in res)
                     {
                         string TxtPrice = "";

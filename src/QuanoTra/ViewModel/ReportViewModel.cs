@@ -603,7 +603,7 @@ new MonthName{MonthID=10,Month="10 اكتوبر"},
                         });
 
                     }
-                    Subjectidselectedindex = 1;
+                    Subjectidselectedindex = 0;
                     // The subject selector is shown only when more than one subject came back.
                     // With one subject or none it stays hidden.
                     if (Subject.Count > 1)
