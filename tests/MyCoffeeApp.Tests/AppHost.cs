@@ -82,6 +82,8 @@ namespace MyCoffeeApp.Tests
             Connectivity.SetNetworkAccess(NetworkAccess.Internet);
             MainThread.RunUntilIdle();
             Server.StopAsync().GetAwaiter().GetResult();
+            // Disposing closes the server's file watchers: the machine allows only a few (inotify).
+            Server.DisposeAsync().AsTask().GetAwaiter().GetResult();
             Barrel.Current.EmptyAll();
         }
     }
