@@ -58,28 +58,11 @@ namespace MonkeyCache.FileStore
                 return Load().TryGetValue(key, out var entry) ? JsonSerializer.Deserialize<T>(entry.Data) : default;
         }
 
-        public bool Exists(string key)
-        {
-            lock (gate)
-                return Load().ContainsKey(key);
-        }
-
         // A key with nothing stored counts as expired.
         public bool IsExpired(string key)
         {
             lock (gate)
                 return !Load().TryGetValue(key, out var entry) || entry.ExpiresUtc <= DateTime.UtcNow;
-        }
-
-        public void Empty(params string[] key)
-        {
-            lock (gate)
-            {
-                var entries = Load();
-                foreach (var k in key)
-                    entries.Remove(k);
-                Save(entries);
-            }
         }
 
         public void EmptyAll()

@@ -388,7 +388,7 @@ namespace Phone
                 case FontImageSource fi: return "glyph " + fi.Glyph;
                 case StreamImageSource _: return "stream";
                 case UrlWebViewSource w: return w.Url;
-                case HtmlWebViewSource h: var html = StripTags(h.Html); return "html: " + (html.Length > 300 ? html.Substring(0, 300) + "…" : html);
+                case HtmlWebViewSource h: var html = StripTags(h.Html) ?? ""; return "html: " + (html.Length > 300 ? html.Substring(0, 300) + "…" : html);
                 case OxyPlot.PlotModel m: return string.Join(" | ", m.Series.OfType<OxyPlot.Series.PieSeries>().SelectMany(p => p.Slices).Select(x => $"{x.Label} {x.Value}"));
                 default: return source.ToString();
             }

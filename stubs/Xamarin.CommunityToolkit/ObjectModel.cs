@@ -1,10 +1,7 @@
 // Stand-in for the Xamarin.CommunityToolkit library: AsyncCommand (a command that runs a task)
-// and ObservableRangeCollection (a collection that adds a range with one notification).
+// and ObservableRangeCollection (here a plain observable collection).
 using System;
-using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.Collections.Specialized;
-using System.ComponentModel;
 using System.Threading.Tasks;
 using System.Windows.Input;
 
@@ -25,13 +22,5 @@ namespace Xamarin.CommunityToolkit.ObjectModel
 
     public class ObservableRangeCollection<T> : ObservableCollection<T>
     {
-        public void AddRange(IEnumerable<T> collection)
-        {
-            foreach (var item in collection)
-                Items.Add(item);
-            OnPropertyChanged(new PropertyChangedEventArgs(nameof(Count)));
-            OnPropertyChanged(new PropertyChangedEventArgs("Item[]"));
-            OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
-        }
     }
 }

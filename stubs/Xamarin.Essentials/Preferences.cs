@@ -40,27 +40,5 @@ namespace Xamarin.Essentials
                 Save(values);
             }
         }
-
-        public static bool ContainsKey(string key)
-        {
-            lock (gate)
-                return Load().ContainsKey(key);
-        }
-
-        public static void Remove(string key)
-        {
-            lock (gate)
-            {
-                var values = Load();
-                if (values.Remove(key))
-                    Save(values);
-            }
-        }
-
-        public static void Clear()
-        {
-            lock (gate)
-                Save(new Dictionary<string, string>());
-        }
     }
 }

@@ -25,7 +25,7 @@ namespace MyCoffeeApp.Tests
             Finger.Type("اكتب رقم هاتفك", "01012345678");
             Finger.Type("اكتب كلمة المرور", "123456");
             Finger.Tap("تسجيل دخول");
-            Finger.Tap("أحمد محمد أحمد");
+            Assert.Contains("▾ المادة: الفيزياء", Finger.Tap("أحمد محمد أحمد").Text);
             Finger.Pick("المادة", "الفيزياء");
             Finger.Pick("الشهر", "سبتمبر 9");
             var september = Finger.Tap("بحث").Text;
@@ -56,6 +56,7 @@ namespace MyCoffeeApp.Tests
             host.Home("u1001");
             var report = Finger.Tap("مريم محمد أحمد").Text;
 
+            Assert.Equal("الفيزياء", AppHost.Top<ReportViewModel>().SelectedSubject?.FatherSubjectName);
             Assert.Contains("امتحان الأسبوع الأول", report);
             Assert.Contains("19   /   20", report);
         }

@@ -603,7 +603,7 @@ new MonthName{MonthID=10,Month="10 اكتوبر"},
                         });
 
                     }
-                    Subjectidselectedindex = 0;
+                    SelectedSubject = Subject.Count > 0 ? Subject[0] : null;
                     // The subject selector is shown only when more than one subject came back.
                     // With one subject or none it stays hidden.
                     if (Subject.Count > 1)
@@ -666,8 +666,7 @@ new MonthName{MonthID=10,Month="10 اكتوبر"},
                     // PopAsync removes the loading popup before the error popup is pushed.
                     await PopupNavigation.Instance.PushAsync(new MyCoffeeApp.Views.FPopup.LoadingPopupPage(), true);
                     // The requests run one after another, using the month, subject and student ids
-                    // current at this point. monthidselected and Subjectidselected stay 0 until a
-                    // month and a subject have been picked.
+                    // current at this point. monthidselected stays 0 until a month has been picked.
                     List<TblFatherStudentComing> response = await ApiService.FatherStudentGetComing(monthidselected, Subjectidselected, GlobalStudentID);
                     List<TblFatherStudentStageExamStudent> responseexam = await ApiService.FatherStudentExamGet(monthidselected, Subjectidselected, GlobalStudentID);
                     List<TblFatherStudentPaymentNoteBook> responsePayment = await ApiService.FatherStudentPaymentNoteBookGet(monthidselected, Subjectidselected, GlobalStudentID, GlobalStageID);
