@@ -17,6 +17,8 @@ namespace MyCoffeeApp.Tests
             host.Home("u1001");
             var list = Finger.Tap("المذكرات").Text;
             var files = Finger.Tap("مذكرة الباب الأول").Text;
+            var link = host.State.BaseUrl.TrimEnd('/') + "/files/notebook-1.pdf";
+            host.Ui(() => AppHost.Top<DetailNoteBookViewModel>().OpenWebCommand.Execute(link));
             var viewer = Finger.Tap("الفصل الثانى").Text;
 
             Assert.Contains("مذكرة المراجعة", list);
@@ -24,6 +26,7 @@ namespace MyCoffeeApp.Tests
             Assert.Contains("الفصل الأول", files);
             Assert.Contains("══ PDFViewer \"الفصل الثانى\" ══", viewer);
             Assert.Contains(host.State.BaseUrl.TrimEnd('/') + "/files/notebook-2.pdf", viewer);
+            Assert.Equal(link, Launcher.LastOpened);
             Assert.Empty(MainThread.Errors);
         }
 
@@ -49,6 +52,22 @@ namespace MyCoffeeApp.Tests
             Assert.Contains("══ DetailNoteBookPage ══", files);
             Assert.Equal(host.State.BaseUrl.TrimEnd('/') + "/files/notebook-1.pdf", Launcher.LastOpened);
             Assert.Empty(MainThread.Errors);
+        }
+
+        // J22 offline, unit mode: a unit other than the last one opened shows no notebooks, not that unit's.
+        [Fact]
+        public void OfflineAnotherUnitShowsNoneOfTheLastUnitsNotebooks()
+        {
+            using var host = new AppHost();
+            host.Home("u1002");
+            Finger.Tap("المذكرات");
+            Finger.Tap("الباب الثانى");
+            Finger.Back();
+            Commands.Execute("net off");
+            var unit1 = Finger.Tap("الباب الأول").Text;
+
+            Assert.Contains("══ NoteBookPage ══", unit1);
+            Assert.DoesNotContain("مذكرة الباب الثانى", unit1);
         }
 
         // R4 in both lists: price and subscription labels from free, price and payment; a tap opens or is refused.

@@ -1,4 +1,5 @@
 using System.Linq;
+using MyCoffeeApp.Services;
 using MyCoffeeApp.ViewModels;
 using Phone;
 using Xamarin.Essentials;
@@ -117,6 +118,24 @@ namespace MyCoffeeApp.Tests
             Assert.Contains("══ popup ErrorMessagePage ══", popup);
             Assert.DoesNotContain(host.State.Data.Accounts, a => a.Phone == "01077777777");
             Assert.Equal("", Preferences.Get("userId", ""));
+        }
+
+        // J2/J3 with the server unreachable: log in and register show the failure in a popup.
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void AnUnreachableServerIsShownInAPopup(bool register)
+        {
+            using var host = new AppHost();
+            ToLogin(host);
+            if (register) Finger.Tap("تسجيل اشتراك");
+            AppDetail.ApiUrl = "http://127.0.0.1:1/api";
+            AppHost.Fill(new[] { "01077777777", "123456", "123456" }.Take(register ? 3 : 2).ToArray());
+            var popup = Finger.Tap(register ? "تسجيل الاشتراك" : "تسجيل دخول").Text;
+
+            Assert.Contains("══ popup ErrorMessagePage ══", popup);
+            Assert.Equal("", Preferences.Get("userId", ""));
+            Assert.Empty(MainThread.Errors);
         }
 
         // The register form's rules: phone 8-11 and not empty, password at least 6, a confirmation that matches.

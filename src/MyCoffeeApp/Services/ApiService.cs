@@ -1115,7 +1115,7 @@ forceRefresh = true;
 				if (Xamarin.Essentials.Connectivity.NetworkAccess != NetworkAccess.Internet)
 				{
 					json = Barrel.Current.Get<string>("DortaToGetAllVediosLink");
-					if (string.IsNullOrWhiteSpace(json))
+					if (string.IsNullOrWhiteSpace(json) || forceRefresh)
 					{
 						return _TblExam;
 					}
@@ -1148,6 +1148,7 @@ forceRefresh = true;
             catch(Exception ex)
             {
 
+                Preferences.Set("GetAllVediosLinkLectureID", string.Empty);
                 return _TblExam;
 }
 
@@ -1187,7 +1188,7 @@ forceRefresh = true;
 				if (Xamarin.Essentials.Connectivity.NetworkAccess != NetworkAccess.Internet)
 				{
 					json = Barrel.Current.Get<string>("DortaToGetLectureFile");
-					if (string.IsNullOrWhiteSpace(json))
+					if (string.IsNullOrWhiteSpace(json) || forceRefresh)
 					{
 						return _TblExam;
 					}
@@ -1223,6 +1224,7 @@ forceRefresh = true;
             catch(Exception ex)
             {
 
+                Preferences.Set("GetLectureFileLectureID", string.Empty);
                 return _TblExam;
 }
 
@@ -1345,7 +1347,7 @@ forceRefresh = true;
 				if (Xamarin.Essentials.Connectivity.NetworkAccess != NetworkAccess.Internet)
 				{
 					json = Barrel.Current.Get<string>("DortaToGetLectureExamQuestion");
-					if (string.IsNullOrWhiteSpace(json))
+					if (string.IsNullOrWhiteSpace(json) || forceRefresh)
 					{
 						return _TblExam;
 					}
@@ -1378,6 +1380,7 @@ forceRefresh = true;
             catch(Exception ex)
             {
 
+                Preferences.Set("GetLectureExamQuestionLectureExameID", string.Empty);
                 return _TblExam;
 }
 
@@ -1415,7 +1418,7 @@ forceRefresh = true;
 				if (Xamarin.Essentials.Connectivity.NetworkAccess != NetworkAccess.Internet)
 				{
 					json = Barrel.Current.Get<string>("DortaToGetLectureExamStudentAnswer");
-					if (string.IsNullOrWhiteSpace(json))
+					if (string.IsNullOrWhiteSpace(json) || forceRefresh)
 					{
 						return _TblExam;
 					}
@@ -1448,6 +1451,7 @@ forceRefresh = true;
             catch(Exception ex)
             {
 
+                Preferences.Set("GetLectureExamStudentAnswerExameID", string.Empty);
                 return _TblExam;
 }
 
@@ -1622,7 +1626,7 @@ forceRefresh = true;
 				if (Xamarin.Essentials.Connectivity.NetworkAccess != NetworkAccess.Internet)
 				{
 					json = Barrel.Current.Get<string>("DortaToGetExamQuestion");
-					if (string.IsNullOrWhiteSpace(json))
+					if (string.IsNullOrWhiteSpace(json) || forceRefresh)
 					{
 						return _TblExam;
 					}
@@ -1655,6 +1659,7 @@ forceRefresh = true;
             catch(Exception ex)
             {
 
+                Preferences.Set("GetExamQuestionExameID", string.Empty);
                 return _TblExam;
 }
 
@@ -1692,7 +1697,7 @@ forceRefresh = true;
 				if (Xamarin.Essentials.Connectivity.NetworkAccess != NetworkAccess.Internet)
 				{
 					json = Barrel.Current.Get<string>("DortaToGetExamStudentAnswer");
-					if (string.IsNullOrWhiteSpace(json))
+					if (string.IsNullOrWhiteSpace(json) || forceRefresh)
 					{
 						return _TblExam;
 					}
@@ -1725,6 +1730,7 @@ forceRefresh = true;
             catch(Exception ex)
             {
 
+                Preferences.Set("GetExamStudentAnswerExameID", string.Empty);
                 return _TblExam;
 }
 
@@ -1949,7 +1955,7 @@ forceRefresh = true;
 				if (Xamarin.Essentials.Connectivity.NetworkAccess != NetworkAccess.Internet)
 				{
 					json = Barrel.Current.Get<string>("DortaToGetNoteBookUnit");
-					if (string.IsNullOrWhiteSpace(json))
+					if (string.IsNullOrWhiteSpace(json) || forceRefresh)
 					{
 						return _TblNoteBook;
 					}
@@ -1978,6 +1984,7 @@ forceRefresh = true;
             catch(Exception ex)
             {
 
+                Preferences.Set("GetNoteBookUnitID", string.Empty);
                 return _TblNoteBook;
 }
 
@@ -2123,7 +2130,7 @@ forceRefresh = true;
 				if (Xamarin.Essentials.Connectivity.NetworkAccess != NetworkAccess.Internet)
 				{
 					json = Barrel.Current.Get<string>("DortaToGetLesson");
-					if (string.IsNullOrWhiteSpace(json))
+					if (string.IsNullOrWhiteSpace(json) || forceRefresh)
 					{
 						return _TblLesson;
 					}
@@ -2152,6 +2159,7 @@ forceRefresh = true;
             catch(Exception ex)
             {
 
+                Preferences.Set("GetLessonUnitID", string.Empty);
                 return _TblLesson;
 }
 
@@ -2248,7 +2256,7 @@ forceRefresh = true;
 				if (Xamarin.Essentials.Connectivity.NetworkAccess != NetworkAccess.Internet)
 				{
 					json = Barrel.Current.Get<string>("DortaToGetQuestionNew");
-					if (string.IsNullOrWhiteSpace(json))
+					if (string.IsNullOrWhiteSpace(json) || forceRefresh)
 					{
 						return _TblQuestion;
 					}
@@ -2277,6 +2285,7 @@ forceRefresh = true;
             catch(Exception ex)
             {
 
+                Preferences.Set("GetQuestionNewLessonID", string.Empty);
                 return _TblQuestion;
 }
 
@@ -2357,7 +2366,7 @@ forceRefresh = true;
 					// overload uses. Bank answers and exam answers therefore never overwrite each
 					// other's entry. The preference keys above differ in the same way.
 					json = Barrel.Current.Get<string>("DortaToGetBankExamStudentAnswer");
-					if (string.IsNullOrWhiteSpace(json))
+					if (string.IsNullOrWhiteSpace(json) || forceRefresh)
 					{
 						return _TblQuestion;
 					}
@@ -2386,6 +2395,7 @@ forceRefresh = true;
             catch(Exception ex)
             {
 
+                Preferences.Set("GetExamStudentAnswerLessonID", string.Empty);
                 return _TblQuestion;
 }
 
@@ -2424,7 +2434,7 @@ forceRefresh = true;
 				if (Xamarin.Essentials.Connectivity.NetworkAccess != NetworkAccess.Internet)
 				{
 					json = Barrel.Current.Get<string>("DortaToGetReportStudentLectureView");
-					if (string.IsNullOrWhiteSpace(json))
+					if (string.IsNullOrWhiteSpace(json) || forceRefresh)
 					{
 						return _TblLesson;
 					}
@@ -2453,6 +2463,7 @@ forceRefresh = true;
             catch(Exception ex)
             {
 
+                Preferences.Set("GetReportStudentLectureViewMonthID", string.Empty);
                 return _TblLesson;
 }
 
@@ -2492,7 +2503,7 @@ forceRefresh = true;
 				if (Xamarin.Essentials.Connectivity.NetworkAccess != NetworkAccess.Internet)
 				{
 					json = Barrel.Current.Get<string>("DortaToGetExam");
-					if (string.IsNullOrWhiteSpace(json))
+					if (string.IsNullOrWhiteSpace(json) || forceRefresh)
 					{
 						return _TblLesson;
 					}
@@ -2521,6 +2532,7 @@ forceRefresh = true;
             catch(Exception ex)
             {
 
+                Preferences.Set("GetExamMonthID", string.Empty);
                 return _TblLesson;
 }
 

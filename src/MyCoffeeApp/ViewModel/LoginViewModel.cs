@@ -163,10 +163,12 @@ namespace MyCoffeeApp.ViewModel
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                // Any exception is swallowed after popping the topmost popup.
-                await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAsync();
+                // The loading popup is popped when it is still open, then the error is shown.
+                if (Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.Count > 0)
+                    await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAsync();
+                await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new MyCoffeeApp.Views.FPopup.ErrorMessagePage(ex.Message), true);
             }
         }
     }

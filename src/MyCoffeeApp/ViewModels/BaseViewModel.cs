@@ -126,8 +126,9 @@ namespace MyCoffeeApp.ViewModels
                     return;
                 isEmpty = value;
                 OnPropertyChanged(nameof(IsEmpty));
-                // Every change shows the alert, whether to true or to false.
-                OnEmptyChanged(this, new PropertyChangedEventArgs(nameof(IsEmpty)));
+                // Only a change to true shows the alert.
+                if (isEmpty)
+                    OnEmptyChanged(this, new PropertyChangedEventArgs(nameof(IsEmpty)));
             }
         }
         private void OnEmptyChanged(BaseViewModel baseViewModel, PropertyChangedEventArgs propertyChangedEventArgs)

@@ -37,19 +37,21 @@ namespace MyCoffeeApp.ViewModels
                 }
                 else
                 {
-                    // A null link becomes "", and new Uri("") throws. The empty catch swallows
-                    // that, so the tap does nothing. The bool from TryOpenAsync is ignored.
+                    // A null link becomes "", and new Uri("") throws. The catch shows that error.
+                    // The bool from TryOpenAsync is ignored.
                     await Launcher.TryOpenAsync(new Uri(item.NoteBookDetailLink ?? ""));                
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new MyCoffeeApp.Views.FPopup.ErrorMessagePage(ex.Message), true);
             }
         }
         public DetailNoteBookViewModel(int NoteBookID)
         {
             Items = new ObservableCollection<TblNoteBookDetail>();
             ItemTapped = new Command<TblNoteBookDetail>(OnNootItemSelected);
+            openService = new OpenUriService();
             OpenWebCommand = new DelegateCommand<string>((string p) => {
                 openService.Open(p);
             });

@@ -154,8 +154,7 @@ namespace MyCoffeeApp.ViewModels
             return   validPhoneNumber & validPassword;
         }
         /// <summary>
-        /// This is async void, so the exception rethrown in the catch reaches the UI context with
-        /// no caller to handle it.
+        /// This is async void, so no caller can observe its exceptions. The catch below shows them.
         /// </summary>
         private async void BtnRegister()
         {        
@@ -218,9 +217,9 @@ namespace MyCoffeeApp.ViewModels
             }
             catch (Exception ex)
             {
-                // Pops the topmost popup before rethrowing.
+                // Pops the topmost popup before showing the error.
                 await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAsync();
-                throw ex;
+                await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new MyCoffeeApp.Views.FPopup.ErrorMessagePage(ex.Message), true);
             }
         }
      
