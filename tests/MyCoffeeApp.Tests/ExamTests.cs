@@ -194,11 +194,11 @@ namespace MyCoffeeApp.Tests
             Assert.Equal((1, right, 1 - right), (vm.QustionCount, vm.AnswerRight, vm.wronganswer));
         }
 
-        // T1: the clock stops at 0:00; time up saves as "timer" only while the save confirmation is open.
+        // T1: the clock stops at 0:00; time up saves as "timer", with the save confirmation open or not.
         [Theory]
         [InlineData(true)]
         [InlineData(false)]
-        public void TimeUpSavesOnlyWithTheConfirmationOpen(bool confirmation)
+        public void TimeUpSavesByItself(bool confirmation)
         {
             using var host = new AppHost();
             host.Home("u1001");
@@ -210,10 +210,10 @@ namespace MyCoffeeApp.Tests
             MainThread.Wait(3.5);
 
             var attempt = host.State.FindAttempt("u1001", "exam", 8);
-            Assert.Equal(confirmation, attempt.Submitted);
-            Assert.Equal(confirmation ? "timer" : null, attempt.AnswerSaved);
+            Assert.True(attempt.Submitted);
+            Assert.Equal("timer", attempt.AnswerSaved);
             Assert.Equal((0, 0), (vm.Minutes, vm.Second));
-            Assert.IsType(confirmation ? typeof(AnswerExamPage) : typeof(DetailsExamPage), TopPage());
+            Assert.IsType<AnswerExamPage>(TopPage());
             Assert.Empty(MainThread.Errors);
         }
     }

@@ -1,6 +1,8 @@
 using System.Linq;
 using Phone;
+using MyCoffeeApp.Services;
 using QuanoTra.ViewModel;
+using QuanoTra.Views.FExames;
 using TutorPortal;
 using Xamarin.Forms;
 using Xunit;
@@ -73,6 +75,21 @@ namespace MyCoffeeApp.Tests
             Assert.Empty(MainThread.Errors);
         }
 
+        // J16 with files downloaded ("out"): a file the server no longer has shows the failed download.
+        [Fact]
+        public void AFailedFileDownloadIsShown()
+        {
+            using var host = new AppHost();
+            host.State.Data.Accounts.First(a => a.Id == "u1001").Settings["SettingNoteBookOpen"] = "out";
+            host.State.Data.Lectures[0].Files[0].Link = "/files/missing.pdf";
+            Month(host, "u1001", 9);
+            Finger.Tap("شدة التيار");
+            var screen = Finger.Tap("ملخص المحاضرة الأولى").Text;
+
+            Assert.Contains("══ popup ErrorMessagePage ══", screen);
+            Assert.Empty(MainThread.Errors);
+        }
+
         // J17: the lecture's exam is taken with one question left, saved, graded; the details then show the score and open the answers.
         [Fact]
         public void StudentTakesALecturesExamAndSeesTheAnswers()
@@ -100,6 +117,32 @@ namespace MyCoffeeApp.Tests
             Assert.Contains("/files/exam-explain.html>", video);
             Assert.Contains("══ DetailsVediosPage ══", details);
             Assert.Contains("══ LectureAnswerExamPage ══", again);
+            Assert.Empty(MainThread.Errors);
+        }
+
+        // J17: time up saves the lecture's exam by itself; a save the server can't be reached for shows
+        // its error and keeps the exam open.
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void ALecturesExamIsSavedAtTimeUpOrShowsTheFailedSave(bool timeUp)
+        {
+            using var host = new AppHost();
+            Month(host, "u1001", 9);
+            Finger.Tap("شدة التيار");
+            Finger.Tap("لم يتم الاجابة");
+            var vm = AppHost.Top<LectureExameViewModel>();
+            Finger.Tap("الزمن");
+            if (timeUp) host.Ui(() => { vm.Minutes = 0; vm.Second = 2; });
+            else { Finger.Tap("حفظ"); AppDetail.ApiUrl = "http://127.0.0.1:1/api"; }
+            var screen = timeUp ? Screen.Render().Text : Finger.Tap("نعم").Text;
+            MainThread.Wait(3.5);
+
+            var attempt = host.State.FindAttempt("u1001", "lecture", 1);
+            Assert.Equal(timeUp, attempt.Submitted);
+            Assert.Equal(timeUp ? "timer" : null, attempt.AnswerSaved);
+            if (!timeUp) Assert.Contains("══ popup ErrorMessagePage ══", screen);
+            Assert.IsType(timeUp ? typeof(LectureAnswerExamPage) : typeof(LectureExamPage), TopPage());
             Assert.Empty(MainThread.Errors);
         }
 

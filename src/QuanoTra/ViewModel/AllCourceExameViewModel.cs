@@ -302,7 +302,8 @@ namespace QuanoTra.ViewModel
                                 ModelExamTime = category.ModelExamTime,
                                 ModelStudentExamShow = category.ModelStudentExamShow,
                                 MonthID = category.MonthID,
-                                StudentMark = category.StudentMark }
+                                StudentMark = category.StudentMark,
+                                CourseName = category.CourseName }
                                 },
 
                             });

@@ -122,22 +122,30 @@ namespace QuanoTra.ViewModel
             }
             else
             {
-                var handler = new HttpClientHandler();
-                // ServicePointManager.SecurityProtocol is process-wide, so this setting also
-                // applies to every later connection in the app.
-                System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls11 | System.Net.SecurityProtocolType.Tls12;
-
-
-                using (var client = new HttpClient(handler))
+                try
                 {
-                    // A null link is passed on as an empty string.
-                    using (var s = await client.GetStreamAsync(item.LectureFileLink == null ? "" : item.LectureFileLink))
+                    var handler = new HttpClientHandler();
+                    // ServicePointManager.SecurityProtocol is process-wide, so this setting also
+                    // applies to every later connection in the app.
+                    System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls11 | System.Net.SecurityProtocolType.Tls12;
+
+
+                    using (var client = new HttpClient(handler))
                     {
-                        using (var ms = new System.IO.MemoryStream())
+                        // A null link is passed on as an empty string.
+                        using (var s = await client.GetStreamAsync(item.LectureFileLink == null ? "" : item.LectureFileLink))
                         {
-                            await s.CopyToAsync(ms);
+                            using (var ms = new System.IO.MemoryStream())
+                            {
+                                await s.CopyToAsync(ms);
+                            }
                         }
                     }
+                }
+                catch (Exception ex)
+                {
+                    // A failed download, such as with no network or a null link, shows its error.
+                    await PopupNavigation.Instance.PushAsync(new ErrorMessagePage(ex.Message));
                 }
             }
         }

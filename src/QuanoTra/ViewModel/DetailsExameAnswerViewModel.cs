@@ -324,11 +324,13 @@ namespace QuanoTra.ViewModel
                 // questions with 7 right give 3 wrong.
                 wronganswer = count - Right;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                // Only the loading popup is closed. No message is shown, and the counts keep their
-                // earlier values.
-                await PopupNavigation.Instance.PopAsync(true);
+                // The loading popup is closed when still open and the error is shown; the counts
+                // keep their earlier values.
+                if (PopupNavigation.Instance.PopupStack.Count > 0)
+                    await PopupNavigation.Instance.PopAsync(true);
+                await PopupNavigation.Instance.PushAsync(new ErrorMessagePage(ex.Message), true);
             }
         }
         public ICommand ExamVideoCommand

@@ -225,9 +225,9 @@ namespace QuanoTra.ViewModel
             Second = Second - 1;
             if (Minutes == 0 && Second == 0) // time is up
             {
-                // The automatic save happens only while the confirmation is showing. BtnOkComand
-                // clears Visible before its own save, so the timer then saves nothing.
-                if (Visible)
+                // The answers are saved as timer unless a save has already sent them: Save fills
+                // SaveItems before posting, so a confirmed save is not sent a second time.
+                if (SaveItems.Count == 0)
                 {
                     Save("timer");
                 }
@@ -357,8 +357,8 @@ namespace QuanoTra.ViewModel
             get
             {
                 return new Command(() => {
-                    // Cleared before saving so CountDown cannot start a second save as timer when
-                    // time runs out.
+                    // Hides the confirmation before saving. The save fills SaveItems, so CountDown
+                    // does not save again as timer when time runs out.
                     Visible = false;
                     Save("student");
                 });
@@ -423,10 +423,13 @@ namespace QuanoTra.ViewModel
                     await PopupNavigation.Instance.PushAsync(new ErrorMessagePage("تعذر الاتصال بالانترنت"));
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                // Any failure only closes the loading popup; no message is shown.
-                await PopupNavigation.Instance.PopAsync(true);
+                // Any failure closes the loading popup when still open and shows the error; the
+                // answers stay in Items, so the student can save again.
+                if (PopupNavigation.Instance.PopupStack.Count > 0)
+                    await PopupNavigation.Instance.PopAsync(true);
+                await PopupNavigation.Instance.PushAsync(new ErrorMessagePage(ex.Message));
             }
         }
     }

@@ -314,10 +314,12 @@ namespace QuanoTra.ViewModel
              }
             catch (Exception ex)
             {
-                // On failure one popup is popped. Items may be left partly filled, and the three
-                // totals keep their earlier values because they are set only after the loop.
-                await PopupNavigation.Instance.PopAsync(true);
-              
+                // On failure the loading popup is popped when still open and the error is shown.
+                // Items may be left partly filled, and the three totals keep their earlier values
+                // because they are set only after the loop.
+                if (PopupNavigation.Instance.PopupStack.Count > 0)
+                    await PopupNavigation.Instance.PopAsync(true);
+                await PopupNavigation.Instance.PushAsync(new ErrorMessagePage(ex.Message), true);
             }
         }
         #endregion

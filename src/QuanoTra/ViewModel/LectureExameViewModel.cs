@@ -48,6 +48,10 @@ namespace QuanoTra.ViewModel
         }
         private int GlobalExameID;
         public int GlobalExamTime;
+        /// <summary>
+        /// Set when the exam page is left; the clock then stops.
+        /// </summary>
+        public bool Left;
         private  ObservableCollection<TblLectureExamAnswer> answers;
         public ObservableCollection<TblLectureExamAnswer> SaveItems
         {
@@ -185,8 +189,8 @@ namespace QuanoTra.ViewModel
         }
         /// <summary>
         /// Each call removes one second. When Second is 0 it borrows a minute first, so Minutes 5
-        /// and Second 0 become Minutes 4 and Second 59. The automatic submit fires only when both
-        /// reach 0 while Visible is true.
+        /// and Second 0 become Minutes 4 and Second 59. The automatic submit fires when both reach 0,
+        /// unless a save has already sent the answers (Save fills SaveItems before posting).
         /// </summary>
         private void CountDown()
         {
@@ -200,7 +204,7 @@ namespace QuanoTra.ViewModel
                 Minutes--;
             }
             Second--;
-            if (Minutes == 0 && Second == 0 && Visible == true)
+            if (Minutes == 0 && Second == 0 && SaveItems.Count == 0)
             {
                 Save("timer");
             }
@@ -289,9 +293,9 @@ namespace QuanoTra.ViewModel
                 AppDetail.ExamCount = index;
  
                 Minutes = GlobalExamTime;
-                // The clock ticks once a second from here and stops at 0:00.
+                // The clock ticks once a second from here and stops at 0:00 or when the page is left.
                 if (GlobalExamTime > 0)
-                    Device.StartTimer(TimeSpan.FromSeconds(1), () => { CountDown(); return Minutes > 0 || Second > 0; });
+                    Device.StartTimer(TimeSpan.FromSeconds(1), () => { if (Left) return false; CountDown(); return Minutes > 0 || Second > 0; });
             }
             catch (Exception ex)
             {
@@ -383,7 +387,10 @@ namespace QuanoTra.ViewModel
             }
             catch (Exception ex)
             {
-                await PopupNavigation.Instance.PopAsync(true);
+                // The answers stay in Items, so the student can save again after the error.
+                if (PopupNavigation.Instance.PopupStack.Count > 0)
+                    await PopupNavigation.Instance.PopAsync(true);
+                await PopupNavigation.Instance.PushAsync(new ErrorMessagePage(ex.Message), true);
             }
         }
     }

@@ -996,6 +996,7 @@ new MonthName{MonthID=10,Month="10 اكتوبر"},
                     // Kept unrounded for ProgressPercent. The text below rounds it with the "0"
                     // format, so 71.43 shows as "71  %".
                     _progressPercent = (three / fur) * 100;
+                    OnPropertyChanged(nameof(ProgressPercent));
                     totalPercent = ((three / fur) * 100).ToString("0")+"  %";
                     #endregion
                 }

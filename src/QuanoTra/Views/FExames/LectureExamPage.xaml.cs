@@ -18,6 +18,11 @@ namespace QuanoTra.Views.FExames
             BindingContext = _viewmodel = new LectureExameViewModel(LectureID, LectureName);
             ItemsListView.ItemTemplate = new DataTemplate(CreateQuestionView);
         }
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            _viewmodel.Left = true;
+        }
         /// <summary>
         /// Handles the first choice. The next three handlers repeat this for choices 2 to 4,
         /// changing only which choice is stored and highlighted.

@@ -49,7 +49,8 @@ namespace QuanoTra.Views.FMain
                 SetControls(startUpload: true);
 
                 await PopupNavigation.Instance.PushAsync(new MyCoffeeApp.Views.FPopup.LoadingPopupPage());
-                var fileContent = new MultipartFormDataContent();
+                // Disposing the form content also closes the picked file's stream.
+                using var fileContent = new MultipartFormDataContent();
                 fileContent.Add(new StreamContent(await pickResult.OpenReadAsync()), "file", pickResult.FileName);
                 if (await _fileUploadClient.UploadFile(fileContent) == true)
                 {
