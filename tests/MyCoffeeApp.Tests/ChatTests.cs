@@ -80,7 +80,8 @@ namespace MyCoffeeApp.Tests
             Assert.Empty(MainThread.Errors);
         }
 
-        // J25: home group-chat icon → history, two texts and an image sent and shown, one text deleted.
+        // J25: home group-chat icon → history, two texts and an image sent and shown, one text deleted;
+        // opened again, the history keeps each message's type.
         [Fact]
         public void StudentSendsTextsAndAnImageInTheGroupChatAndDeletesOne()
         {
@@ -96,6 +97,9 @@ namespace MyCoffeeApp.Tests
             Until(() => Screen.Render().Text.Contains("lecture.png>"));
             Assert.Equal("<image close.png>", Delete("هل يوجد حصة مراجعة؟"));
             var chat = Screen.Render().Text;
+            Finger.Back();
+            Finger.Tap("ChatGroup.png");
+            var types = Top<ChatGroubViewModel>().Messages.Select(m => m.MessageType);
 
             Assert.Contains("يوم السبت القادم إن شاء الله", history);
             Assert.DoesNotContain("هل يوجد حصة مراجعة؟", chat);
@@ -103,7 +107,31 @@ namespace MyCoffeeApp.Tests
             Assert.Equal(new[] { ("شكرا يا أستاذ", "text"), ("", "image") },
                 host.State.Data.StageChat.Where(m => m.FromID == "u1001").Select(m => (m.Message, m.Type)));
             Assert.Contains(host.State.Data.StageChat.Last().Url.Split('/').Last() + ">", chat);
+            Assert.Equal(new[] { "text", "text", "text", "text", "image" }, types);
             Assert.All(threads, Assert.True);
+            Assert.Empty(MainThread.Errors);
+        }
+
+        // J24/J25 with the hub stopped: leaving a chat whose hub never started or has stopped ends
+        // quietly; a message sent then is saved, its failed sending is shown and the chat reconnects.
+        [Fact]
+        public void AStoppedHubIsLeftQuietlyAndReconnectedAfterAFailedSend()
+        {
+            using var host = new AppHost();
+            Home(host);
+            host.Ui(() => new ChatViewModel().DisconnectCommand.Execute(null));
+            Finger.Tap("ChatGroup.png");
+            var vm = Top<ChatGroubViewModel>();
+            host.Ui(() => vm.DisconnectCommand.Execute(null));
+            host.Ui(() => vm.DisconnectCommand.Execute(null));
+            Finger.Type("رسالة", "رسالة لم تصل");
+            var failed = Finger.Tap(Send).Text;
+            Finger.Tap("░ outside");
+            var chat = Say("رسالة بعد إعادة الاتصال").Text;
+
+            Assert.Contains("══ popup ErrorMessagePage ══", failed);
+            Assert.Contains(host.State.Data.StageChat, m => m.Message == "رسالة لم تصل");
+            Assert.Contains("رسالة بعد إعادة الاتصال", chat);
             Assert.Empty(MainThread.Errors);
         }
 

@@ -24,7 +24,7 @@ namespace MyCoffeeApp.Tests
         static Page TopPage() => DevicePlatform.VisiblePages().Last();
 
         // J4: the profile's settings stored, the badge, a child's card opens that child's report,
-        // back on home asks before closing and "لا" closes the question.
+        // back on home asks before closing, "لا" closes the question and "نعم" closes the app.
         [Fact]
         public void HomeStoresTheSettingsAndOpensAChildsReport()
         {
@@ -36,13 +36,17 @@ namespace MyCoffeeApp.Tests
             Finger.Back();
             var question = Finger.Back().Text;
             Finger.Tap("لا");
+            var open = PopupNavigation.Instance.PopupStack.Count;
+            Finger.Back();
+            Finger.Tap("نعم");
 
             Assert.EndsWith(" 2", badge);
             Assert.Equal(new[] { "yes", "true", "unit", "unit", "out", "onedevice" },
                 new[] { "Active", "StudentCenter", "SettingBankQuestion", "SettingNoteBook", "SettingNoteBookOpen", "SignOut" }.Select(k => Preferences.Get(k, "")));
             Assert.Equal(3, Assert.IsType<ReportViewModel>(report.BindingContext).GlobalStudentID);
             Assert.Contains("هل تريداغلاق التطبيق؟", question);
-            Assert.Empty(PopupNavigation.Instance.PopupStack);
+            Assert.Equal(0, open);
+            Assert.True(DevicePlatform.Quit);
             Assert.Empty(MainThread.Errors);
         }
 
@@ -125,15 +129,21 @@ namespace MyCoffeeApp.Tests
             Assert.Contains("══ LoginPage ══", Screen.Render().Text);
         }
 
-        // A child in two groups is one card with both groups, also after a pull to refresh; a child
-        // in one group shows no second group row.
+        // A child in two groups is one card with both groups, also after a pull to refresh, which
+        // stays busy until the cards are refilled; a child in one group shows no second group row.
         [Fact]
         public void ChildsTwoGroupsMergeIntoOneCard()
         {
             using var host = new AppHost();
             var first = Home(host);
+            var vm = (ShoppingCarts.ViewModels.HomePageViewModel)MainThread.Run(TopPage).BindingContext;
+            var events = new System.Collections.Generic.List<string>();
+            vm.StudentItems.CollectionChanged += (s, e) => events.Add(e.Action.ToString());
+            vm.PropertyChanged += (s, e) => { if (e.PropertyName == "IsBusy" && !vm.IsBusy) events.Add("idle"); };
             var again = Finger.Refresh();
 
+            Assert.Equal(new[] { "Reset", "Add", "Add", "idle" }, events);
+            Assert.True(vm.IsvisibleGroub2);
             foreach (var screen in new[] { first, again })
             {
                 Assert.Equal(2, screen.Tappables.Count(t => t.Text.Contains("الطالب / ")));

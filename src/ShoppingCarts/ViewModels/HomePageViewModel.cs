@@ -354,13 +354,13 @@ namespace ShoppingCarts.ViewModels
         }
         async Task Refresh()
         {
-            // ChekActive is not awaited, so this returns before the profile arrives; ChekActive
-            // clears IsBusy itself in its finally block.
+            // ChekActive is awaited, so IsBusy stays set until the profile and the children have
+            // loaded; ChekActive also clears it in its finally block.
             if (!IsBusy)
             {
                 IsBusy = true;
             }
-            ChekActive();
+            await ChekActive();
             IsBusy = false;
         }
 
@@ -369,7 +369,7 @@ namespace ShoppingCarts.ViewModels
         /// sign-out, an update prompt or a phone-type sign-out. Any other message counts as a
         /// normal account.
         /// </summary>
-        private async void ChekActive()
+        private async Task ChekActive()
         {
             try
             {
@@ -451,12 +451,12 @@ namespace ShoppingCarts.ViewModels
                         List<string> myarray = new List<string>();
 
                         StudentItems.Clear();
+                        // Reset once before the rows, so after the loop it tells whether any child
+                        // has a second group.
+                        IsvisibleGroub2 = false;
 
                         foreach (var item in await ApiService.GetStudentData())
                         {
-                            // Reset on every row, so after the loop it only tells whether the last
-                            // row repeated a name.
-                            IsvisibleGroub2 = false;
 
                             // A repeated name copies this row's group into the existing entry's
                             // second group slot. Example: rows (A, G1), (A, G2), (B, G3) give two

@@ -176,6 +176,8 @@ namespace xamarinchatsr.ViewModel
                
                 IsConnected = false;
                 hubConnection = new HubConnectionBuilder().WithUrl(AppDetail.ChatHubUrl).Build();
+                // A dropped or stopped connection clears the flag, so the next Connect starts it again.
+                hubConnection.Closed += (error) => { IsConnected = false; return Task.CompletedTask; };
                 var chat = new TblChatStage();
                 // The eight arguments must keep the order that StageSendAll is invoked with below:
                 // id, sender name, sender image, text, type, URL, date, teacher flag.
@@ -248,7 +250,7 @@ namespace xamarinchatsr.ViewModel
                             UserName = item.TblApplicationUser.FullName,
                             UserImage= item.TblApplicationUser.ImageUrl,
                             ChatMessage = item.ChatMessage,
-                          
+                            MessageType = item.MessageType,
                             TeacherMessage = item.TeacherMessage,
                             ChatDate = item.ChatDate,
                             SettingChatStage= item.SettingChatStage,
@@ -287,7 +289,9 @@ namespace xamarinchatsr.ViewModel
                 {
                     if (await ChekNetWorkConnection())
                     {
-                        await hubConnection.StartAsync();
+                        // A connection left started by a failed join is not started again.
+                        if (hubConnection.State == HubConnectionState.Disconnected)
+                            await hubConnection.StartAsync();
                         await hubConnection.InvokeAsync("JoinChat", UserName);
                         IsConnected = true;
 
@@ -302,7 +306,7 @@ namespace xamarinchatsr.ViewModel
             }
             catch (Exception ex)
             {
-                // Resetting the flag lets the next Connect call try StartAsync again.
+                // Resetting the flag lets the next Connect call try again.
                 IsConnected = false;
                 await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new MyCoffeeApp.Views.FPopup.ErrorMessagePage("1تعذر الاتصال بالانترنت"+ ex.ToString()));
             }
@@ -362,8 +366,9 @@ namespace xamarinchatsr.ViewModel
             }
             catch (Exception ex)
             {
-                // Any exception triggers a reconnect. The finally block below still resets
-                // IsLoading.
+                // Any exception is shown, then a reconnect is tried. The finally block below still
+                // resets IsLoading.
+                await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new MyCoffeeApp.Views.FPopup.ErrorMessagePage("تعذر الاتصال بالانترنت" + ex.Message));
                 await Connect();
 
             }
@@ -376,10 +381,11 @@ namespace xamarinchatsr.ViewModel
         public async Task Disconnect()
         {
 
-            await hubConnection.InvokeAsync("LeaveChat", UserName);
+            // LeaveChat needs a started connection; one that never started or has dropped is
+            // only stopped.
+            if (hubConnection.State == HubConnectionState.Connected)
+                await hubConnection.InvokeAsync("LeaveChat", UserName);
             await hubConnection.StopAsync();
-            // The flag is reset only after StopAsync completes. If LeaveChat or StopAsync throws,
-            // it stays true and Connect will skip.
             IsConnected = false;
 
         }
@@ -415,7 +421,7 @@ namespace xamarinchatsr.ViewModel
                     await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new MyCoffeeApp.Views.FPopup.LoadingPopupPage());
                     // The picked stream goes in under the form field name "file" with the original
                     // file name.
-                    var filePath = new MultipartFormDataContent
+                    using var filePath = new MultipartFormDataContent
                                           {
                                             {
                                                 new StreamContent(await pickResult.OpenReadAsync()),
@@ -448,7 +454,9 @@ namespace xamarinchatsr.ViewModel
             }
             catch (Exception ex)
             {
-                await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAsync();
+                // The loading popup may already be closed, or never opened.
+                if (Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.Count > 0)
+                    await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAsync();
                 await DisplayAlert("خطأ", ex?.ToString(), "ok");
             }
         }
@@ -471,7 +479,7 @@ namespace xamarinchatsr.ViewModel
                 {
 
                     await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new MyCoffeeApp.Views.FPopup.LoadingPopupPage());
-                    var filePath = new MultipartFormDataContent
+                    using var filePath = new MultipartFormDataContent
                                           {
                                             {
                                                 new StreamContent(await pickResult.OpenReadAsync()),
@@ -503,7 +511,9 @@ namespace xamarinchatsr.ViewModel
             }
             catch (Exception ex)
             {
-                await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAsync();
+                // The loading popup may already be closed, or never opened.
+                if (Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.Count > 0)
+                    await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAsync();
                 await DisplayAlert("خطأ", ex?.ToString(), "ok");
             }
         }

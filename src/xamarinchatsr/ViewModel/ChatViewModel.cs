@@ -180,7 +180,9 @@ namespace xamarinchatsr.ViewModel
                 // When offline, this returns without starting and shows nothing.
                 if (await ChekNetWorkConnection())
                 {
-                    await hubConnection.StartAsync();
+                    // A connection already started, as on a second appearance, is not started again.
+                    if (hubConnection.State == HubConnectionState.Disconnected)
+                        await hubConnection.StartAsync();
                     // UserName comes from the "userName" preference and is an empty string if that
                     // key was never stored.
                     await hubConnection.InvokeAsync("JoinChat", UserName);
@@ -189,8 +191,7 @@ namespace xamarinchatsr.ViewModel
             }
             catch (Exception ex)
             {
-               
-              
+                await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new MyCoffeeApp.Views.FPopup.ErrorMessagePage("تعذر الاتصال بالانترنت" + ex.Message));
             }
         }
 
@@ -240,8 +241,9 @@ namespace xamarinchatsr.ViewModel
             }
             catch (Exception ex)
             {
-                // Any failure while saving, parsing or broadcasting leads to a reconnect attempt.
-                // Errors from Connect are swallowed there.
+                // Any failure while saving, parsing or broadcasting is shown, then a reconnect is
+                // tried. Connect shows its own errors.
+                await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new MyCoffeeApp.Views.FPopup.ErrorMessagePage("تعذر الاتصال بالانترنت" + ex.Message));
                 await Connect();
                 
             }
@@ -251,8 +253,9 @@ namespace xamarinchatsr.ViewModel
         {
           
             // LeaveChat must be invoked while the connection is still started, so it has to come
-            // before StopAsync.
-            await hubConnection.InvokeAsync("LeaveChat", UserName);
+            // before StopAsync; one that never started or has dropped is only stopped.
+            if (hubConnection.State == HubConnectionState.Connected)
+                await hubConnection.InvokeAsync("LeaveChat", UserName);
             await hubConnection.StopAsync();
           
         }

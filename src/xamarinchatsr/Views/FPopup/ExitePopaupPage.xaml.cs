@@ -148,7 +148,7 @@ namespace xamarinchatsr.Views.FPopup
             }
             else if(globaltyp==1)
             {
-                System.Diagnostics.Process.GetCurrentProcess().CloseMainWindow();
+                Application.Current.Quit();
 
             }
             else if (globaltyp == 2)
