@@ -85,7 +85,7 @@ namespace xamarinchatsr.ViewModel
 
         /// <summary>
         /// IsConnected becomes true only after both StartAsync and JoinChat succeed. It is reset on
-        /// failure and after Disconnect.
+        /// failure, after Disconnect and when the connection closes.
         /// </summary>
         public bool IsConnected
         {
