@@ -8,7 +8,7 @@ namespace MyCoffeeApp.Views
 {
     public partial class HomePage : ContentPage
     {
-        private sealed partial class go
+        private sealed partial class StudentCardTemplate
         {
             /// <summary>
             /// The elements whose resources are searched before the application's, nearest first.

@@ -25,7 +25,7 @@ namespace MyCoffeeApp.Views
         {
             InitializeComponent();
             CarouselImages.ItemTemplate = CreateCarouselItemTemplate();
-            StudentsView.ItemTemplate = new DataTemplate(() => new go { parentValues = new object[] { this } }.LoadDataTemplate());
+            StudentsView.ItemTemplate = new DataTemplate(() => new StudentCardTemplate { parentValues = new object[] { this } }.LoadDataTemplate());
 
             BindingContext = _ViewModel = new HomePageViewModel();
             GotoCartDetailPage = false;
@@ -39,7 +39,7 @@ namespace MyCoffeeApp.Views
         {
             InitializeComponent();
             CarouselImages.ItemTemplate = CreateCarouselItemTemplate();
-            StudentsView.ItemTemplate = new DataTemplate(() => new go { parentValues = new object[] { this } }.LoadDataTemplate());
+            StudentsView.ItemTemplate = new DataTemplate(() => new StudentCardTemplate { parentValues = new object[] { this } }.LoadDataTemplate());
 
             BindingContext = _ViewModel = new HomePageViewModel();
           
