@@ -152,12 +152,11 @@ namespace MyCoffeeApp.Views
                 span.SetDynamicResource(Span.TextColorProperty, "BottonColor");
                 FormattedTextGroupeName.Spans.Add( span);
 
-                // The names are reversed between this label and the one built next. This row binds
-                // FatherStudentGroupName and is always shown.
-                Label GroupeNameLabel2 = new Label();
-                GroupeNameLabel2.SetValue(Label.FormattedTextProperty, FormattedTextGroupeName);
-                GroupeNameLabel2.SetValue(View.HorizontalOptionsProperty, LayoutOptions.Start);
-                stackLabels.Children.Add(GroupeNameLabel2);
+                // This row binds FatherStudentGroupName and is always shown.
+                Label GroupeNameLabel = new Label();
+                GroupeNameLabel.SetValue(Label.FormattedTextProperty, FormattedTextGroupeName);
+                GroupeNameLabel.SetValue(View.HorizontalOptionsProperty, LayoutOptions.Start);
+                stackLabels.Children.Add(GroupeNameLabel);
 
 
 
@@ -178,15 +177,15 @@ namespace MyCoffeeApp.Views
                 span.SetDynamicResource(Span.TextColorProperty, "BottonColor");
                 FormattedTextGroupeName2.Spans.Add( span);
 
-                Label GroupeNameLabel = new Label();
-                GroupeNameLabel.SetValue(Label.FormattedTextProperty, FormattedTextGroupeName2);
-                GroupeNameLabel.SetValue(View.HorizontalOptionsProperty, LayoutOptions.Start);
+                Label GroupeName2Label = new Label();
+                GroupeName2Label.SetValue(Label.FormattedTextProperty, FormattedTextGroupeName2);
+                GroupeName2Label.SetValue(View.HorizontalOptionsProperty, LayoutOptions.Start);
                 // This is the only row with a visibility binding. It is shown only when
                 // NullToBoolConverter reports a value for FatherStudentGroupName2, so the
                 // converter resource must be registered or FindResource throws while the card is
                 // built.
-                GroupeNameLabel.SetBinding(VisualElement.IsVisibleProperty, new Binding("FatherStudentGroupName2", converter: (IValueConverter)FindResource("NullToBoolConverter")));
-                stackLabels.Children.Add( GroupeNameLabel);
+                GroupeName2Label.SetBinding(VisualElement.IsVisibleProperty, new Binding("FatherStudentGroupName2", converter: (IValueConverter)FindResource("NullToBoolConverter")));
+                stackLabels.Children.Add( GroupeName2Label);
 
 
                 stackOrientation.Children.Add( stackLabels);
