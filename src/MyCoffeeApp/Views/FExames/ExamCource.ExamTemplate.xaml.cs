@@ -151,15 +151,15 @@ namespace MyCoffeeApp.Views.FExames
             };
 
             // The spans are shown in the order they are added: caption, then value, then unit.
-            var text = new FormattedString();
-            text.Spans.Add(captionSpan);
-            text.Spans.Add(valueSpan);
-            text.Spans.Add(unitSpan);
+            var formattedText = new FormattedString();
+            formattedText.Spans.Add(captionSpan);
+            formattedText.Spans.Add(valueSpan);
+            formattedText.Spans.Add(unitSpan);
 
             return new Label
             {
                 HorizontalOptions = horizontalOptions,
-                FormattedText = text
+                FormattedText = formattedText
             };
         }
 
