@@ -96,18 +96,18 @@ namespace MyCoffeeApp.Views.FExames
         {
             try
             {
-                Xamarin.CommunityToolkit.UI.Views.Expander Expand = sender as Xamarin.CommunityToolkit.UI.Views.Expander;
+                Xamarin.CommunityToolkit.UI.Views.Expander expander = sender as Xamarin.CommunityToolkit.UI.Views.Expander;
                 // A sender that is not an Expander, or a missing DetailsView, throws here and is
                 // shown in the alert.
-                Grid DetailsView = Expand.FindByName<Grid>("DetailsView");
+                Grid detailsView = expander.FindByName<Grid>("DetailsView");
 
-                if (Expand.IsExpanded)
+                if (expander.IsExpanded)
                 {
-                    await OpenAnimation(DetailsView);
+                    await OpenAnimation(detailsView);
                 }
                 else
                 {
-                    await CloseAnimation(DetailsView);
+                    await CloseAnimation(detailsView);
                 }
             }
             catch (Exception ex)
