@@ -13,17 +13,17 @@ namespace MyCoffeeApp.Views.FVedios
 
 
         AllVediosViewModel _viewModel;
-        object avw;
+        object _olddetailsView;
 
         public object olddetailsView
         {
-            get { return avw; }
+            get { return _olddetailsView; }
             set
             {
                 // Skips change notification when the value is unchanged.
-                if (Equals(avw, value))
+                if (Equals(_olddetailsView, value))
                     return;
-                avw = value;
+                _olddetailsView = value;
                 OnPropertyChanged("olddetailsView");
             }
         }
@@ -77,17 +77,17 @@ namespace MyCoffeeApp.Views.FVedios
         {
             try
             {
-                Expander DetailsVieww = sender as Expander;
+                Expander expander = sender as Expander;
 
                 // A missing "DetailsView" yields null, whose exception lands in the alert below.
-                var q = DetailsVieww.FindByName<Grid>("DetailsView");
-                if (DetailsVieww.IsExpanded == true)
+                var detailsView = expander.FindByName<Grid>("DetailsView");
+                if (expander.IsExpanded == true)
                 {
-                    await OpenAnimation(q, 250);
+                    await OpenAnimation(detailsView, 250);
                 }
                 else
                 {
-                    await CloseAnimation(q, 250);
+                    await CloseAnimation(detailsView, 250);
                 }
             }
             catch (Exception ex)
