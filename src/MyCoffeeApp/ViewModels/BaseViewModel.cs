@@ -16,7 +16,7 @@ namespace MyCoffeeApp.ViewModels
         public INavigation Navigation;
         public event PropertyChangedEventHandler PropertyChanged;
 
-        bool _isConnected;
+        bool _isNotConnected;
         /// <summary>
         /// CallerMemberName fills propertyName with the calling setter's name when no argument is
         /// passed.
@@ -27,13 +27,13 @@ namespace MyCoffeeApp.ViewModels
         }
         public bool IsNotConnected
         {
-            get => _isConnected;
+            get => _isNotConnected;
             set
             {
-                if (_isConnected == value)
+                if (_isNotConnected == value)
                     return;
 
-                _isConnected = value;
+                _isNotConnected = value;
                 OnPropertyChanged(nameof(IsNotConnected));
             }
         }
