@@ -180,11 +180,11 @@ namespace MyCoffeeApp.ViewModels
                     var result = await Services.ApiService.RegisterUser(model);
                     if (result == true)
                     {
-                        LoginModel l = new LoginModel();
-                        l.PhoneNumber = PhoneNumber.Value;
-                        l.Password = Password.Item1.Value;
-                        var rp = await Services.ApiService.Login(l);
-                        if (rp == true)
+                        LoginModel loginModel = new LoginModel();
+                        loginModel.PhoneNumber = PhoneNumber.Value;
+                        loginModel.Password = Password.Item1.Value;
+                        var loggedIn = await Services.ApiService.Login(loginModel);
+                        if (loggedIn == true)
                         {
                         // The loading popup is replaced by the success popup. That popup is not
                         // removed in this method.
