@@ -30,8 +30,8 @@ namespace MyCoffeeApp.ViewModels
 
                 // Only the exact value "in" opens the in-app viewer. A missing key or any other
                 // value uses the system launcher.
-                string opn = Preferences.Get("SettingNoteBookOpen", string.Empty);
-                if ( opn == "in")
+                string openMode = Preferences.Get("SettingNoteBookOpen", string.Empty);
+                if ( openMode == "in")
                 {
                     await Application.Current.MainPage.Navigation.PushAsync(new PDFViewer(item.NoteBookDetailLink, item.NoteBookDetailName));
                 }
