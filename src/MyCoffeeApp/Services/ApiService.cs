@@ -970,7 +970,7 @@ public static async Task<bool> SaveMessage(TblChatStage chat)
         /// </summary>
         public static async Task<List<TblLecture>> GetAllVedios()
         {
-            List<TblLecture> _TblExam = new List<TblLecture>();
+            List<TblLecture> _TblLecture = new List<TblLecture>();
             try
             {
 
@@ -986,7 +986,7 @@ public static async Task<bool> SaveMessage(TblChatStage chat)
 					json = Barrel.Current.Get<string>("DortaToGetAllVedios");
 					if (string.IsNullOrWhiteSpace(json))
 					{
-						return _TblExam;
+						return _TblLecture;
 					}
 				}
 				else if (!forceRefresh && !Barrel.Current.IsExpired("DortaToGetAllVedios"))
@@ -1017,7 +1017,7 @@ public static async Task<bool> SaveMessage(TblChatStage chat)
             catch(Exception ex)
             {
 
-                return _TblExam;
+                return _TblLecture;
 }
 
 }
@@ -1026,7 +1026,7 @@ public static async Task<bool> SaveMessage(TblChatStage chat)
         /// </summary>
         public static async Task<List<TblLecture>> GetAllCourceVedios()
         {
-            List<TblLecture> _TblExam = new List<TblLecture>();
+            List<TblLecture> _TblLecture = new List<TblLecture>();
             try
             {
 
@@ -1042,7 +1042,7 @@ public static async Task<bool> SaveMessage(TblChatStage chat)
 					json = Barrel.Current.Get<string>("DortaToGetAllCourceVedios");
 					if (string.IsNullOrWhiteSpace(json))
 					{
-						return _TblExam;
+						return _TblLecture;
 					}
 				}
 				else if (!forceRefresh && !Barrel.Current.IsExpired("DortaToGetAllCourceVedios"))
@@ -1073,7 +1073,7 @@ public static async Task<bool> SaveMessage(TblChatStage chat)
             catch(Exception ex)
             {
 
-                return _TblExam;
+                return _TblLecture;
 }
 
 }
@@ -1083,7 +1083,7 @@ public static async Task<bool> SaveMessage(TblChatStage chat)
          /// </summary>
          public static async Task<List<TblLectureVideo>> GetAllVediosLink(int LectureID, int CourseID)
         {
-            List<TblLectureVideo> _TblExam = new List<TblLectureVideo>();
+            List<TblLectureVideo> _TblLectureVideo = new List<TblLectureVideo>();
             try
             {
 
@@ -1117,7 +1117,7 @@ forceRefresh = true;
 					json = Barrel.Current.Get<string>("DortaToGetAllVediosLink");
 					if (string.IsNullOrWhiteSpace(json) || forceRefresh)
 					{
-						return _TblExam;
+						return _TblLectureVideo;
 					}
 				}
 				else if (!forceRefresh && !Barrel.Current.IsExpired("DortaToGetAllVediosLink"))
@@ -1149,7 +1149,7 @@ forceRefresh = true;
             {
 
                 Preferences.Set("GetAllVediosLinkLectureID", string.Empty);
-                return _TblExam;
+                return _TblLectureVideo;
 }
 
 }
@@ -1159,7 +1159,7 @@ forceRefresh = true;
         /// </summary>
         public static async Task<List<TblLectureFile>> GetLectureFile(int LectureID)
         {
-            List<TblLectureFile> _TblExam = new List<TblLectureFile>();
+            List<TblLectureFile> _TblLectureFile = new List<TblLectureFile>();
             try
             {
 
@@ -1190,7 +1190,7 @@ forceRefresh = true;
 					json = Barrel.Current.Get<string>("DortaToGetLectureFile");
 					if (string.IsNullOrWhiteSpace(json) || forceRefresh)
 					{
-						return _TblExam;
+						return _TblLectureFile;
 					}
 				}
 				else if (!forceRefresh && !Barrel.Current.IsExpired("DortaToGetLectureFile"))
@@ -1225,7 +1225,7 @@ forceRefresh = true;
             {
 
                 Preferences.Set("GetLectureFileLectureID", string.Empty);
-                return _TblExam;
+                return _TblLectureFile;
 }
 
 }
@@ -1262,7 +1262,7 @@ forceRefresh = true;
         /// </summary>
         public static async Task<List<TblLectureVideo>> GetAllVediosFree()
         {
-            List<TblLectureVideo> _TblExam = new List<TblLectureVideo>();
+            List<TblLectureVideo> _TblLectureVideo = new List<TblLectureVideo>();
             try
             {
 
@@ -1277,7 +1277,7 @@ forceRefresh = true;
 					json = Barrel.Current.Get<string>("DortaToGetAllVediosFree");
 					if (string.IsNullOrWhiteSpace(json))
 					{
-						return _TblExam;
+						return _TblLectureVideo;
 					}
 				}
 				else if (!forceRefresh && !Barrel.Current.IsExpired("DortaToGetAllVediosFree"))
@@ -1308,7 +1308,7 @@ forceRefresh = true;
             catch(Exception ex)
             {
 
-                return _TblExam;
+                return _TblLectureVideo;
 }
 
 }
@@ -1318,7 +1318,7 @@ forceRefresh = true;
         /// </summary>
         public static async Task<List<TblLectureExamQuestion>> GetLectureExamQuestion(int LectureExameID)
         {
-            List<TblLectureExamQuestion> _TblExam = new List<TblLectureExamQuestion>();
+            List<TblLectureExamQuestion> _TblLectureExamQuestion = new List<TblLectureExamQuestion>();
             try
             {
 
@@ -1349,7 +1349,7 @@ forceRefresh = true;
 					json = Barrel.Current.Get<string>("DortaToGetLectureExamQuestion");
 					if (string.IsNullOrWhiteSpace(json) || forceRefresh)
 					{
-						return _TblExam;
+						return _TblLectureExamQuestion;
 					}
 				}
 				else if (!forceRefresh && !Barrel.Current.IsExpired("DortaToGetLectureExamQuestion"))
@@ -1381,7 +1381,7 @@ forceRefresh = true;
             {
 
                 Preferences.Set("GetLectureExamQuestionLectureExameID", string.Empty);
-                return _TblExam;
+                return _TblLectureExamQuestion;
 }
 
 }
@@ -1390,7 +1390,7 @@ forceRefresh = true;
         /// </summary>
         public static async Task<List<TblLectureExamAnswer>> GetLectureExamStudentAnswer(int ExameID)
         {
-            List<TblLectureExamAnswer> _TblExam = new List<TblLectureExamAnswer>();
+            List<TblLectureExamAnswer> _TblLectureExamAnswer = new List<TblLectureExamAnswer>();
             try
             {
             var forceRefresh = false;
@@ -1420,7 +1420,7 @@ forceRefresh = true;
 					json = Barrel.Current.Get<string>("DortaToGetLectureExamStudentAnswer");
 					if (string.IsNullOrWhiteSpace(json) || forceRefresh)
 					{
-						return _TblExam;
+						return _TblLectureExamAnswer;
 					}
 				}
 				else if (!forceRefresh && !Barrel.Current.IsExpired("DortaToGetLectureExamStudentAnswer"))
@@ -1452,7 +1452,7 @@ forceRefresh = true;
             {
 
                 Preferences.Set("GetLectureExamStudentAnswerExameID", string.Empty);
-                return _TblExam;
+                return _TblLectureExamAnswer;
 }
 
 }
@@ -1599,7 +1599,7 @@ forceRefresh = true;
         /// </summary>
         public static async Task<List<TblExamQuestion>> GetExamQuestion(int ExameID)
         {
-            List<TblExamQuestion> _TblExam = new List<TblExamQuestion>();
+            List<TblExamQuestion> _TblExamQuestion = new List<TblExamQuestion>();
             try
             {
             var forceRefresh = false;
@@ -1628,7 +1628,7 @@ forceRefresh = true;
 					json = Barrel.Current.Get<string>("DortaToGetExamQuestion");
 					if (string.IsNullOrWhiteSpace(json) || forceRefresh)
 					{
-						return _TblExam;
+						return _TblExamQuestion;
 					}
 				}
 				else if (!forceRefresh && !Barrel.Current.IsExpired("DortaToGetExamQuestion"))
@@ -1660,7 +1660,7 @@ forceRefresh = true;
             {
 
                 Preferences.Set("GetExamQuestionExameID", string.Empty);
-                return _TblExam;
+                return _TblExamQuestion;
 }
 
 }
@@ -1669,7 +1669,7 @@ forceRefresh = true;
         /// </summary>
         public static async Task<List<TblExamAnswer>> GetExamStudentAnswer(int ExameID)
         {
-            List<TblExamAnswer> _TblExam = new List<TblExamAnswer>();
+            List<TblExamAnswer> _TblExamAnswer = new List<TblExamAnswer>();
             try
             {
             var forceRefresh = false;
@@ -1699,7 +1699,7 @@ forceRefresh = true;
 					json = Barrel.Current.Get<string>("DortaToGetExamStudentAnswer");
 					if (string.IsNullOrWhiteSpace(json) || forceRefresh)
 					{
-						return _TblExam;
+						return _TblExamAnswer;
 					}
 				}
 				else if (!forceRefresh && !Barrel.Current.IsExpired("DortaToGetExamStudentAnswer"))
@@ -1731,7 +1731,7 @@ forceRefresh = true;
             {
 
                 Preferences.Set("GetExamStudentAnswerExameID", string.Empty);
-                return _TblExam;
+                return _TblExamAnswer;
 }
 
 }
@@ -2169,7 +2169,7 @@ forceRefresh = true;
 /// </summary>
 public static async Task<List<TblQuestionCount>> GetQuestionCount(int UnitID,int LessonID)
         {
-            List<TblQuestionCount> _TblLesson = new List<TblQuestionCount>();
+            List<TblQuestionCount> _TblQuestionCount = new List<TblQuestionCount>();
             try
             {
 
@@ -2185,7 +2185,7 @@ public static async Task<List<TblQuestionCount>> GetQuestionCount(int UnitID,int
 					json = Barrel.Current.Get<string>("DortaToGetQuestionCount");
 					if (string.IsNullOrWhiteSpace(json))
 					{
-						return _TblLesson;
+						return _TblQuestionCount;
 					}
 				}
 				else if (!forceRefresh && !Barrel.Current.IsExpired("DortaToGetQuestionCount"))
@@ -2212,7 +2212,7 @@ public static async Task<List<TblQuestionCount>> GetQuestionCount(int UnitID,int
             catch(Exception ex)
             {
 
-                return _TblLesson;
+                return _TblQuestionCount;
 }
 
 }
@@ -2330,7 +2330,7 @@ forceRefresh = true;
         /// </summary>
         public static async Task<List<TblBankQuestionAnswer>> GetExamStudentAnswer(int UnitID,int LessonID)
         {
-            List<TblBankQuestionAnswer> _TblQuestion = new List<TblBankQuestionAnswer>();
+            List<TblBankQuestionAnswer> _TblBankQuestionAnswer = new List<TblBankQuestionAnswer>();
             try
             {
 
@@ -2368,7 +2368,7 @@ forceRefresh = true;
 					json = Barrel.Current.Get<string>("DortaToGetBankExamStudentAnswer");
 					if (string.IsNullOrWhiteSpace(json) || forceRefresh)
 					{
-						return _TblQuestion;
+						return _TblBankQuestionAnswer;
 					}
 				}
 				else if (!forceRefresh && !Barrel.Current.IsExpired("DortaToGetBankExamStudentAnswer"))
@@ -2396,7 +2396,7 @@ forceRefresh = true;
             {
 
                 Preferences.Set("GetExamStudentAnswerLessonID", string.Empty);
-                return _TblQuestion;
+                return _TblBankQuestionAnswer;
 }
 
 }
@@ -2407,7 +2407,7 @@ forceRefresh = true;
         /// </summary>
         public static async Task<ReportStudentLectureView> GetReportStudentLectureView(int MonthID)
         {
-            ReportStudentLectureView _TblLesson = new ReportStudentLectureView();
+            ReportStudentLectureView _ReportStudentLectureView = new ReportStudentLectureView();
             try
             {
            var forceRefresh = false;
@@ -2436,7 +2436,7 @@ forceRefresh = true;
 					json = Barrel.Current.Get<string>("DortaToGetReportStudentLectureView");
 					if (string.IsNullOrWhiteSpace(json) || forceRefresh)
 					{
-						return _TblLesson;
+						return _ReportStudentLectureView;
 					}
 				}
 				else if (!forceRefresh && !Barrel.Current.IsExpired("DortaToGetReportStudentLectureView"))
@@ -2464,7 +2464,7 @@ forceRefresh = true;
             {
 
                 Preferences.Set("GetReportStudentLectureViewMonthID", string.Empty);
-                return _TblLesson;
+                return _ReportStudentLectureView;
 }
 
 }
@@ -2475,7 +2475,7 @@ forceRefresh = true;
          /// </summary>
          public static async Task<ReportStudentExam> GetExam(int MonthID)
         {
-            ReportStudentExam _TblLesson = new ReportStudentExam();
+            ReportStudentExam _ReportStudentExam = new ReportStudentExam();
             try
             {
            var forceRefresh = false;
@@ -2505,7 +2505,7 @@ forceRefresh = true;
 					json = Barrel.Current.Get<string>("DortaToGetExam");
 					if (string.IsNullOrWhiteSpace(json) || forceRefresh)
 					{
-						return _TblLesson;
+						return _ReportStudentExam;
 					}
 				}
 				else if (!forceRefresh && !Barrel.Current.IsExpired("DortaToGetExam"))
@@ -2533,7 +2533,7 @@ forceRefresh = true;
             {
 
                 Preferences.Set("GetExamMonthID", string.Empty);
-                return _TblLesson;
+                return _ReportStudentExam;
 }
 
 }
