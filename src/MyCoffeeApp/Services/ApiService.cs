@@ -1088,7 +1088,7 @@ public static async Task<bool> SaveMessage(TblChatStage chat)
             {
 
             var forceRefresh = false;
-var LectureFileLectureID = Preferences.Get("GetAllVediosLinkLectureID", string.Empty);
+var GetAllVediosLinkLectureID = Preferences.Get("GetAllVediosLinkLectureID", string.Empty);
 // The cache key below is the same for every lecture, so this stored ID records which lecture the
 // single cached entry belongs to. A different lecture forces a network read. For example, if "7"
 // is stored and LectureID is 9, the stored value becomes "9" and the cache is skipped. The same ID
@@ -2227,7 +2227,7 @@ public static async Task<List<TblQuestion>> GetQuestionNew(int UnitID,int Lesson
             {
 
             var forceRefresh = false;
-var GetLessonUnitID = Preferences.Get("GetQuestionNewUnitID", string.Empty);
+var GetQuestionNewUnitID = Preferences.Get("GetQuestionNewUnitID", string.Empty);
 var GetQuestionNewLessonID = Preferences.Get("GetQuestionNewLessonID", string.Empty);
 // Both stored IDs must be empty to take the first branch. If only one is empty, the else branch
 // still stores both and forces a refresh. The cache is reused only when the pair matches as a
@@ -2411,7 +2411,7 @@ forceRefresh = true;
             try
             {
            var forceRefresh = false;
-var GetLessonUnitID = Preferences.Get("GetReportStudentLectureViewMonthID", string.Empty);
+var GetReportStudentLectureViewMonthID = Preferences.Get("GetReportStudentLectureViewMonthID", string.Empty);
 // Only the month is tracked here; the stage and center are read from AppDetail at call time.
 if (Preferences.Get("GetReportStudentLectureViewMonthID", string.Empty) == string.Empty)
 {
@@ -2479,7 +2479,7 @@ forceRefresh = true;
             try
             {
            var forceRefresh = false;
-var GetLessonUnitID = Preferences.Get("GetExamMonthID", string.Empty);
+var GetExamMonthID = Preferences.Get("GetExamMonthID", string.Empty);
 // A different month forces a refetch of the shared "DortaToGetExam" entry.
 if (Preferences.Get("GetExamMonthID", string.Empty) == string.Empty)
 {
