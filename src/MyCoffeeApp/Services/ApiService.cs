@@ -30,7 +30,7 @@ static ApiService()
     try
     {
 
-                    var camer = new HttpClientHandler();
+                    var httpClientHandler = new HttpClientHandler();
                     // SecurityProtocol is a process-wide setting. Assigning it affects every later
                     // connection in the app, not only this handler. The same assignment is
                     // repeated before each request below.
@@ -40,7 +40,7 @@ static ApiService()
 
 // This shared client is used only by the demo region at the end. Every other method builds and
 // disposes its own handler and client.
-ApiService.client = new HttpClient(camer);
+ApiService.client = new HttpClient(httpClientHandler);
                 ApiService.client.BaseAddress = new Uri(AppDetail.ApiUrl);
     }
     catch
@@ -2669,14 +2669,14 @@ public static async Task<List<TblFatherStudentPaymentNoteBook>> FatherStudentPay
         {
             string Image = "coffeebag.png";
 
-            var u = new MyCoffeeApp.Shared.Models.Coffee()
+            var coffee = new MyCoffeeApp.Shared.Models.Coffee()
             {
                 Name = name,
                 Roaster = roaster,
                 Image = Image,
                 Id = random.Next(0, 10000)
             };
-            var json = JsonConvert.SerializeObject(u);
+            var json = JsonConvert.SerializeObject(coffee);
             var content = new StringContent(json, Encoding.UTF8, "application/json");
 
             var result = await client.PostAsync($"api/Coffee", content);
