@@ -27,10 +27,10 @@ namespace ShoppingCarts.ViewModels
     /// </summary>
     public class HomePageViewModel : BaseViewModel
     {
-        private ObservableCollection<TblFatherStudentGroup> lw;
+        private ObservableCollection<TblFatherStudentGroup> studentItems;
         public ObservableCollection<TblFatherStudentGroup> StudentItems
         {
-            get => lw;
+            get => studentItems;
             set
             {
                 // Only a different collection instance raises a change; changes to the contents
@@ -40,7 +40,7 @@ namespace ShoppingCarts.ViewModels
                     return;
                 }
 
-                lw = value;
+                studentItems = value;
                 OnPropertyChanged(nameof(StudentItems));
             }
         }
@@ -448,7 +448,7 @@ namespace ShoppingCarts.ViewModels
                         IsvisibleHomePage = true;
                         // Names already added, used to merge rows that share a child's name into
                         // one entry.
-                        List<string> myarray = new List<string>();
+                        List<string> addedNames = new List<string>();
 
                         StudentItems.Clear();
                         // Reset once before the rows, so after the loop it tells whether any child
@@ -462,7 +462,7 @@ namespace ShoppingCarts.ViewModels
                             // second group slot. Example: rows (A, G1), (A, G2), (B, G3) give two
                             // entries: A with G1 and G2, and B with G3. A third row for A would
                             // overwrite G2.
-                            if (myarray.Contains(item.FatherStudentName))
+                            if (addedNames.Contains(item.FatherStudentName))
                             {
                                 var existingItem = StudentItems.FirstOrDefault(o => o.FatherStudentName == item.FatherStudentName);
                                 existingItem.FatherStudentGroupName2 = item.FatherStudentGroupName;
@@ -488,10 +488,10 @@ namespace ShoppingCarts.ViewModels
                                     FatherStudentGroupName2 = item.FatherStudentGroupName2,
                                     StageID = item.StageID
                                 });
-                                myarray.Add(item.FatherStudentName);
+                                addedNames.Add(item.FatherStudentName);
                             }
                         }
-                        myarray = null;
+                        addedNames = null;
 
 
                     }

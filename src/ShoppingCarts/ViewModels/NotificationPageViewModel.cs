@@ -11,10 +11,10 @@ namespace ShoppingCarts.ViewModels
 {
     public class NotificationPageViewModel : BaseViewModel
     {
-        private ObservableCollection<TblNotifyStudent> mv;
+        private ObservableCollection<TblNotifyStudent> items;
         public ObservableCollection<TblNotifyStudent> Items
         {
-            get => mv;
+            get => items;
             set
             {
                 if (Equals(Items, value))
@@ -22,7 +22,7 @@ namespace ShoppingCarts.ViewModels
                     return;
                 }
 
-                mv = value;
+                items = value;
                 OnPropertyChanged(nameof(Items));
             }
         }
