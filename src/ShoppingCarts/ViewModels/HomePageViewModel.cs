@@ -389,7 +389,7 @@ namespace ShoppingCarts.ViewModels
                     Preferences.Set("userId", string.Empty);
                     await PopupNavigation.Instance.PushAsync(new ErrorMessagePage("عفوا , هذا الحساب غير موجود"));
                     App.curintmainpage = new LoginPage();
-                    if (Application.Current as App is App myapp) myapp.Startpage();
+                    if (Application.Current is App myapp) myapp.Startpage();
                 }
                 else if (tblApplicationUser.Message == "تأكد من تحديث التطبيق")
                 {
@@ -422,7 +422,7 @@ namespace ShoppingCarts.ViewModels
                         await PopupNavigation.Instance.PushAsync(new ErrorMessagePage("عفوا ,تأكد من نوع التليفون"));
 
                         App.curintmainpage = new LoginPage();
-                        if (Application.Current as App is App myapp) myapp.Startpage();
+                        if (Application.Current is App myapp) myapp.Startpage();
                     }
 
                 }
