@@ -181,22 +181,22 @@ namespace xamarinchatsr.ViewModel
                 var chat = new TblChatStage();
                 // The eight arguments must keep the order that StageSendAll is invoked with below:
                 // id, sender name, sender image, text, type, URL, date, teacher flag.
-                hubConnection.On<int, string,string,string,string,string, DateTime, bool>("RecieveAll", (id,Usernam, userimage, message,messagetype, chaturl, Date, TeacherMessage) => Device.BeginInvokeOnMainThread(() =>
+                hubConnection.On<int, string,string,string,string,string, DateTime, bool>("RecieveAll", (id,userName, userimage, message,messagetype, chaturl, Date, TeacherMessage) => Device.BeginInvokeOnMainThread(() =>
                 {
                   
                        // ChatImage is the bundled "pdf.png" for "pdf", the URL itself for "image",
                        // and empty for any other type, such as "text".
-                       var   SendImage = "";
+                       var   chatImage = "";
                             if (messagetype == "pdf")
                             {
-                                SendImage = "pdf.png";
+                                chatImage = "pdf.png";
                             }
                             else if (messagetype == "image")
                             {
-                                SendImage = chaturl;
+                                chatImage = chaturl;
                             }
                      
-                    Messages.Add(new TblChatStage { ChatStageID = id, UserName = Usernam, UserImage= userimage, ChatMessage = message, MessageType=messagetype,ChatUrl=chaturl,  ChatImage = SendImage, TeacherMessage = TeacherMessage, ChatDate = Date });
+                    Messages.Add(new TblChatStage { ChatStageID = id, UserName = userName, UserImage= userimage, ChatMessage = message, MessageType=messagetype,ChatUrl=chaturl,  ChatImage = chatImage, TeacherMessage = TeacherMessage, ChatDate = Date });
                     // Every call passes the single empty TblChatStage created above. The returned
                     // task is not awaited.
                     ApiService.ReadStageMessage(chat);
@@ -232,14 +232,14 @@ namespace xamarinchatsr.ViewModel
                         }
                         else { IsVisible = false; }
 
-                        var SendImage ="";
+                        var chatImage ="";
                         if (item.MessageType == "pdf")
                         {
-                            SendImage = "pdf.png";
+                            chatImage = "pdf.png";
                         }
                         else if (item.MessageType == "image")
                         {
-                            SendImage = item.ChatUrl;
+                            chatImage = item.ChatUrl;
                         }
                      
                         // Name and image are read from TblApplicationUser. A null user throws, and
@@ -255,7 +255,7 @@ namespace xamarinchatsr.ViewModel
                             ChatDate = item.ChatDate,
                             SettingChatStage= item.SettingChatStage,
                             ChatUrl=item.ChatUrl,
-                            ChatImage=SendImage,
+                            ChatImage=chatImage,
                         });
                     }
                     // Marks the stage messages as read only after all of them have been added.
@@ -323,7 +323,7 @@ namespace xamarinchatsr.ViewModel
             {
                 if (await ChekNetWorkConnection())
                 {
-                    var Chat = new TblChatStage()
+                    var chat = new TblChatStage()
                     {
 
                         ChatUrl = "",
@@ -335,14 +335,14 @@ namespace xamarinchatsr.ViewModel
                         ChatMessage = message,
 
                     };
-                    var response = await ApiService.SaveMessage(Chat);
+                    var response = await ApiService.SaveMessage(chat);
                     if (response)
                     {
                         // The server's new ID is read from the shared ResultMessage.Message.
                         // int.Parse throws on non-numeric text, which leads to Connect in the
                         // catch.
                         int id = int.Parse(QuanoTra.Models.ResultMessage.Message);
-                        Chat.ChatStageID = id;
+                        chat.ChatStageID = id;
                         var chaturl = "";
                         // Sender name and image come from the "FullNam" and "ProfilImage"
                         // preferences. The URL is empty because the message type is "text".
@@ -421,7 +421,7 @@ namespace xamarinchatsr.ViewModel
                     await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new MyCoffeeApp.Views.FPopup.LoadingPopupPage());
                     // The picked stream goes in under the form field name "file" with the original
                     // file name.
-                    using var filePath = new MultipartFormDataContent
+                    using var content = new MultipartFormDataContent
                                           {
                                             {
                                                 new StreamContent(await pickResult.OpenReadAsync()),
@@ -431,7 +431,7 @@ namespace xamarinchatsr.ViewModel
                                            };
                     // The broadcast below takes the ID and URL from AppDetail. They must hold the
                     // values for this upload by the time UploadStageChat returns true.
-                    var response = await ApiService.UploadStageChat(filePath);
+                    var response = await ApiService.UploadStageChat(content);
                     if (response)
                     {
                         await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAsync();
@@ -479,7 +479,7 @@ namespace xamarinchatsr.ViewModel
                 {
 
                     await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new MyCoffeeApp.Views.FPopup.LoadingPopupPage());
-                    using var filePath = new MultipartFormDataContent
+                    using var content = new MultipartFormDataContent
                                           {
                                             {
                                                 new StreamContent(await pickResult.OpenReadAsync()),
@@ -487,7 +487,7 @@ namespace xamarinchatsr.ViewModel
                                                 pickResult.FileName
                                             }
                                            };
-                    var response = await ApiService.UploadStageChat(filePath);
+                    var response = await ApiService.UploadStageChat(content);
                     if (response)
                     {
                         await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAsync();
@@ -605,8 +605,8 @@ namespace xamarinchatsr.ViewModel
             if (item == null)
                 return;
 
-            var Result = await DisplayAlert("        سؤال", "           هل تريد حذف هذه الرسالة", "نعم", "لا");
-            if (Result)
+            var confirmed = await DisplayAlert("        سؤال", "           هل تريد حذف هذه الرسالة", "نعم", "لا");
+            if (confirmed)
             {
                 var response = await ApiService.DeleteStageChat(item.ChatStageID, item);
                 if (response)

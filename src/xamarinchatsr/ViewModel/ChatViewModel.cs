@@ -207,7 +207,7 @@ namespace xamarinchatsr.ViewModel
             {
                 if (await ChekNetWorkConnection())
                 {
-                    var Chat = new Chat()
+                    var chat = new Chat()
                     {
 
                         ChatUrl = "",
@@ -221,13 +221,13 @@ namespace xamarinchatsr.ViewModel
                     };
                     // The message is saved through the API before it is broadcast, so hub clients
                     // receive the ID the server assigned.
-                    var response = await ApiService.SaveStudentMessage(Chat);
+                    var response = await ApiService.SaveStudentMessage(chat);
                     if (response)
                     {
                         // The ID is read from the shared ResultMessage.Message. int.Parse throws
                         // on non-numeric text, and the catch below then calls Connect.
                         int id = int.Parse(QuanoTra.Models.ResultMessage.Message);
-                        Chat.ChatStudentID = id;
+                        chat.ChatStudentID = id;
                         // The timestamp is the device's local time, not a server time.
                         await hubConnection.InvokeAsync("SendAll", id, message, DateTime.Now, false);
                         MessagingCenter.Send<ChatViewModel>(this, "ScrollToEnd");
@@ -305,8 +305,8 @@ namespace xamarinchatsr.ViewModel
             if (item == null)
                 return;
 
-            var Result = await DisplayAlert("        سؤال", "           هل تريد حذف هذه الرسالة", "نعم", "لا");
-            if (Result)
+            var confirmed = await DisplayAlert("        سؤال", "           هل تريد حذف هذه الرسالة", "نعم", "لا");
+            if (confirmed)
             {
                var response = await ApiService.DeleteStudentMessage(item.ChatStudentID,item);
                 if (response)
