@@ -220,8 +220,7 @@ namespace xamarinchatsr.ViewModel
                 Messages.Clear();
                 if (await ChekNetWorkConnection())
                 {
-                    var chat = await ApiService.GetStageChat();
-                    foreach (var item in chat)
+                    foreach (var item in await ApiService.GetStageChat())
                     {
                         // IsVisible is overwritten for every item, so it ends up reflecting only
                         // the last item. The comparison is exact and case-sensitive. With no
@@ -343,10 +342,9 @@ namespace xamarinchatsr.ViewModel
                         // catch.
                         int id = int.Parse(QuanoTra.Models.ResultMessage.Message);
                         chat.ChatStageID = id;
-                        var chaturl = "";
                         // Sender name and image come from the "FullNam" and "ProfilImage"
                         // preferences. The URL is empty because the message type is "text".
-                        await hubConnection.InvokeAsync("StageSendAll", id,Preferences.Get("FullNam", string.Empty), Preferences.Get("ProfilImage", string.Empty), message, "text", chaturl, DateTime.Now, false);
+                        await hubConnection.InvokeAsync("StageSendAll", id,Preferences.Get("FullNam", string.Empty), Preferences.Get("ProfilImage", string.Empty), message, "text", "", DateTime.Now, false);
                         MessagingCenter.Send<ChatGroubViewModel>(this, "ScrollToEnd");
 
                     }

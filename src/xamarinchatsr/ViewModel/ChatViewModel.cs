@@ -156,8 +156,7 @@ namespace xamarinchatsr.ViewModel
             {
                 // Clearing first keeps a repeated load from duplicating the history.
                 Messages.Clear();
-                var chat = await ApiService.GetAllChatMessage();
-                foreach (var item in chat)
+                foreach (var item in await ApiService.GetAllChatMessage())
                 {
                     Messages.Add(item);
                 }
