@@ -61,7 +61,7 @@ namespace xamarinchatsr.Views
             // cell.
             var imageItem = (Chat)((BindableObject)sender).BindingContext;
 
-            var res = (imageItem.AllowFullscreen);
+            var allowFullscreen = imageItem.AllowFullscreen;
         }
         private async void TapGestureRecognizer_Tapped_1(object sender, EventArgs e)
 
@@ -78,7 +78,7 @@ namespace xamarinchatsr.Views
 
         private void ChatList_ItemAppearing(object sender, ItemVisibilityEventArgs e)
         {
-            var _vm = (Chat)e.Item;
+            var appearingChat = (Chat)e.Item;
             var lastItem = _viewModel.Messages[_viewModel.Messages.Count - 1];
         }
 
