@@ -19,20 +19,20 @@ namespace xamarinchatsr.Views.FPopup
         /// Selects the prompt and the OK action: 0 logs out, 1 closes the app, 2 deletes the
         /// account. Any other value leaves the title empty and makes OK do nothing.
         /// </summary>
-        int globaltyp;
-        public ExitePopaupPage(int typ)
+        int popupType;
+        public ExitePopaupPage(int type)
         {
             InitializeComponent();
-            globaltyp = typ;
-            if (globaltyp == 0)
+            popupType = type;
+            if (popupType == 0)
             {
                 lbltitle.Text = "هل تريد تسجبل الخروج؟";
             }
-            else if (globaltyp == 1)
+            else if (popupType == 1)
             {
                 lbltitle.Text = "هل تريداغلاق التطبيق؟";
             }
-            else if (globaltyp == 2)
+            else if (popupType == 2)
             {
                 lbltitle.Text = "هل تريد حذف الحساب نهائيا؟";
             }
@@ -127,7 +127,7 @@ namespace xamarinchatsr.Views.FPopup
 
         private async void OnLogin(object sender, EventArgs e)
         {
-            if(globaltyp==0)
+            if(popupType==0)
             {
                 if (await BaseViewModel.ChekNetWorkConnection())
                 {
@@ -146,12 +146,12 @@ namespace xamarinchatsr.Views.FPopup
                 }
 
             }
-            else if(globaltyp==1)
+            else if(popupType==1)
             {
                 Application.Current.Quit();
 
             }
-            else if (globaltyp == 2)
+            else if (popupType == 2)
             {
                 if (await BaseViewModel.ChekNetWorkConnection())
                 {
