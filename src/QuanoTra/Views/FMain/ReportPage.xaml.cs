@@ -16,7 +16,7 @@ namespace QuanoTra.Views.FMain
             BindingContext = new ReportViewModel(StudentID, StageID);
             LectureListView.ItemTemplate = new DataTemplate(new ReportItemTemplate().LoadDataTemplate);
             ExamListView.ItemTemplate = new DataTemplate(LoadExamResultTemplate);
-            NoteBookListView.ItemTemplate = new DataTemplate(new cm().LoadDataTemplate);
+            NoteBookListView.ItemTemplate = new DataTemplate(new NoteBookPaymentTemplate().LoadDataTemplate);
         }
 
         /// <summary>

@@ -7,7 +7,7 @@ namespace QuanoTra.Views.FMain
 {
     public partial class ReportPage : ContentPage
     {
-        private sealed partial class cm
+        private sealed partial class NoteBookPaymentTemplate
         {
             /// <summary>
             /// Builds one payment card per call; every call returns a new tree, so cards share no
