@@ -42,14 +42,14 @@ namespace QuanoTra.Views.FExames
 
                 // The answer and colours are also set on the entry in Items with the same
                 // LectureExamQuestionID, so the view model's list carries the result.
-                TblLectureExamQuestion qq = _viewmodel.Items.FirstOrDefault(x => x.LectureExamQuestionID == Question.LectureExamQuestionID);
-                qq.ResultQuestin = Question.QuestionChoice1;
+                TblLectureExamQuestion selectedItem = _viewmodel.Items.FirstOrDefault(x => x.LectureExamQuestionID == Question.LectureExamQuestionID);
+                selectedItem.ResultQuestin = Question.QuestionChoice1;
                 // Exactly one choice is OrangeRed at a time. The other three are reset to White so
                 // an earlier pick stops showing.
-                qq.Choice1Color = Color.OrangeRed;
-                qq.Choice2Color = Color.White;
-                qq.Choice3Color = Color.White;
-                qq.Choice4Color = Color.White;
+                selectedItem.Choice1Color = Color.OrangeRed;
+                selectedItem.Choice2Color = Color.White;
+                selectedItem.Choice3Color = Color.White;
+                selectedItem.Choice4Color = Color.White;
             }
         }
 
@@ -62,12 +62,12 @@ namespace QuanoTra.Views.FExames
                     _viewmodel.resultcount++;
                 Question.ResultQuestin = Question.QuestionChoice2;
 
-                TblLectureExamQuestion qq = _viewmodel.Items.FirstOrDefault(x => x.LectureExamQuestionID == Question.LectureExamQuestionID);
-                qq.ResultQuestin = Question.QuestionChoice2;
-                qq.Choice1Color = Color.White;
-                qq.Choice2Color = Color.OrangeRed;
-                qq.Choice3Color = Color.White;
-                qq.Choice4Color = Color.White;
+                TblLectureExamQuestion selectedItem = _viewmodel.Items.FirstOrDefault(x => x.LectureExamQuestionID == Question.LectureExamQuestionID);
+                selectedItem.ResultQuestin = Question.QuestionChoice2;
+                selectedItem.Choice1Color = Color.White;
+                selectedItem.Choice2Color = Color.OrangeRed;
+                selectedItem.Choice3Color = Color.White;
+                selectedItem.Choice4Color = Color.White;
             }
         }
 
@@ -80,12 +80,12 @@ namespace QuanoTra.Views.FExames
                     _viewmodel.resultcount++;
                 Question.ResultQuestin = Question.QuestionChoice3;
 
-                TblLectureExamQuestion qq = _viewmodel.Items.FirstOrDefault(x => x.LectureExamQuestionID == Question.LectureExamQuestionID);
-                qq.ResultQuestin = Question.QuestionChoice3;
-                qq.Choice1Color = Color.White;
-                qq.Choice2Color = Color.White;
-                qq.Choice3Color = Color.OrangeRed;
-                qq.Choice4Color = Color.White;
+                TblLectureExamQuestion selectedItem = _viewmodel.Items.FirstOrDefault(x => x.LectureExamQuestionID == Question.LectureExamQuestionID);
+                selectedItem.ResultQuestin = Question.QuestionChoice3;
+                selectedItem.Choice1Color = Color.White;
+                selectedItem.Choice2Color = Color.White;
+                selectedItem.Choice3Color = Color.OrangeRed;
+                selectedItem.Choice4Color = Color.White;
             }
         }
 
@@ -98,12 +98,12 @@ namespace QuanoTra.Views.FExames
                     _viewmodel.resultcount++;
                 Question.ResultQuestin = Question.QuestionChoice4;
 
-                TblLectureExamQuestion qq = _viewmodel.Items.FirstOrDefault(x => x.LectureExamQuestionID == Question.LectureExamQuestionID);
-                qq.ResultQuestin = Question.QuestionChoice4;
-                qq.Choice1Color = Color.White;
-                qq.Choice2Color = Color.White;
-                qq.Choice3Color = Color.White;
-                qq.Choice4Color = Color.OrangeRed;
+                TblLectureExamQuestion selectedItem = _viewmodel.Items.FirstOrDefault(x => x.LectureExamQuestionID == Question.LectureExamQuestionID);
+                selectedItem.ResultQuestin = Question.QuestionChoice4;
+                selectedItem.Choice1Color = Color.White;
+                selectedItem.Choice2Color = Color.White;
+                selectedItem.Choice3Color = Color.White;
+                selectedItem.Choice4Color = Color.OrangeRed;
 
             }
 

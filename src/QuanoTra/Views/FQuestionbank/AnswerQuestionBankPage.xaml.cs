@@ -30,7 +30,7 @@ namespace QuanoTra.Views.FQuestionbank
 
         void TapGestureRecognizer_Tapped(System.Object sender, System.EventArgs e)
         {
-            var n1 = _viewmodel.Items.FirstOrDefault(x => x.QuestionID == _viewmodel.QustionID);
+            var question = _viewmodel.Items.FirstOrDefault(x => x.QuestionID == _viewmodel.QustionID);
 
 
 
@@ -38,16 +38,16 @@ namespace QuanoTra.Views.FQuestionbank
 
         async void Button_Clicked(object sender, EventArgs e)
         {
-            var n1 = _viewmodel.Items.FirstOrDefault(x => x.QuestionID == _viewmodel.QustionID);
+            var question = _viewmodel.Items.FirstOrDefault(x => x.QuestionID == _viewmodel.QustionID);
             // Only this exact QuestionComment value opens a video; any other value makes the
             // button do nothing.
-            if (n1.QuestionComment == "فيديو")
+            if (question.QuestionComment == "فيديو")
             {
                 // A missing "DeviInfo" preference yields an empty string and takes the non-iOS
                 // branch.
                 if (Preferences.Get("DeviInfo", string.Empty) == "iOS")
                 {
-                    await Application.Current.MainPage.Navigation.PushAsync(new FVedios.VedioShowPage(n1.QuestionCommentDetail));
+                    await Application.Current.MainPage.Navigation.PushAsync(new FVedios.VedioShowPage(question.QuestionCommentDetail));
 
                 }
 
@@ -56,14 +56,14 @@ namespace QuanoTra.Views.FQuestionbank
 
                     // The server flag is the exact text "true"; any other value uses the standard
                     // page.
-                    if (n1.LectureVideoServer == "true")
+                    if (question.LectureVideoServer == "true")
                     {
-                        await Application.Current.MainPage.Navigation.PushAsync(new PlayVideoPage(n1.QuestionCommentDetail));
+                        await Application.Current.MainPage.Navigation.PushAsync(new PlayVideoPage(question.QuestionCommentDetail));
 
                     }
                     else
                     {
-                        await Application.Current.MainPage.Navigation.PushAsync(new FVedios.VedioShowPage(n1.QuestionCommentDetail));
+                        await Application.Current.MainPage.Navigation.PushAsync(new FVedios.VedioShowPage(question.QuestionCommentDetail));
 
                     }
 
