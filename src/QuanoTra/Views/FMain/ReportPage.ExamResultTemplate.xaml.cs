@@ -13,12 +13,12 @@ namespace QuanoTra.Views.FMain
         {
             var root = new StackLayout
             {
-                Padding = new Thickness(2d)
+                Padding = new Thickness(2)
             };
 
             var frame = new Frame
             {
-                CornerRadius = 8f,
+                CornerRadius = 8,
                 BorderColor = (Color)FindStaticResource("BottonColor")
             };
 
@@ -35,8 +35,8 @@ namespace QuanoTra.Views.FMain
             logoHolder.Children.Add(new Image
             {
                 Source = ImageSource.FromFile("Logo.png"),
-                HeightRequest = 70d,
-                WidthRequest = 70d
+                HeightRequest = 70,
+                WidthRequest = 70
             });
             row.Children.Add(logoHolder);
 
@@ -48,14 +48,14 @@ namespace QuanoTra.Views.FMain
                 HorizontalOptions = LayoutOptions.Center,
                 TextColor = (Color)FindStaticResource("BottonColor"),
                 FontFamily = (string)FindStaticResource("MaterialFontFamilyRobotoRegular"),
-                FontSize = 18d
+                FontSize = 18
             };
             examName.SetBinding(Label.TextProperty, "FatherStudentStageExamName");
             details.Children.Add(examName);
 
             var dateText = new FormattedString();
-            dateText.Spans.Add(CreateCaptionSpan("تاريخ الامتحان : ", 16d));
-            dateText.Spans.Add(CreateValueSpan("FatherStudentStageExamStudentDate", null, 15d, "BottonColor"));
+            dateText.Spans.Add(CreateCaptionSpan("تاريخ الامتحان : ", 16));
+            dateText.Spans.Add(CreateValueSpan("FatherStudentStageExamStudentDate", null, 15, "BottonColor"));
             details.Children.Add(new Label
             {
                 HorizontalOptions = LayoutOptions.Start,
@@ -65,10 +65,10 @@ namespace QuanoTra.Views.FMain
             var markText = new FormattedString();
             // The mark line reads as mark gained, separator, full mark, with the gained mark in
             // SystemGreen and the full mark in SystemRedDark.
-            markText.Spans.Add(CreateCaptionSpan("درجة الامتحان : ", 18d));
-            markText.Spans.Add(CreateValueSpan("FatherStudentStageExamStudentMark", null, 18d, "SystemGreen"));
-            markText.Spans.Add(CreateValueSpan(null, "   /   ", 18d, "BottonColor"));
-            markText.Spans.Add(CreateValueSpan("FatherStudentStageExamMark", null, 18d, "SystemRedDark"));
+            markText.Spans.Add(CreateCaptionSpan("درجة الامتحان : ", 18));
+            markText.Spans.Add(CreateValueSpan("FatherStudentStageExamStudentMark", null, 18, "SystemGreen"));
+            markText.Spans.Add(CreateValueSpan(null, "   /   ", 18, "BottonColor"));
+            markText.Spans.Add(CreateValueSpan("FatherStudentStageExamMark", null, 18, "SystemRedDark"));
             details.Children.Add(new Label
             {
                 HorizontalOptions = LayoutOptions.Start,
@@ -76,8 +76,8 @@ namespace QuanoTra.Views.FMain
             });
 
             var noteText = new FormattedString();
-            noteText.Spans.Add(CreateCaptionSpan("ملاحظات : ", 18d));
-            noteText.Spans.Add(CreateValueSpan("FatherStudentStageExamStudentNote", null, 18d, "BottonColor"));
+            noteText.Spans.Add(CreateCaptionSpan("ملاحظات : ", 18));
+            noteText.Spans.Add(CreateValueSpan("FatherStudentStageExamStudentNote", null, 18, "BottonColor"));
             details.Children.Add(new Label
             {
                 HorizontalOptions = LayoutOptions.Start,

@@ -18,8 +18,8 @@ namespace QuanoTra.Views.FMain
                 var logo = new Image
                 {
                     Source = "Logo.png",
-                    HeightRequest = 80d,
-                    WidthRequest = 80d,
+                    HeightRequest = 80,
+                    WidthRequest = 80,
                     VerticalOptions = LayoutOptions.FillAndExpand
                 };
 
@@ -37,17 +37,17 @@ namespace QuanoTra.Views.FMain
                 };
                 detailsLayout.Children.Add(CreateLabel(
                     CreateCaptionSpan("مذكرة / "),
-                    CreateValueSpan("FatherStudentStageNoteBookName", 18d, "BottonColor")));
+                    CreateValueSpan("FatherStudentStageNoteBookName", 18, "BottonColor")));
                 detailsLayout.Children.Add(CreateLabel(
                     CreateCaptionSpan("القيمة / "),
-                    CreateValueSpan("FatherStudentStageNoteBookPrice", 18d, "BottonColor"),
-                    CreateValueSpan("PaymentNotebook", 14d, "SystemRedDark")));
+                    CreateValueSpan("FatherStudentStageNoteBookPrice", 18, "BottonColor"),
+                    CreateValueSpan("PaymentNotebook", 14, "SystemRedDark")));
                 detailsLayout.Children.Add(CreateLabel(
                     CreateCaptionSpan("ملاحظات / "),
-                    CreateValueSpan("FatherStudentPaymentNoteBookNote", 18d, "BottonColor")));
+                    CreateValueSpan("FatherStudentPaymentNoteBookNote", 18, "BottonColor")));
                 detailsLayout.Children.Add(CreateLabel(
                     CreateCaptionSpan("تاريخ الدفع / "),
-                    CreateValueSpan("FatherStudentPaymentNoteBookDateuser", 15d, "BottonColor")));
+                    CreateValueSpan("FatherStudentPaymentNoteBookDateuser", 15, "BottonColor")));
 
                 var rowLayout = new StackLayout
                 {
@@ -58,15 +58,15 @@ namespace QuanoTra.Views.FMain
 
                 var frame = new Frame
                 {
-                    CornerRadius = 10f,
+                    CornerRadius = 10,
                     BorderColor = GetResource<Color>("BottonColor"),
-                    Margin = new Thickness(10d, 0d, 10d, 0d),
+                    Margin = new Thickness(10, 0, 10, 0),
                     Content = rowLayout
                 };
 
                 var root = new StackLayout
                 {
-                    Padding = new Thickness(5d)
+                    Padding = new Thickness(5)
                 };
                 root.Children.Add(frame);
                 return root;
@@ -93,7 +93,7 @@ namespace QuanoTra.Views.FMain
                 var span = new Span
                 {
                     FontFamily = GetResource<string>("MaterialFontFamilyRobotoRegular"),
-                    FontSize = 18d,
+                    FontSize = 18,
                     Text = text
                 };
                 var textColor = GetResource<Color>("TextColorDark");
