@@ -13,7 +13,7 @@ namespace QuanoTra.Views.FMain
             InitializeComponent();
             this.BindingContext = AllVediosFreeViewModel = new AllVediosFreeViewModel();
             // Entering and leaving full screen hide and show the list and the navigation bar.
-            AllVediosFreeViewModel.PropertyChanged += (s, e) => { if (e.PropertyName == "FullScreen") TapGestureRecognizer_Tapped(s, e); };
+            AllVediosFreeViewModel.PropertyChanged += (s, e) => { if (e.PropertyName == "FullScreen") ToggleFullScreen(s, e); };
          
         }
        
@@ -57,7 +57,7 @@ namespace QuanoTra.Views.FMain
         /// <summary>
         /// The list and navigation bar are always shown or hidden together.
         /// </summary>
-        private void TapGestureRecognizer_Tapped(object sender, EventArgs e)
+        private void ToggleFullScreen(object sender, EventArgs e)
         {
             if (WATCHLIST.IsVisible == true)
             {
