@@ -27,20 +27,20 @@ namespace QuanoTra.ViewModel
     /// </summary>
     public class NewQuestionBankViewModel : BaseViewModel
     {
-        private ObservableCollection<TblQuestion> abv;
+        private ObservableCollection<TblQuestion> items;
 
         public Command LoadItemsCommand { get; }
 
         public ObservableCollection<TblQuestion> Items
         {
-            get => this.abv;
+            get => this.items;
             set
             {
                 // ObservableCollection does not override Equals, so this is a reference check.
                 // Assigning the same collection again raises no change notice.
-                if (object.Equals((object)this.Items, (object)value))
+                if (object.Equals(this.Items, value))
                     return;
-                this.abv = value;
+                this.items = value;
                 this.OnPropertyChanged("Items");
             }
         }
@@ -383,39 +383,39 @@ namespace QuanoTra.ViewModel
                 List<TblQuestion> response = await ApiService.GetQuestionNew(GlobalUnitID, GlobalLessonID);
                 await PopupNavigation.Instance.PopAllAsync(true);
                 count = 1;
-                foreach (var Items3 in response)
+                foreach (var question in response)
                 {
                     Questioncount = Questioncount + 1;
                     // Each question is copied with ChoiceNewID 0 and TypeChoice "", so every
                     // question starts unanswered on this screen whatever the service sent.
                     Items.Add(new TblQuestion()
                     {
-                        QuestionChoice1 = Items3.QuestionChoice1,
-                        QuestionChoice2 = Items3.QuestionChoice2,
-                        QuestionChoice3 = Items3.QuestionChoice3,
-                        QuestionChoice4 = Items3.QuestionChoice4,
-                        QuestionChoice5 = Items3.QuestionChoice5,
-                        QuestionChoice6 = Items3.QuestionChoice6,
-                        QuestionChoiceName1 = Items3.QuestionChoiceName1,
-                        QuestionChoiceName2 = Items3.QuestionChoiceName2,
-                        QuestionChoiceName3 = Items3.QuestionChoiceName3,
-                        QuestionChoiceName4 = Items3.QuestionChoiceName4,
-                        QuestionChoiceName5 = Items3.QuestionChoiceName5,
-                        QuestionChoiceName6 = Items3.QuestionChoiceName6,
-                        QuestionChoiceRight = Items3.QuestionChoiceRight,
-                        QuestionID = Items3.QuestionID,
-                        QuestionImage = Items3.QuestionImage,
-                        InsertImage = Items3.InsertImage,
-                        QuestionName = Items3.QuestionName,
-                        QuestionLessonCount = Items3.QuestionLessonCount,
-                        QuestionUnitCount = Items3.QuestionUnitCount,
-                        QuestionComment = Items3.QuestionComment,
-                        QuestionCommentDetail = Items3.QuestionCommentDetail,
-                        QuestionVisible = Items3.QuestionVisible,
-                        LessonID = Items3.LessonID,
-                        StageID = Items3.StageID,
-                        UnitID = Items3.UnitID,
-                        BankType = Items3.BankType,
+                        QuestionChoice1 = question.QuestionChoice1,
+                        QuestionChoice2 = question.QuestionChoice2,
+                        QuestionChoice3 = question.QuestionChoice3,
+                        QuestionChoice4 = question.QuestionChoice4,
+                        QuestionChoice5 = question.QuestionChoice5,
+                        QuestionChoice6 = question.QuestionChoice6,
+                        QuestionChoiceName1 = question.QuestionChoiceName1,
+                        QuestionChoiceName2 = question.QuestionChoiceName2,
+                        QuestionChoiceName3 = question.QuestionChoiceName3,
+                        QuestionChoiceName4 = question.QuestionChoiceName4,
+                        QuestionChoiceName5 = question.QuestionChoiceName5,
+                        QuestionChoiceName6 = question.QuestionChoiceName6,
+                        QuestionChoiceRight = question.QuestionChoiceRight,
+                        QuestionID = question.QuestionID,
+                        QuestionImage = question.QuestionImage,
+                        InsertImage = question.InsertImage,
+                        QuestionName = question.QuestionName,
+                        QuestionLessonCount = question.QuestionLessonCount,
+                        QuestionUnitCount = question.QuestionUnitCount,
+                        QuestionComment = question.QuestionComment,
+                        QuestionCommentDetail = question.QuestionCommentDetail,
+                        QuestionVisible = question.QuestionVisible,
+                        LessonID = question.LessonID,
+                        StageID = question.StageID,
+                        UnitID = question.UnitID,
+                        BankType = question.BankType,
                         ChoiceNewID = 0,
                         TypeChoice = "",
                     });
@@ -429,28 +429,28 @@ namespace QuanoTra.ViewModel
                 }
                 // The first question shown is the lowest QuestionID, which matches how NextComand
                 // and LastComand step through the questions.
-                TblQuestion Items2 = Items.OrderBy(x => x.QuestionID).FirstOrDefault();
-                QustionID = Items2.QuestionID;
-                QuestionName = Items2.QuestionName;
+                TblQuestion first = Items.OrderBy(x => x.QuestionID).FirstOrDefault();
+                QustionID = first.QuestionID;
+                QuestionName = first.QuestionName;
                 // The "SettingBankQuestion" preference picks the numbering shown. "unit" uses the
                 // question's position in the unit, and any other value, empty included, uses its
                 // position in the lesson.
                 if (Preferences.Get("SettingBankQuestion", string.Empty) == "unit")
                 {
-                    QustionCount = " السؤال رقم" + Items2.QuestionUnitCount;
+                    QustionCount = " السؤال رقم" + first.QuestionUnitCount;
                 }
                 else
                 {
-                    QustionCount = " السؤال رقم" + Items2.QuestionLessonCount;
+                    QustionCount = " السؤال رقم" + first.QuestionLessonCount;
                 }
                 Choice1Color = Color.Transparent;
-                Choice1Name = Items2.QuestionChoiceName1;
+                Choice1Name = first.QuestionChoiceName1;
                 Choice2Color = Color.Transparent;
-                Choice2Name = Items2.QuestionChoiceName2;
+                Choice2Name = first.QuestionChoiceName2;
                 Choice3Color = Color.Transparent;
-                Choice3Name = Items2.QuestionChoiceName3;
+                Choice3Name = first.QuestionChoiceName3;
                 Choice4Color = Color.Transparent;
-                Choice4Name = Items2.QuestionChoiceName4;
+                Choice4Name = first.QuestionChoiceName4;
                 // count is 1 here, so a single question hides Next at once. Any larger list leaves
                 // Next visible.
                 if (count == Items.Count)
@@ -506,106 +506,106 @@ namespace QuanoTra.ViewModel
                                 int AnswerRighttotal = 0;
                                 // The current question is looked up by ID. QustionID is always
                                 // taken from an item in Items, so the lookup finds it.
-                                TblQuestion Items3 = Items.FirstOrDefault(x => x.QuestionID == QustionID);
+                                TblQuestion current = Items.FirstOrDefault(x => x.QuestionID == QustionID);
                                 // Any TypeChoice other than "" or "تخطى" counts as answered when
                                 // revisiting. ChoiceNewID keeps the chosen choice ID so NextComand
                                 // and LastComand can redraw the colours without calling the
                                 // service again.
-                                Items3.TypeChoice = "حفظ";
-                                Items3.ChoiceNewID = ResultQuestin;
+                                current.TypeChoice = "حفظ";
+                                current.ChoiceNewID = ResultQuestin;
                                 // QuestionChoiceRight is a slot number from 1 to 4, while
                                 // ResultQuestin and QuestionChoice1..4 are choice IDs. The correct
                                 // slot is always green, and only the chosen wrong slot turns red.
                                 // If ResultQuestin matches none of the four IDs, only the green
                                 // slot shows and the answer counts as wrong. A QuestionChoiceRight
                                 // outside 1 to 4 colours nothing.
-                                if (Items3.QuestionChoiceRight == 1)
+                                if (current.QuestionChoiceRight == 1)
                                 {
                                     Choice1Color = Color.Green;
-                                    if (ResultQuestin == Items3.QuestionChoice1)
+                                    if (ResultQuestin == current.QuestionChoice1)
                                     {
                                         AnswerRighttotal++;
                                     }
                                     else
                                     {
-                                        if (ResultQuestin == Items3.QuestionChoice2)
+                                        if (ResultQuestin == current.QuestionChoice2)
                                         {
                                             Choice2Color = Color.Red;
                                         }
-                                        if (ResultQuestin == Items3.QuestionChoice3)
+                                        if (ResultQuestin == current.QuestionChoice3)
                                         {
                                             Choice3Color = Color.Red;
                                         }
-                                        if (ResultQuestin == Items3.QuestionChoice4)
+                                        if (ResultQuestin == current.QuestionChoice4)
                                         {
                                             Choice4Color = Color.Red;
                                         }
                                     }
                                 }
-                                if (Items3.QuestionChoiceRight == 2)
+                                if (current.QuestionChoiceRight == 2)
                                 {
                                     Choice2Color = Color.Green;
-                                    if (ResultQuestin == Items3.QuestionChoice2)
+                                    if (ResultQuestin == current.QuestionChoice2)
                                     {
                                         AnswerRighttotal++;
                                     }
                                     else
                                     {
-                                        if (ResultQuestin == Items3.QuestionChoice1)
+                                        if (ResultQuestin == current.QuestionChoice1)
                                         {
                                             Choice1Color = Color.Red;
                                         }
-                                        if (ResultQuestin == Items3.QuestionChoice3)
+                                        if (ResultQuestin == current.QuestionChoice3)
                                         {
                                             Choice3Color = Color.Red;
                                         }
-                                        if (ResultQuestin == Items3.QuestionChoice4)
+                                        if (ResultQuestin == current.QuestionChoice4)
                                         {
                                             Choice4Color = Color.Red;
                                         }
                                     }
                                 }
-                                if (Items3.QuestionChoiceRight == 3)
+                                if (current.QuestionChoiceRight == 3)
                                 {
                                     Choice3Color = Color.Green;
-                                    if (ResultQuestin == Items3.QuestionChoice3)
+                                    if (ResultQuestin == current.QuestionChoice3)
                                     {
                                         AnswerRighttotal++;
                                     }
                                     else
                                     {
-                                        if (ResultQuestin == Items3.QuestionChoice1)
+                                        if (ResultQuestin == current.QuestionChoice1)
                                         {
                                             Choice1Color = Color.Red;
                                         }
-                                        if (ResultQuestin == Items3.QuestionChoice2)
+                                        if (ResultQuestin == current.QuestionChoice2)
                                         {
                                             Choice2Color = Color.Red;
                                         }
-                                        if (ResultQuestin == Items3.QuestionChoice4)
+                                        if (ResultQuestin == current.QuestionChoice4)
                                         {
                                             Choice4Color = Color.Red;
                                         }
                                     }
                                 }
-                                if (Items3.QuestionChoiceRight == 4)
+                                if (current.QuestionChoiceRight == 4)
                                 {
                                     Choice4Color = Color.Green;
-                                    if (ResultQuestin == Items3.QuestionChoice4)
+                                    if (ResultQuestin == current.QuestionChoice4)
                                     {
                                         AnswerRighttotal++;
                                     }
                                     else
                                     {
-                                        if (ResultQuestin == Items3.QuestionChoice1)
+                                        if (ResultQuestin == current.QuestionChoice1)
                                         {
                                             Choice1Color = Color.Red;
                                         }
-                                        if (ResultQuestin == Items3.QuestionChoice2)
+                                        if (ResultQuestin == current.QuestionChoice2)
                                         {
                                             Choice2Color = Color.Red;
                                         }
-                                        if (ResultQuestin == Items3.QuestionChoice3)
+                                        if (ResultQuestin == current.QuestionChoice3)
                                         {
                                             Choice3Color = Color.Red;
                                         }
@@ -691,12 +691,12 @@ namespace QuanoTra.ViewModel
                         // question already saved keeps its saved type and choice.
                         if (NextName == "تخطى")
                         {
-                            TblQuestion Items3 = Items.FirstOrDefault(x => x.QuestionID == QustionID);
+                            TblQuestion current = Items.FirstOrDefault(x => x.QuestionID == QustionID);
                             // The marker "تخطى" is treated like "" when a question is revisited:
                             // both show the Save button again. ChoiceNewID goes back to 0 so no
                             // earlier choice is coloured.
-                            Items3.TypeChoice = "تخطى";
-                            Items3.ChoiceNewID = 0;
+                            current.TypeChoice = "تخطى";
+                            current.ChoiceNewID = 0;
                         }
                         // The selection is cleared before moving so a choice made on this question
                         // is never submitted for the next one.
@@ -707,39 +707,39 @@ namespace QuanoTra.ViewModel
                         count = count + 1;
                         // Navigation follows ascending QuestionID, not list position, so the
                         // service's order has no effect. With IDs 10, 12 and 15 and the student on
-                        // 12, this picks 15. When no higher ID exists, Items2 is null and the
+                        // 12, this picks 15. When no higher ID exists, next is null and the
                         // screen keeps the current question.
-                        TblQuestion Items2 = Items.OrderBy(x => x.QuestionID).Where(x => x.QuestionID > QustionID).FirstOrDefault();
-                        if(Items2 != null)
+                        TblQuestion next = Items.OrderBy(x => x.QuestionID).Where(x => x.QuestionID > QustionID).FirstOrDefault();
+                        if(next != null)
                         {
-                            QustionID = Items2.QuestionID;
-                            QuestionName = Items2.QuestionName;
+                            QustionID = next.QuestionID;
+                            QuestionName = next.QuestionName;
                             if (Preferences.Get("SettingBankQuestion", string.Empty) == "unit")
                             {
-                                QustionCount = " السؤال رقم" + Items2.QuestionUnitCount;
+                                QustionCount = " السؤال رقم" + next.QuestionUnitCount;
                             }
                             else
                             {
-                                QustionCount = " السؤال رقم" + Items2.QuestionLessonCount;
+                                QustionCount = " السؤال رقم" + next.QuestionLessonCount;
                             }
                             // The colour properties carry over from the last question shown, so
                             // all four slots are reset to Transparent before any green or red is
                             // applied.
                             Choice1Color = Color.Transparent;
-                            Choice1Name = Items2.QuestionChoiceName1;
+                            Choice1Name = next.QuestionChoiceName1;
                             Choice2Color = Color.Transparent;
-                            Choice2Name = Items2.QuestionChoiceName2;
+                            Choice2Name = next.QuestionChoiceName2;
                             Choice3Color = Color.Transparent;
-                            Choice3Name = Items2.QuestionChoiceName3;
+                            Choice3Name = next.QuestionChoiceName3;
                             Choice4Color = Color.Transparent;
-                            Choice4Name = Items2.QuestionChoiceName4;
+                            Choice4Name = next.QuestionChoiceName4;
                             // After any successful Next the student is past the lowest ID, so Last
                             // is shown.
                             LastVisible = true;
                             // Questions never visited ("") or skipped ("تخطى") reopen for
                             // answering, with Save shown and Next labelled as a skip. Saved
                             // questions come back read-only with Save hidden.
-                            if (Items2.TypeChoice == "" || Items2.TypeChoice == "تخطى")
+                            if (next.TypeChoice == "" || next.TypeChoice == "تخطى")
                             {
                                 SaveVisible = NextVisible = true;
                                 NextName = "تخطى";
@@ -753,93 +753,93 @@ namespace QuanoTra.ViewModel
                                 // the same slot and ID rule as SaveComand. The matching branches
                                 // are empty because a correct pick needs nothing more than the
                                 // green slot.
-                                if (Items2.QuestionChoiceRight == 1)
+                                if (next.QuestionChoiceRight == 1)
                                 {
                                     Choice1Color = Color.Green;
-                                    if (Items2.ChoiceNewID == Items2.QuestionChoice1)
+                                    if (next.ChoiceNewID == next.QuestionChoice1)
                                     {
 
                                     }
                                     else
                                     {
-                                        if (Items2.ChoiceNewID == Items2.QuestionChoice2)
+                                        if (next.ChoiceNewID == next.QuestionChoice2)
                                         {
                                             Choice2Color = Color.Red;
                                         }
-                                        if (Items2.ChoiceNewID == Items2.QuestionChoice3)
+                                        if (next.ChoiceNewID == next.QuestionChoice3)
                                         {
                                             Choice3Color = Color.Red;
                                         }
-                                        if (Items2.ChoiceNewID == Items2.QuestionChoice4)
+                                        if (next.ChoiceNewID == next.QuestionChoice4)
                                         {
                                             Choice4Color = Color.Red;
                                         }
                                     }
                                 }
-                                if (Items2.QuestionChoiceRight == 2)
+                                if (next.QuestionChoiceRight == 2)
                                 {
                                     Choice2Color = Color.Green;
-                                    if (Items2.ChoiceNewID == Items2.QuestionChoice2)
+                                    if (next.ChoiceNewID == next.QuestionChoice2)
                                     {
 
                                     }
                                     else
                                     {
-                                        if (Items2.ChoiceNewID == Items2.QuestionChoice1)
+                                        if (next.ChoiceNewID == next.QuestionChoice1)
                                         {
                                             Choice1Color = Color.Red;
                                         }
-                                        if (Items2.ChoiceNewID == Items2.QuestionChoice3)
+                                        if (next.ChoiceNewID == next.QuestionChoice3)
                                         {
                                             Choice3Color = Color.Red;
                                         }
-                                        if (Items2.ChoiceNewID == Items2.QuestionChoice4)
+                                        if (next.ChoiceNewID == next.QuestionChoice4)
                                         {
                                             Choice4Color = Color.Red;
                                         }
                                     }
                                 }
-                                if (Items2.QuestionChoiceRight == 3)
+                                if (next.QuestionChoiceRight == 3)
                                 {
                                     Choice3Color = Color.Green;
-                                    if (Items2.ChoiceNewID == Items2.QuestionChoice3)
+                                    if (next.ChoiceNewID == next.QuestionChoice3)
                                     {
 
                                     }
                                     else
                                     {
-                                        if (Items2.ChoiceNewID == Items2.QuestionChoice1)
+                                        if (next.ChoiceNewID == next.QuestionChoice1)
                                         {
                                             Choice1Color = Color.Red;
                                         }
-                                        if (Items2.ChoiceNewID == Items2.QuestionChoice2)
+                                        if (next.ChoiceNewID == next.QuestionChoice2)
                                         {
                                             Choice2Color = Color.Red;
                                         }
-                                        if (Items2.ChoiceNewID == Items2.QuestionChoice4)
+                                        if (next.ChoiceNewID == next.QuestionChoice4)
                                         {
                                             Choice4Color = Color.Red;
                                         }
                                     }
                                 }
-                                if (Items2.QuestionChoiceRight == 4)
+                                if (next.QuestionChoiceRight == 4)
                                 {
                                     Choice4Color = Color.Green;
-                                    if (Items2.ChoiceNewID == Items2.QuestionChoice4)
+                                    if (next.ChoiceNewID == next.QuestionChoice4)
                                     {
 
                                     }
                                     else
                                     {
-                                        if (Items2.ChoiceNewID == Items2.QuestionChoice1)
+                                        if (next.ChoiceNewID == next.QuestionChoice1)
                                         {
                                             Choice1Color = Color.Red;
                                         }
-                                        if (Items2.ChoiceNewID == Items2.QuestionChoice2)
+                                        if (next.ChoiceNewID == next.QuestionChoice2)
                                         {
                                             Choice2Color = Color.Red;
                                         }
-                                        if (Items2.ChoiceNewID == Items2.QuestionChoice3)
+                                        if (next.ChoiceNewID == next.QuestionChoice3)
                                         {
                                             Choice3Color = Color.Red;
                                         }
@@ -900,30 +900,30 @@ namespace QuanoTra.ViewModel
                         // This mirrors NextComand's lookup in the other direction. With IDs 10, 12
                         // and 15 and the student on 15, it takes the highest ID below 15, which is
                         // 12. On the lowest ID it finds nothing and leaves the question unchanged.
-                        TblQuestion Items2 = Items.OrderByDescending(x => x.QuestionID).Where(x => x.QuestionID < QustionID).FirstOrDefault();
-                        if(Items2 != null)
+                        TblQuestion previous = Items.OrderByDescending(x => x.QuestionID).Where(x => x.QuestionID < QustionID).FirstOrDefault();
+                        if(previous != null)
                         {
-                            QustionID = Items2.QuestionID;
-                            QuestionName = Items2.QuestionName;
+                            QustionID = previous.QuestionID;
+                            QuestionName = previous.QuestionName;
                             if (Preferences.Get("SettingBankQuestion", string.Empty) == "unit")
                             {
-                                QustionCount = " السؤال رقم" + Items2.QuestionUnitCount;
+                                QustionCount = " السؤال رقم" + previous.QuestionUnitCount;
                             }
                             else
                             {
-                                QustionCount = " السؤال رقم" + Items2.QuestionLessonCount;
+                                QustionCount = " السؤال رقم" + previous.QuestionLessonCount;
                             }
                             Choice1Color = Color.Transparent;
-                            Choice1Name = Items2.QuestionChoiceName1;
+                            Choice1Name = previous.QuestionChoiceName1;
                             Choice2Color = Color.Transparent;
-                            Choice2Name = Items2.QuestionChoiceName2;
+                            Choice2Name = previous.QuestionChoiceName2;
                             Choice3Color = Color.Transparent;
-                            Choice3Name = Items2.QuestionChoiceName3;
+                            Choice3Name = previous.QuestionChoiceName3;
                             Choice4Color = Color.Transparent;
-                            Choice4Name = Items2.QuestionChoiceName4;
+                            Choice4Name = previous.QuestionChoiceName4;
                             // Unlike NextComand, this never checks count against Items.Count. Next
                             // is always shown because a question later in the order exists.
-                            if (Items2.TypeChoice == "" || Items2.TypeChoice == "تخطى")
+                            if (previous.TypeChoice == "" || previous.TypeChoice == "تخطى")
                             {
                                 SaveVisible = NextVisible = true;
                                 NextName = "تخطى";
@@ -935,93 +935,93 @@ namespace QuanoTra.ViewModel
                                 SaveVisible = false;
                                 NextVisible = true;
                                 NextName = "التالى";
-                                if (Items2.QuestionChoiceRight == 1)
+                                if (previous.QuestionChoiceRight == 1)
                                 {
                                     Choice1Color = Color.Green;
-                                    if (Items2.ChoiceNewID == Items2.QuestionChoice1)
+                                    if (previous.ChoiceNewID == previous.QuestionChoice1)
                                     {
 
                                     }
                                     else
                                     {
-                                        if (Items2.ChoiceNewID == Items2.QuestionChoice2)
+                                        if (previous.ChoiceNewID == previous.QuestionChoice2)
                                         {
                                             Choice2Color = Color.Red;
                                         }
-                                        if (Items2.ChoiceNewID == Items2.QuestionChoice3)
+                                        if (previous.ChoiceNewID == previous.QuestionChoice3)
                                         {
                                             Choice3Color = Color.Red;
                                         }
-                                        if (Items2.ChoiceNewID == Items2.QuestionChoice4)
+                                        if (previous.ChoiceNewID == previous.QuestionChoice4)
                                         {
                                             Choice4Color = Color.Red;
                                         }
                                     }
                                 }
-                                if (Items2.QuestionChoiceRight == 2)
+                                if (previous.QuestionChoiceRight == 2)
                                 {
                                     Choice2Color = Color.Green;
-                                    if (Items2.ChoiceNewID == Items2.QuestionChoice2)
+                                    if (previous.ChoiceNewID == previous.QuestionChoice2)
                                     {
 
                                     }
                                     else
                                     {
-                                        if (Items2.ChoiceNewID == Items2.QuestionChoice1)
+                                        if (previous.ChoiceNewID == previous.QuestionChoice1)
                                         {
                                             Choice1Color = Color.Red;
                                         }
-                                        if (Items2.ChoiceNewID == Items2.QuestionChoice3)
+                                        if (previous.ChoiceNewID == previous.QuestionChoice3)
                                         {
                                             Choice3Color = Color.Red;
                                         }
-                                        if (Items2.ChoiceNewID == Items2.QuestionChoice4)
+                                        if (previous.ChoiceNewID == previous.QuestionChoice4)
                                         {
                                             Choice4Color = Color.Red;
                                         }
                                     }
                                 }
-                                if (Items2.QuestionChoiceRight == 3)
+                                if (previous.QuestionChoiceRight == 3)
                                 {
                                     Choice3Color = Color.Green;
-                                    if (Items2.ChoiceNewID == Items2.QuestionChoice3)
+                                    if (previous.ChoiceNewID == previous.QuestionChoice3)
                                     {
 
                                     }
                                     else
                                     {
-                                        if (Items2.ChoiceNewID == Items2.QuestionChoice1)
+                                        if (previous.ChoiceNewID == previous.QuestionChoice1)
                                         {
                                             Choice1Color = Color.Red;
                                         }
-                                        if (Items2.ChoiceNewID == Items2.QuestionChoice2)
+                                        if (previous.ChoiceNewID == previous.QuestionChoice2)
                                         {
                                             Choice2Color = Color.Red;
                                         }
-                                        if (Items2.ChoiceNewID == Items2.QuestionChoice4)
+                                        if (previous.ChoiceNewID == previous.QuestionChoice4)
                                         {
                                             Choice4Color = Color.Red;
                                         }
                                     }
                                 }
-                                if (Items2.QuestionChoiceRight == 4)
+                                if (previous.QuestionChoiceRight == 4)
                                 {
                                     Choice4Color = Color.Green;
-                                    if (Items2.ChoiceNewID == Items2.QuestionChoice4)
+                                    if (previous.ChoiceNewID == previous.QuestionChoice4)
                                     {
 
                                     }
                                     else
                                     {
-                                        if (Items2.ChoiceNewID == Items2.QuestionChoice1)
+                                        if (previous.ChoiceNewID == previous.QuestionChoice1)
                                         {
                                             Choice1Color = Color.Red;
                                         }
-                                        if (Items2.ChoiceNewID == Items2.QuestionChoice2)
+                                        if (previous.ChoiceNewID == previous.QuestionChoice2)
                                         {
                                             Choice2Color = Color.Red;
                                         }
-                                        if (Items2.ChoiceNewID == Items2.QuestionChoice3)
+                                        if (previous.ChoiceNewID == previous.QuestionChoice3)
                                         {
                                             Choice3Color = Color.Red;
                                         }
