@@ -25,7 +25,7 @@ namespace QuanoTra.ViewModel
         /// Backing list for Items. Navigation never changes it. It only selects from it by
         /// QuestionID.
         /// </summary>
-        ObservableCollection<TblBankQuestionAnswer> ado;
+        ObservableCollection<TblBankQuestionAnswer> items;
         int GlobalUnitID;
         int GlobalLessonID;
         int count;
@@ -35,7 +35,7 @@ namespace QuanoTra.ViewModel
 
         public ObservableCollection<TblBankQuestionAnswer> Items
         {
-            get => ado;
+            get => items;
             set
             {
                 // Equals on collections is reference equality here. Assigning the same instance
@@ -45,7 +45,7 @@ namespace QuanoTra.ViewModel
                 {
                     return;
                 }
-                ado = value;
+                items = value;
                 OnPropertyChanged(nameof(Items));
             }
         }
