@@ -723,8 +723,8 @@ new MonthName{MonthID=10,Month="10 اكتوبر"},
                     #region
                     int totalComingCount = 0;
                     int totalNotComingCount = 0;
-                    double CountMark = 0;
-                    double CountMarkTotal = 0;
+                    double lectureMark = 0;
+                    double lectureMarkLost = 0;
                     string Lastdate = "";
 
                     foreach (var item in response)
@@ -749,11 +749,11 @@ new MonthName{MonthID=10,Month="10 اكتوبر"},
                         }
                         // Marks pass through ToString and double.Parse. Both use the current
                         // culture, so the text round trip keeps the value.
-                        CountMark = CountMark + double.Parse(item.FatherStudentComingMark.ToString());
+                        lectureMark = lectureMark + double.Parse(item.FatherStudentComingMark.ToString());
                         // This adds the marks lost per lecture (total minus earned), so the two
                         // slices of the lecture-marks chart add up to the summed total marks. A
-                        // lecture marked 7 of 10 adds 7 to CountMark and 3 here.
-                        CountMarkTotal = CountMarkTotal + (double.Parse(item.FatherStudentComingTotalMark.ToString()) - double.Parse(item.FatherStudentComingMark.ToString()));
+                        // lecture marked 7 of 10 adds 7 to lectureMark and 3 here.
+                        lectureMarkLost = lectureMarkLost + (double.Parse(item.FatherStudentComingTotalMark.ToString()) - double.Parse(item.FatherStudentComingMark.ToString()));
                         StudentLectureView.Add(new TblFatherStudentComing
                         {
                             FatherStudentComingDateuser = item.FatherStudentGroupComingCountDate.ToShortDateString(),
@@ -780,53 +780,53 @@ new MonthName{MonthID=10,Month="10 اكتوبر"},
                     VideosModel = null;
                     VideosModel1 = null;
 
-                    var plotModel1 = new PlotModel { Title = "" };
-                    var pieSeries1 = new PieSeries
+                    var plotComingModel1 = new PlotModel { Title = "" };
+                    var pieComingSeries1 = new PieSeries
                     {
                         AngleSpan = 360,
                         TickHorizontalLength = 20.0,
                         TickRadialLength = 2,
                     };
-                    pieSeries1.Slices.Add(new PieSlice("حضور", totalComingCount)
+                    pieComingSeries1.Slices.Add(new PieSlice("حضور", totalComingCount)
                     {
                         IsExploded = false,
                         Fill = OxyColor.Parse("#2ecc71"),
 
 
                     });
-                    pieSeries1.Slices.Add(new PieSlice("غياب", totalNotComingCount)
+                    pieComingSeries1.Slices.Add(new PieSlice("غياب", totalNotComingCount)
                     {
                         IsExploded = false,
                         Fill = OxyColor.Parse("#3498db"),
 
                     });
 
-                    plotModel1.Series.Add(pieSeries1);
-                    VideosModel = plotModel1;
-                    var plotModel2 = new PlotModel { Title = "" };
-                    var pieSeries2 = new PieSeries
+                    plotComingModel1.Series.Add(pieComingSeries1);
+                    VideosModel = plotComingModel1;
+                    var plotComingModel2 = new PlotModel { Title = "" };
+                    var pieComingSeries2 = new PieSeries
                     {
                         AngleSpan = 360,
                         TickHorizontalLength = 20.0,
                         TickRadialLength = 2,
                     };
-                    pieSeries2.Slices.Add(new PieSlice("حضور", totalComingCount)
+                    pieComingSeries2.Slices.Add(new PieSlice("حضور", totalComingCount)
                     {
                         IsExploded = false,
                         Fill = OxyColor.Parse("#2ecc71"),
 
 
                     });
-                    pieSeries2.Slices.Add(new PieSlice("غياب", totalNotComingCount)
+                    pieComingSeries2.Slices.Add(new PieSlice("غياب", totalNotComingCount)
                     {
                         IsExploded = false,
                         Fill = OxyColor.Parse("#3498db"),
 
                     });
-                    plotModel2.Series.Add(pieSeries2);
-                    VideosModel1 = plotModel2;
-                    var plotModel5 = new PlotModel { Title = "" };
-                    var pieSeries5 = new PieSeries
+                    plotComingModel2.Series.Add(pieComingSeries2);
+                    VideosModel1 = plotComingModel2;
+                    var plotMarkModel = new PlotModel { Title = "" };
+                    var pieMarkSeries = new PieSeries
                     {
                         AngleSpan = 360,
                         TickHorizontalLength = 20.0,
@@ -834,35 +834,35 @@ new MonthName{MonthID=10,Month="10 اكتوبر"},
                     };
                     // The correct slice is the summed earned lecture marks; the wrong slice is the
                     // summed lost marks from the loop above.
-                    pieSeries5.Slices.Add(new PieSlice("صح", CountMark)
+                    pieMarkSeries.Slices.Add(new PieSlice("صح", lectureMark)
                     {
                         IsExploded = false,
                         Fill = OxyColor.Parse("#2ecc71"),
 
 
                     });
-                    pieSeries5.Slices.Add(new PieSlice("خطأ", CountMarkTotal)
+                    pieMarkSeries.Slices.Add(new PieSlice("خطأ", lectureMarkLost)
                     {
                         IsExploded = false,
                         Fill = OxyColor.Parse("#3498db"),
 
                     });
-                    plotModel5.Series.Add(pieSeries5);
-                    ExamVideosModel1 = plotModel5;
+                    plotMarkModel.Series.Add(pieMarkSeries);
+                    ExamVideosModel1 = plotMarkModel;
 
                     //امتحانات 
-                    double _CountMarkQustiontotal = 0;
-                    double _CountMarkTotal = 0;
+                    double examMark = 0;
+                    double examMarkLost = 0;
 
                     // Exam rows are added exactly as received, so ExamList holds the service
                     // objects themselves.
                     foreach (var item in responseexam)
                     {
                         ExamList.Add(item);
-                        _CountMarkQustiontotal = _CountMarkQustiontotal + double.Parse(item.FatherStudentStageExamStudentMark.ToString());
+                        examMark = examMark + double.Parse(item.FatherStudentStageExamStudentMark.ToString());
                         // Same rule as for lectures: the wrong-answer slice gets full mark minus
                         // the student's mark. A 12 of 20 adds 12 to the correct slice and 8 here.
-                        _CountMarkTotal = _CountMarkTotal + (double.Parse(item.FatherStudentStageExamMark.ToString()) - double.Parse(item.FatherStudentStageExamStudentMark.ToString()));
+                        examMarkLost = examMarkLost + (double.Parse(item.FatherStudentStageExamMark.ToString()) - double.Parse(item.FatherStudentStageExamStudentMark.ToString()));
                     }
                     ExamModel = null;
                     ExamModel1 = null;
@@ -873,13 +873,13 @@ new MonthName{MonthID=10,Month="10 اكتوبر"},
                         TickHorizontalLength = 20.0,
                         TickRadialLength = 2,
                     };
-                    pieExamSeries1.Slices.Add(new PieSlice("اجابات صحيه", _CountMarkQustiontotal)
+                    pieExamSeries1.Slices.Add(new PieSlice("اجابات صحيه", examMark)
                     {
                         IsExploded = false,
                         Fill = OxyColor.Parse("#2ecc71"),
 
                     });
-                    pieExamSeries1.Slices.Add(new PieSlice("اجابات خطأ", _CountMarkTotal)
+                    pieExamSeries1.Slices.Add(new PieSlice("اجابات خطأ", examMarkLost)
                     {
                         IsExploded = false,
                         Fill = OxyColor.Parse("#e74c3c"),
@@ -895,13 +895,13 @@ new MonthName{MonthID=10,Month="10 اكتوبر"},
                         TickHorizontalLength = 20.0,
                         TickRadialLength = 2,
                     };
-                    pieExamSeries2.Slices.Add(new PieSlice("اجابات صحيه", _CountMarkQustiontotal)
+                    pieExamSeries2.Slices.Add(new PieSlice("اجابات صحيه", examMark)
                     {
                         IsExploded = false,
                         Fill = OxyColor.Parse("#2ecc71"),
 
                     });
-                    pieExamSeries2.Slices.Add(new PieSlice("اجابات خطأ", _CountMarkTotal)
+                    pieExamSeries2.Slices.Add(new PieSlice("اجابات خطأ", examMarkLost)
                     {
                         IsExploded = false,
                         Fill = OxyColor.Parse("#e74c3c"),
@@ -922,23 +922,23 @@ new MonthName{MonthID=10,Month="10 اكتوبر"},
                         TickHorizontalLength = 20.0,
                         TickRadialLength = 2,
                     };
-                    double _CountMark = 2;
-                    double _CountMarkQustion = 1;
-                    double _CountMarkQustionRemaining = 1;
-                    double _CountBankQustiontotal = 4;
-                    pieBankSeries1.Slices.Add(new PieSlice("صح", _CountMark)
+                    double bankRight = 2;
+                    double bankWrong = 1;
+                    double bankRemaining = 1;
+                    double bankTotal = 4;
+                    pieBankSeries1.Slices.Add(new PieSlice("صح", bankRight)
                     {
                         IsExploded = false,
                         Fill = OxyColor.Parse("#2ecc71"),
 
                     });
-                    pieBankSeries1.Slices.Add(new PieSlice("خطأ", _CountMarkQustion)
+                    pieBankSeries1.Slices.Add(new PieSlice("خطأ", bankWrong)
                     {
                         IsExploded = false,
                         Fill = OxyColor.Parse("#e74c3c"),
 
                     });
-                    pieBankSeries1.Slices.Add(new PieSlice("متبقية", _CountMarkQustionRemaining)
+                    pieBankSeries1.Slices.Add(new PieSlice("متبقية", bankRemaining)
                     {
                         IsExploded = false,
                         Fill = OxyColor.Parse("#6a3297"),
@@ -956,19 +956,19 @@ new MonthName{MonthID=10,Month="10 اكتوبر"},
                         TickRadialLength = 2,
                     };
 
-                    pieBankSeries2.Slices.Add(new PieSlice("صح", _CountMark)
+                    pieBankSeries2.Slices.Add(new PieSlice("صح", bankRight)
                     {
                         IsExploded = false,
                         Fill = OxyColor.Parse("#2ecc71"),
 
                     });
-                    pieBankSeries2.Slices.Add(new PieSlice("خطأ", _CountMarkQustion)
+                    pieBankSeries2.Slices.Add(new PieSlice("خطأ", bankWrong)
                     {
                         IsExploded = false,
                         Fill = OxyColor.Parse("#e74c3c"),
 
                     });
-                    pieBankSeries2.Slices.Add(new PieSlice("متبقية", _CountMarkQustionRemaining)
+                    pieBankSeries2.Slices.Add(new PieSlice("متبقية", bankRemaining)
                     {
                         IsExploded = false,
                         Fill = OxyColor.Parse("#6a3297"),
@@ -978,26 +978,26 @@ new MonthName{MonthID=10,Month="10 اكتوبر"},
                     plotBankModel2.Series.Add(pieBankSeries2);
                     BankModel1 = plotBankModel2;
 
-                    totalquestionbank = "اجمالى الاسئلة  " + _CountBankQustiontotal;
-                    markquestionbank = "اجابات صحيحه  " + _CountMark;
-                    wrongquestionbank = "اجابات خطأ  " + _CountMarkQustion;
-                    notanswerquestionbank = "اسئلة متبقية  " + _CountMarkQustionRemaining;
+                    totalquestionbank = "اجمالى الاسئلة  " + bankTotal;
+                    markquestionbank = "اجابات صحيحه  " + bankRight;
+                    wrongquestionbank = "اجابات خطأ  " + bankWrong;
+                    notanswerquestionbank = "اسئلة متبقية  " + bankRemaining;
 
                     // The overall percentage is earned points over possible points from three
                     // sources: lectures attended over all lectures, exam marks earned over exam
                     // full marks, and correct question-bank answers over the bank total. For
                     // example, 3 present and 1 absent, 15 of 20 exam marks and 2 of 4 bank answers
                     // give (3 + 15 + 2) / (4 + 20 + 4) = 20 / 28, about 71.4.
-                    double three = totalComingCount + _CountMarkQustiontotal + _CountMark;
+                    double earned = totalComingCount + examMark + bankRight;
                     // The exam part adds marks earned and marks lost, which gives back the summed
                     // full marks. Each source counts in its own units, so exams with large full
                     // marks outweigh a few lectures of attendance.
-                    double fur = totalComingCount + totalNotComingCount + (_CountMarkQustiontotal + _CountMarkTotal) + _CountBankQustiontotal;
+                    double possible = totalComingCount + totalNotComingCount + (examMark + examMarkLost) + bankTotal;
                     // Kept unrounded for ProgressPercent. The text below rounds it with the "0"
                     // format, so 71.43 shows as "71  %".
-                    _progressPercent = (three / fur) * 100;
+                    _progressPercent = (earned / possible) * 100;
                     OnPropertyChanged(nameof(ProgressPercent));
-                    totalPercent = ((three / fur) * 100).ToString("0")+"  %";
+                    totalPercent = ((earned / possible) * 100).ToString("0")+"  %";
                     #endregion
                 }
                 else
