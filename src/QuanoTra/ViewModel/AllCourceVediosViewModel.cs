@@ -119,7 +119,7 @@ namespace QuanoTra.ViewModel
         }
 
         /// <summary>
-        /// Rebuilds the groups from scratch. lecturelist is new on each call and Items is cleared,
+        /// Rebuilds the groups from scratch. courseNames is new on each call and Items is cleared,
         /// so the two start in step.
         /// </summary>
         private async Task GetLoade()
@@ -128,12 +128,12 @@ namespace QuanoTra.ViewModel
             {
 
                 Items.Clear();
-                List<string> lecturelist = new List<string>();
-                var GetCourses = await ApiService.GetAllCourceVedios();
+                List<string> courseNames = new List<string>();
+                var lectures = await ApiService.GetAllCourceVedios();
                 // A null response leaves the screen with no groups.
-                if (GetCourses != null)
+                if (lectures != null)
 
-                    foreach (TblLecture category in GetCourses)
+                    foreach (TblLecture category in lectures)
                     {
                         // Reset for every lecture, so count is always 1 when used. Adding it grows
                         // the group by one per lecture.
@@ -162,15 +162,15 @@ namespace QuanoTra.ViewModel
                         {
                             key4 = "متاح لطلاب السنتر";
                         }
-                        // lecturelist records which course names already have a group, so
+                        // courseNames records which course names already have a group, so
                         // FirstOrDefault finds one here. Example: three lectures of one course
                         // give a single group whose LectureCount goes 1, 2, 3.
-                        if (lecturelist.Contains(category.CourseName) == true)
+                        if (courseNames.Contains(category.CourseName) == true)
                         {
                             count = count + 1;
-                            Month cr = Items.FirstOrDefault(o => o.Lecturemonth == category.CourseName);
-                            cr.LectureCount = cr.LectureCount + count;
-                            cr.Lecture.Add(new TblLecture
+                            Month courseGroup = Items.FirstOrDefault(o => o.Lecturemonth == category.CourseName);
+                            courseGroup.LectureCount = courseGroup.LectureCount + count;
+                            courseGroup.Lecture.Add(new TblLecture
                             {
                                 LectureCenter = key4,
                                 LectureFree = key1,
@@ -226,7 +226,7 @@ namespace QuanoTra.ViewModel
                         }
                             }
                             });
-                            lecturelist.Add(category.CourseName);
+                            courseNames.Add(category.CourseName);
                         }
 
                     }

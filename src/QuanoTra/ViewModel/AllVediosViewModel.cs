@@ -132,20 +132,20 @@ namespace QuanoTra.ViewModel
             {
 
                 Items.Clear();
-                List<int> lecturelist = new List<int>();
-                var GetMonths = await ApiService.GetAllVedios();
+                List<int> monthIds = new List<int>();
+                var lectures = await ApiService.GetAllVedios();
                 // A null response leaves the screen with no groups.
-                if (GetMonths != null)
-                    foreach (TblLecture category in GetMonths)
+                if (lectures != null)
+                    foreach (TblLecture category in lectures)
                     {
                         // The raw "true" flags become the markers OnItemSelected compares.
                         category.LectureFree = category.LectureFree == "true" ? " مجانى " : "";
                         category.LectureCenter = category.LectureCenter == "true" ? "متاح لطلاب السنتر" : "";
-                        if (lecturelist.Contains(category.MonthID) == true)
+                        if (monthIds.Contains(category.MonthID) == true)
                         {
-                            Month cr = Items.FirstOrDefault(o => o.Lecturemonth == category.MonthID.ToString());
-                            cr.LectureCount = cr.LectureCount + 1;
-                            cr.Lecture.Add(category);
+                            Month monthGroup = Items.FirstOrDefault(o => o.Lecturemonth == category.MonthID.ToString());
+                            monthGroup.LectureCount = monthGroup.LectureCount + 1;
+                            monthGroup.Lecture.Add(category);
                         }
                         else
                         {
@@ -157,7 +157,7 @@ namespace QuanoTra.ViewModel
                                 Lecturemonth = category.MonthID.ToString(),
                                 Lecture = new ObservableCollection<TblLecture>() { category }
                             });
-                            lecturelist.Add(category.MonthID);
+                            monthIds.Add(category.MonthID);
                         }
                     }
             }
