@@ -200,7 +200,7 @@ namespace QuanoTra.ViewModel
 
                 // Holds the CourseName of every group already in Items. The lookup in the next
                 // branch depends on this list matching Items exactly.
-                List<string> month = new List<string>();
+                List<string> courseNames = new List<string>();
                 foreach (var category in await ApiService.GetExamCourse())
                 {
                     if (category.ModelStudentExamShow == "show")
@@ -234,12 +234,12 @@ namespace QuanoTra.ViewModel
                         
                         // counts is 1 on both branches, so each shown exam adds exactly one to its
                         // group's ExamCount.
-                        if (month.Contains(category.CourseName))
+                        if (courseNames.Contains(category.CourseName))
                         {
                             counts = counts + 1;
-                            var CheckMonth = Items.FirstOrDefault(o => o.CourseName == category.CourseName );
-                            CheckMonth.ExamCount = CheckMonth.ExamCount + counts;
-                            CheckMonth.Exams.Add(new TblExam
+                            var courseGroup = Items.FirstOrDefault(o => o.CourseName == category.CourseName );
+                            courseGroup.ExamCount = courseGroup.ExamCount + counts;
+                            courseGroup.Exams.Add(new TblExam
                             {
                                 ModelMessage = category.ModelMessage,
                                 ExamAnswerShow = category.ExamAnswerShow,
@@ -307,7 +307,7 @@ namespace QuanoTra.ViewModel
                                 },
 
                             });
-                            month.Add(category.CourseName);
+                            courseNames.Add(category.CourseName);
                         }
 
                     }
