@@ -46,7 +46,7 @@ namespace QuanoTra.ViewModel
                 await DisplayAlert("", ex.ToString(), "ok");
             }
         }
-        private int GlobalExameID;
+        private int GlobalLectureID;
         public int GlobalExamTime;
         /// <summary>
         /// Set when the exam page is left; the clock then stops.
@@ -178,7 +178,7 @@ namespace QuanoTra.ViewModel
         public LectureExameViewModel(int LectureID, string LectureName)
         {
             
-            this.GlobalExameID = LectureID;
+            this.GlobalLectureID = LectureID;
             this.GlobalExamTime = 0;
             resultcount = 0;
             AlarmText = "";
@@ -194,7 +194,7 @@ namespace QuanoTra.ViewModel
         /// </summary>
         private void CountDown()
         {
-            if (GlobalExameID == 0)
+            if (GlobalLectureID == 0)
                 return;
             // Second is set to 60 and the decrement below takes it to 59, so 60 is never left
             // showing.
@@ -218,12 +218,12 @@ namespace QuanoTra.ViewModel
         {
             try
             {
-                if (GlobalExameID == 0)
+                if (GlobalLectureID == 0)
                     return;
                 Visible = false;
                 await PopupNavigation.Instance.PushAsync(new LoadingPopupPage(), true);
                 Items.Clear();
-                var response = await ApiService.GetLectureExamQuestion(GlobalExameID);
+                var response = await ApiService.GetLectureExamQuestion(GlobalLectureID);
                 await PopupNavigation.Instance.PopAllAsync(true);
                 int index = 0;
                 Boolean htmlVisible = false;
@@ -368,7 +368,7 @@ namespace QuanoTra.ViewModel
                             // The exam page is popped before the answer page is pushed, so going
                             // back from the answers skips the finished exam.
                             await App.Current.MainPage.Navigation.PopAsync();
-                            await App.Current.MainPage.Navigation.PushAsync(new LectureAnswerExamPage(GlobalExameID));
+                            await App.Current.MainPage.Navigation.PushAsync(new LectureAnswerExamPage(GlobalLectureID));
                         }
                     }
                     else
