@@ -126,10 +126,9 @@ namespace QuanoTra.ViewModel
                 }
                 // The view is reported with an empty TblLectureComing. A failure here is swallowed
                 // so it cannot undo the player state already set above.
-                var LastGlobalReset = new TblLectureComing();
                 try
                 {
-                    await ApiService.VedioShow(LastGlobalReset, item.LectureVideoID);
+                    await ApiService.VedioShow(new TblLectureComing(), item.LectureVideoID);
                 }
                 catch (Exception ex)
                 {
@@ -259,8 +258,8 @@ namespace QuanoTra.ViewModel
                     await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new ErrorMessagePage("تعذر الاتصال بالانترنت"), true);
                     return;
                 }
-                var GetVedios = await ApiService.GetAllVediosFree();
-                foreach (TblLectureVideo category in GetVedios)
+                var videos = await ApiService.GetAllVediosFree();
+                foreach (TblLectureVideo category in videos)
                 {
                     Items.Add(category);
                 }

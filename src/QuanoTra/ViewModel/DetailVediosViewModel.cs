@@ -55,8 +55,6 @@ namespace QuanoTra.ViewModel
             // Nothing opens without a connection; the user gets a popup instead.
             if (await BaseViewModel.ChekNetWorkConnection() == true)
             {
-                TblLectureComing x = new TblLectureComing();
-
                 // On iOS every video goes to VedioShowPage and the server flag is ignored.
                 // Elsewhere only the exact string "true" selects PlayVideoPage.
                 if (Preferences.Get("DeviInfo", string.Empty) == "iOS")
@@ -205,13 +203,13 @@ namespace QuanoTra.ViewModel
 
                 Items.Clear();
                 await GetLectureFile();
-                var GetVedios = await ApiService.GetAllVediosLink(GlobalLectureID, GlobalCourseID);
+                var videos = await ApiService.GetAllVediosLink(GlobalLectureID, GlobalCourseID);
                 await PopupNavigation.Instance.PopAsync();
 
                 // This exact string means no exam. LectureExamTapped compares it character for
                 // character, as it does the "not answered" text.
                 ResultExam = "لا يوجد إمتحان لهذه المحاضره";
-                foreach (TblLectureVideo category in GetVedios)
+                foreach (TblLectureVideo category in videos)
                 {
                     Items.Add(category);
                     // Every video carries the state of its lecture's exam.
@@ -237,9 +235,9 @@ namespace QuanoTra.ViewModel
             try
             {
                 LectureFile.Clear();
-                var GetLectureFiles = await ApiService.GetLectureFile(GlobalLectureID);
-                if (GetLectureFiles != null)
-                    foreach (TblLectureFile category in GetLectureFiles)
+                var files = await ApiService.GetLectureFile(GlobalLectureID);
+                if (files != null)
+                    foreach (TblLectureFile category in files)
                     {
 
                         LectureFile.Add(category);
