@@ -204,8 +204,7 @@ namespace QuanoTra.ViewModel
         #region Validation
         private bool AreFieldsValidDetail()
         {
-            bool isUserNameValid = UserName.Validate();
-            return isUserNameValid ;
+            return UserName.Validate();
         }
         private bool AreFieldsValidUser()
         {
@@ -229,11 +228,10 @@ namespace QuanoTra.ViewModel
 
             try
             {
-                var PopupPage = new LoadingPopupPage();
                 // The loading popup goes on first, and every branch below pops it before pushing
                 // its message popup. Changing that order would leave the spinner behind, or pop
                 // the message instead.
-                await PopupNavigation.Instance.PushAsync(PopupPage);
+                await PopupNavigation.Instance.PushAsync(new LoadingPopupPage());
                 TblApplicationUser register = new TblApplicationUser()
                 {
                     PhoneNumber = UserName.Value,
@@ -246,8 +244,7 @@ namespace QuanoTra.ViewModel
                     if (SetEdietProfile)
                     {
                         await PopupNavigation.Instance.PopAsync(true);
-                        var PopupPage2 = new ErrorMessagePage("تم الحفظ بنجاح");
-                        await PopupNavigation.Instance.PushAsync(PopupPage2);
+                        await PopupNavigation.Instance.PushAsync(new ErrorMessagePage("تم الحفظ بنجاح"));
                         // A successful save signs the user out. The stored userId is cleared and
                         // the login page is pushed over the current page.
                         Preferences.Set("userId", string.Empty);
@@ -258,8 +255,7 @@ namespace QuanoTra.ViewModel
                         await PopupNavigation.Instance.PopAsync(true);
                         // Shows whatever ResultMessage.Message holds once EdietProfile has
                         // returned false.
-                        var PopupPage2 = new ErrorMessagePage(ResultMessage.Message);
-                        await PopupNavigation.Instance.PushAsync(PopupPage2);
+                        await PopupNavigation.Instance.PushAsync(new ErrorMessagePage(ResultMessage.Message));
 
                     }
                          
@@ -267,8 +263,7 @@ namespace QuanoTra.ViewModel
                 else
                 {
                     await PopupNavigation.Instance.PopAsync(true);
-                    var PopupPage2 = new ErrorMessagePage("تعذر الاتصال بالانترنت");
-                    await PopupNavigation.Instance.PushAsync(PopupPage2);
+                    await PopupNavigation.Instance.PushAsync(new ErrorMessagePage("تعذر الاتصال بالانترنت"));
                 }
 
             }
@@ -277,8 +272,7 @@ namespace QuanoTra.ViewModel
                 // Pops the top popup, which is normally the loading one, then shows the full
                 // exception text.
                 await PopupNavigation.Instance.PopAsync(true);
-                var PopupPage2 = new ErrorMessagePage(ex.ToString());
-                await PopupNavigation.Instance.PushAsync(PopupPage2);
+                await PopupNavigation.Instance.PushAsync(new ErrorMessagePage(ex.ToString()));
             }
         }
         async void BtnEdietUser()
@@ -286,8 +280,7 @@ namespace QuanoTra.ViewModel
 
             try
             {
-                var PopupPage = new LoadingPopupPage();
-                await PopupNavigation.Instance.PushAsync(PopupPage);
+                await PopupNavigation.Instance.PushAsync(new LoadingPopupPage());
                 TblApplicationUser register = new TblApplicationUser()
                 {
                     Password = OldPassword.Item1.Value,
@@ -299,8 +292,8 @@ namespace QuanoTra.ViewModel
 
                     if (SetEdietPassword)
                     {
-                        await PopupNavigation.Instance.PopAsync(true); var PopupPage2 = new ErrorMessagePage("تم الحفظ بنجاح");
-                        await PopupNavigation.Instance.PushAsync(PopupPage2);
+                        await PopupNavigation.Instance.PopAsync(true);
+                        await PopupNavigation.Instance.PushAsync(new ErrorMessagePage("تم الحفظ بنجاح"));
                         Preferences.Set("userId", string.Empty);
                         await Xamarin.Forms.Application.Current.MainPage.Navigation.PushAsync(new LoginPage());
                     }
@@ -308,8 +301,7 @@ namespace QuanoTra.ViewModel
                     else
                     {
                         await PopupNavigation.Instance.PopAsync(true);
-                        var PopupPage2 = new ErrorMessagePage(ResultMessage.Message);
-                        await PopupNavigation.Instance.PushAsync(PopupPage2);
+                        await PopupNavigation.Instance.PushAsync(new ErrorMessagePage(ResultMessage.Message));
 
                     }
 
@@ -317,16 +309,14 @@ namespace QuanoTra.ViewModel
                 else
                 {
                     await PopupNavigation.Instance.PopAsync(true);
-                    var PopupPage2 = new ErrorMessagePage("تعذر الاتصال بالانترنت");
-                    await PopupNavigation.Instance.PushAsync(PopupPage2);
+                    await PopupNavigation.Instance.PushAsync(new ErrorMessagePage("تعذر الاتصال بالانترنت"));
                 }
 
             }
             catch (Exception ex)
             {
                 await PopupNavigation.Instance.PopAsync(true);
-                var PopupPage2 = new ErrorMessagePage(ex.ToString());
-                await PopupNavigation.Instance.PushAsync(PopupPage2);
+                await PopupNavigation.Instance.PushAsync(new ErrorMessagePage(ex.ToString()));
             }
         }
 
