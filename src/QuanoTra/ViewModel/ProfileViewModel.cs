@@ -141,10 +141,10 @@ namespace QuanoTra.ViewModel
             // Prefills the phone field from the "FatherFhone" preference. A missing key gives an
             // empty string.
             UserName.Value = Preferences.Get("FatherFhone", string.Empty);
-            string SingOut = Preferences.Get("SignOut", string.Empty);
+            string signOut = Preferences.Get("SignOut", string.Empty);
             // Sign-out is hidden only when the stored value is exactly "onedevice". Any other
             // value, including a missing key, shows it.
-            if (SingOut == "onedevice")
+            if (signOut == "onedevice")
             {
                 SignoutVisible = false;
             }
@@ -232,14 +232,14 @@ namespace QuanoTra.ViewModel
                 // its message popup. Changing that order would leave the spinner behind, or pop
                 // the message instead.
                 await PopupNavigation.Instance.PushAsync(new LoadingPopupPage());
-                TblApplicationUser register = new TblApplicationUser()
+                TblApplicationUser user = new TblApplicationUser()
                 {
                     PhoneNumber = UserName.Value,
                     FatherPhoneNumber = UserName.Value,
                 };
                 if (await ChekNetWorkConnection())
                 {
-                    var SetEdietProfile = await ApiService.EdietProfile(register);
+                    var SetEdietProfile = await ApiService.EdietProfile(user);
                    
                     if (SetEdietProfile)
                     {
@@ -281,14 +281,14 @@ namespace QuanoTra.ViewModel
             try
             {
                 await PopupNavigation.Instance.PushAsync(new LoadingPopupPage());
-                TblApplicationUser register = new TblApplicationUser()
+                TblApplicationUser user = new TblApplicationUser()
                 {
                     Password = OldPassword.Item1.Value,
                     NewPassword = Password.Item1.Value,
                 };
                 if (await ChekNetWorkConnection())
                 {
-                    var SetEdietPassword = await ApiService.EdietPassword(register);
+                    var SetEdietPassword = await ApiService.EdietPassword(user);
 
                     if (SetEdietPassword)
                     {
