@@ -105,8 +105,8 @@ namespace QuanoTra.ViewModel
                 {
                     // iOS always uses VedioShowPage; on other platforms LectureVideoServer decides
                     // the player.
-                    var vMobile = Preferences.Get("DeviInfo", string.Empty);
-                    if (vMobile == "iOS")
+                    var platform = Preferences.Get("DeviInfo", string.Empty);
+                    if (platform == "iOS")
                     {
                         await Application.Current.MainPage.Navigation.PushAsync(new VedioShowPage(item.QuestionCommentDetail));
                     }
@@ -170,8 +170,8 @@ namespace QuanoTra.ViewModel
                 bool VisibleHtml = false;
                 bool VisibleWebView = false;
 
-                var vMobile = Preferences.Get("DeviInfo", string.Empty);
-                if (vMobile == "iOS")
+                var platform = Preferences.Get("DeviInfo", string.Empty);
+                if (platform == "iOS")
                 {
                     VisibleHtml = true;
                 }

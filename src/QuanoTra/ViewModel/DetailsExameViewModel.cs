@@ -254,8 +254,8 @@ namespace QuanoTra.ViewModel
 
                 // Exactly one of VisibleHtml and VisibleWebView is true: the html view for the
                 // stored value iOS, the web view for anything else, including no stored value.
-                var vMobile = Preferences.Get("DeviInfo", string.Empty);
-                if (vMobile == "iOS")
+                var platform = Preferences.Get("DeviInfo", string.Empty);
+                if (platform == "iOS")
                 {
                     VisibleHtml = true;
                 }
