@@ -54,12 +54,10 @@ namespace QuanoTra.Services
         {
             // The bytes travel as Base64 text, where 3 bytes become 4 characters. A 3000-byte
             // chunk is sent as 4000 characters.
-            string mStrBinary = Convert.ToBase64String(data);
-
             var chunk = new MediaChunk()
             {
                 FileHandle = fileHandle,
-                Data = mStrBinary,
+                Data = Convert.ToBase64String(data),
                 StartAt = startAt.ToString()
             };
             await _apiRestInstance.UploadChunk(chunk);
