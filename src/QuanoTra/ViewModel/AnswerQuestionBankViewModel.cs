@@ -392,7 +392,7 @@ namespace QuanoTra.ViewModel
         }
 
         /// <summary>
-        /// Backed by _Visible. It is only turned off in the shown code, when there are no answers.
+        /// Backed by _Visible. It is only turned off when there are no answers.
         /// </summary>
         bool _Visible;
         public bool SaveVisible
